@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KWPanel : KWWidgetContainer {
+	
+	public KWPanel () {}
+}

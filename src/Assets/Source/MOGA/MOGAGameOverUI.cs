@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class MOGAGameOverUI : MOGABaseUI {
+	
+	public KWPopupPanel goPanel;
+	
+	protected override void InitData()
+	{
+		
+		base.InitData();
+		
+		m_frameCount = 0;
+		maxButtonNum = 2;
+		framePoss = new Vector2[maxButtonNum];
+		frameSizes = new Vector2[maxButtonNum];
+	}
+	
+	public override void GenerateFrame()
+	{
+		
+		base.GenerateFrame();
+		
+		goPanel.AddWidget(_framePanel,3);
+	}
+	
+	public override void RefreshFrame()
+	{
+		base.RefreshFrame();
+		
+	}
+	
+	public override void MoveFrame(MOGAMove mogaMove)
+	{
+		base.MoveFrame(mogaMove);
+		
+		if (mogaMove == MOGAMove.Left)
+		{
+			m_frameCount--;
+			
+			if(m_frameCount < 0)
+			{
+				m_frameCount +=  maxButtonNum;
+			}
+		}
+		else if (mogaMove == MOGAMove.Right)
+		{
+			m_frameCount++;
+			
+			if(m_frameCount > maxButtonNum - 1)
+			{
+				m_frameCount -= maxButtonNum;
+			}
+		}
+	
+		RefreshFrame();
+		
+	}
+}

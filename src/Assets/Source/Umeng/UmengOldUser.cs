@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class UmengOldUser : MonoBehaviour {
+	
+	private Config config;
+	
+	void Awake(){
+		config = Config.GetInstance();
+	}
+
+	// Use this for initialization
+	void Start () {	
+		if(config.isOldUser) {
+			Invoke("SendOldUser", 0.2f);
+		}
+	}
+	
+	void SendOldUser(){
+	}
+	
+}
