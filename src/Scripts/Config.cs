@@ -1032,7 +1032,7 @@ public class Config
     
     private void UserPhotoPickerCallback(KWImagePickResultData resultData)
     {
-        if(resultData.result == KWImagePickResult.Ok)
+        if(resultData.result == KWImagePickResult.OK)
         {
             useUserPhoto = true;
             LoadTurretPhoto();

@@ -23,7 +23,7 @@ public class EnemyRoundDef {
 	                     int minEnemies,
 	                     int maxEnemies,
 	                     EnemyGroupType groupType,
-	                     EnemyDef[] enemyDef) {
+	                     params EnemyDef[] enemyDef) {
 		m_round = round;
 		m_timeFromPrevAllClear = timeFromPrevAllClear;
 		m_timeFromPrevEmergeMin = timeFromPrevEmergeMin;

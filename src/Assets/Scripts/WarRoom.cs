@@ -1188,7 +1188,7 @@ public class WarRoom : MonoBehaviour
             helpToolSlots.action = EquipHelpCallback;
             equipCommPanel.AddWidget(helpToolSlots, 3);
 
-            float numUpgradebleItem = equipCommBG.height;
+            float numUpgradebleItem = imgEquipCommBG.height;
 
             KWSprite doubleBounty = new KWSprite(imgEquipDoubleBounty);
             doubleBounty.SetAnchorInRatio(new Vector2(0.5f, 0.0f));

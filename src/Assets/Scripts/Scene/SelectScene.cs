@@ -55,7 +55,7 @@ public class SelectScene : MonoBehaviour {
 		btnStart.localScaleX = fgScale;
 		btnStart.localScaleY = fgScale;
 		btnStart.action = CallBack;
-		selectUI2D.AddWidget(btnStart);
+		selectUI2D.AddWidget(btnStart, 1);
 
 		int x = 0;
 		int y = 0;
@@ -65,14 +65,14 @@ public class SelectScene : MonoBehaviour {
 		btnLvlDown.localScaleX = fgScale;
 		btnLvlDown.localScaleY = fgScale;
 		btnLvlDown.action = CallBack;
-		selectUI2D.AddWidget(btnLvlDown);
+		selectUI2D.AddWidget(btnLvlDown, 1);
 
 		btnLvlUp = new KWButton(imgBtnRightArrow, imgBtnLeftArrow2, null);
 		btnLvlUp.localPosition = new Vector2((x + w + 100) * fgScale, y * fgScale);
 		btnLvlUp.localScaleX = fgScale;
 		btnLvlUp.localScaleY = fgScale;
 		btnLvlUp.action = CallBack;
-		selectUI2D.AddWidget(btnLvlUp);
+		selectUI2D.AddWidget(btnLvlUp, 1);
 
 		y += 80;
 		btnSceneDown = new KWButton(imgBtnLeftArrow, imgBtnLeftArrow2, null);
@@ -80,14 +80,14 @@ public class SelectScene : MonoBehaviour {
 		btnSceneDown.localScaleX = fgScale;
 		btnSceneDown.localScaleY = fgScale;
 		btnSceneDown.action = CallBack;
-		selectUI2D.AddWidget(btnSceneDown);
+		selectUI2D.AddWidget(btnSceneDown, 1);
 		
 		btnSceneUp = new KWButton(imgBtnRightArrow, imgBtnLeftArrow2, null);
 		btnSceneUp.localPosition = new Vector2((x + w + 100) * fgScale, y * fgScale);
 		btnSceneUp.localScaleX = fgScale;
 		btnSceneUp.localScaleY = fgScale;
 		btnSceneUp.action = CallBack;
-		selectUI2D.AddWidget(btnSceneUp);
+		selectUI2D.AddWidget(btnSceneUp, 1);
 
 
 

@@ -1,0 +1,60 @@
+// The scenes, as the Unity project's levels held them: which GameObjects and components each
+// level has and which public fields point where. Unity's part only; no game logic lives here.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// scene buttons that Unity's UI would wire to a method (`click NAME` in an input script)
+	static readonly Dictionary<string, Action> s_buttons = new Dictionary<string, Action>();
+
+	public static void Register()
+	{
+		StandIn.Scenes.Clear();
+		s_buttons.Clear();
+		StandIn.RegisterScene("Loading", Loading);
+	}
+
+	public static void Click(string name)
+	{
+		if (s_buttons.TryGetValue(name, out Action a)) a();
+		else StandIn.Log("no button " + name + " in this scene");
+	}
+
+	static void Loading()
+	{
+		s_buttons.Clear();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("GuiLoadingMain").AddComponent<GuiLoadingMain>();
+	}
+
+	// ---- helpers ----
+	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
+	static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+	/// A font atlas placeholder, large enough for the KW fonts' glyph tables.
+	static Texture2D FontTexture(string name) { return new Texture2D(512, 256) { name = name }; }
+
+	/// Fill the public engine-typed fields the scene left unset: a placeholder texture, an
+	/// AudioSource or a child object named after the field, as the Inspector would have held them.
+	static void Fill(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (f.GetValue(c) is UnityEngine.Object o && o) continue;
+			Type t = f.FieldType;
+			if (t == typeof(Texture) || t == typeof(Texture2D)) f.SetValue(c, f.Name.ToLower().Contains("font") ? FontTexture(f.Name) : new Texture2D(Placeholder.Width, Placeholder.Height) { name = f.Name });
+			else if (t == typeof(AudioSource)) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent<AudioSource>());
+			else if (t == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
+			else if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+			else if (t == typeof(Material)) f.SetValue(c, new Material((Shader)null) { name = f.Name });
+			else if (t == typeof(Font)) f.SetValue(c, new Font(f.Name));
+		}
+	}
+}

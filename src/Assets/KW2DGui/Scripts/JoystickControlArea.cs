@@ -1,0 +1,6 @@
+/// the area a KWJoystick's handle may move in
+public enum JoystickControlArea
+{
+	Circle,
+	Rectangle
+}

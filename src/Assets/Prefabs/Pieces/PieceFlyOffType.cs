@@ -1,0 +1,4 @@
+public enum PieceFlyOffType {
+	AwayFromCenter,
+	RandomDirection
+}

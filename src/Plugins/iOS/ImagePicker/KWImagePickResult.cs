@@ -1,0 +1,7 @@
+// Result of the native image picker (KWImagePickResultData.Decode).
+public enum KWImagePickResult
+{
+	OK,
+	UseDefault,
+	Canceled
+}
