@@ -40,7 +40,7 @@ public static class Program
 	{
 		StandIn.Reset(data);
 		Scenes.Register();
-		StandIn.LoadFirst(scene);
+		if (scene != null) StandIn.LoadFirst(scene);
 	}
 
 	public static void Run(string scene, int frames, InputScript script, string data)
@@ -89,7 +89,7 @@ public class InputScript
 		if (m_events.TryGetValue(f, out var list))
 			foreach (string[] p in list)
 			{
-				if (p[1] != "draws") StandIn.Log("input " + string.Join(" ", p, 1, p.Length - 1));
+				if (p[1] != "draws") StandIn.Log("input " + string.Join(" ", p, 1, p.Length - 1), f);
 				switch (p[1])
 				{
 					case "tap":
@@ -153,7 +153,7 @@ public class InputScript
 				m_mouseHeld = down;
 			}
 		}
-		foreach (string c in clicks) Scenes.Click(c);
+		foreach (string c in clicks) StandIn.BeforeUpdate.Add(() => Scenes.Click(c));
 		StandIn.RunFrame();
 		if (draws)
 		{

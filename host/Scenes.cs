@@ -15,6 +15,7 @@ public static partial class Scenes
 		StandIn.Scenes.Clear();
 		s_buttons.Clear();
 		StandIn.RegisterScene("Loading", Loading);
+		StandIn.RegisterScene("Start", Start);
 	}
 
 	public static void Click(string name)
@@ -28,6 +29,19 @@ public static partial class Scenes
 		s_buttons.Clear();
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		new GameObject("GuiLoadingMain").AddComponent<GuiLoadingMain>();
+	}
+
+	static void Start()
+	{
+		s_buttons.Clear();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		Add<GlobalObject>("GlobalObject");
+		var menu = Add<GuiMainMenu>("GuiMainMenu");
+		Fill(menu);
+		s_buttons["btnMission2"] = menu.OnButtonMission;
+		s_buttons["btnEndless2"] = menu.OnButtonEndless;
+		s_buttons["btnSetting2"] = menu.OnButtonSetting;
+		s_buttons["btnMore2"] = menu.OnButtonMore;
 	}
 
 	// ---- helpers ----

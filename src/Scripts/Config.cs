@@ -187,6 +187,11 @@ public class Config
 						
 			Debug.Log("Config started!!!!");
 		}
+		else if(Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			KWAppleIAP.Init();
+			KWAppleIAP.purchaseProductDelegate = BuyCoinPackageCallback;
+		}
 		
 		GamePadSettingAwake();
     }
@@ -903,6 +908,7 @@ public class Config
             changePhoto.MakeCenterAsAnchor();
             changePhoto.localPosition = new Vector2(136, 184);
             changePhoto.action = SettingCallbackSelectUserPhoto;
+            settingPanel.AddWidget(changePhoto, 1);
 
             
             KWButton closeButton = new KWButton(new Vector2(80, 80), imgSetBtnClose1, imgSetBtnClose2);

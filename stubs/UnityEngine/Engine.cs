@@ -21,9 +21,10 @@ namespace UnityEngine
 		/// a host name that WWW maps to an address on this machine
 		public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>();
 
-		public static void Log(string line)
+		public static void Log(string line) { Log(line, Time.frameCount); }
+		public static void Log(string line, int frame)
 		{
-			string s = Time.frameCount + " " + line;
+			string s = frame + " " + line;
 			LogLines.Add(s);
 			if (Output != null) Output.WriteLine(s);
 		}
@@ -36,7 +37,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
-			LogLines.Clear(); Exceptions.Clear();
+			LogLines.Clear(); Exceptions.Clear(); BeforeUpdate.Clear();
 			QuitRequested = false;
 			Application.Reset(dataPath);
 			AudioListener.pause = false;
@@ -53,6 +54,10 @@ namespace UnityEngine
 			try { return build(); } finally { Engine.prefabMode = was; }
 		}
 		public static IEnumerable<GameObject> Objects { get { return Engine.Live(); } }
+		/// run once in the next frame before the Update messages, where Unity's UI events come
+		public static readonly List<Action> BeforeUpdate = new List<Action>();
+		/// frames an asynchronous level load takes
+		public static int AsyncLoadFrames = 10;
 	}
 
 	internal static class Engine
@@ -207,6 +212,11 @@ namespace UnityEngine
 				Physics.Simulate(Time.fixedDeltaTime);
 				inFixed = false;
 			}
+			foreach (Action a in StandIn.BeforeUpdate.ToArray())
+			{
+				try { a(); } catch (Exception e) { Report(e); }
+			}
+			StandIn.BeforeUpdate.Clear();
 			all = Behaviours();
 			Each(all, "Update", true);
 			RunInvokes(all);
@@ -227,7 +237,8 @@ namespace UnityEngine
 			ProcessDestroys();
 			for (int i = s_destroyLater.Count - 1; i >= 0; --i)
 				if (s_destroyLater[i].Key <= Time.time) { DestroyNow(s_destroyLater[i].Value); s_destroyLater.RemoveAt(i); }
-			if (pendingLevel != null)
+			if (pendingOp != null && pendingOp.progress < 0.9f) pendingOp.progress = Mathf.Min(0.9f, pendingOp.progress + 0.9f / StandIn.AsyncLoadFrames);
+			else if (pendingLevel != null)
 			{
 				string lv = pendingLevel;
 				AsyncOperation op = pendingOp;

@@ -26,7 +26,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void ButtonFiresOnReleaseInsideItsRectOnly()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		KWGui2D gui = new GameObject("gui").AddComponent<GuiHolder>().gui;
 		int fired = 0;
 		var btn = new KWButton(Tex("b1"), Tex("b2")) { localPosition = new Vector2(100, 100), action = w => fired++ };
@@ -44,7 +44,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void PopupPanelTakesTheTouchFromWidgetsUnderIt()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		KWGui2D gui = new GameObject("gui").AddComponent<GuiHolder>().gui;
 		int under = 0, onTop = 0;
 		gui.AddWidget(new KWButton(Tex("under"), null) { localPosition = new Vector2(100, 100), action = w => under++ }, 1);
@@ -65,7 +65,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void CheckboxTogglesAndRadioGroupKeepsOneChecked()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		var holder = new GameObject("gui").AddComponent<GuiHolder>();
 		var box = new KWCheckbox(Tex("off"), Tex("on")) { localPosition = new Vector2(0, 0) };
 		holder.gui.AddWidget(box, 1);
@@ -88,7 +88,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void SliderMapsItsHandlePositionToItsRange()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		var holder = new GameObject("gui").AddComponent<GuiHolder>();
 		var slider = new KWSlider(-10, 10, 200, Tex("handle"), new Vector2(64, 64), Tex("bar", 220, 20));
 		slider.localPosition = new Vector2(480, 320);
@@ -104,7 +104,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void ProgressBarCropsFromItsIndentSide()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		var holder = new GameObject("gui").AddComponent<GuiHolder>();
 		var left = new KWProgressBar(Tex("back1"), Tex("bar1", 100, 10), new Vector2(5, 5), ProgressBarIndent.Left) { progress = 0.25f };
 		var top = new KWProgressBar(Tex("back2"), Tex("bar2", 10, 100), Vector2.zero, ProgressBarIndent.Top) { progress = 0.5f, localPosition = new Vector2(200, 0) };
@@ -125,7 +125,7 @@ public class GuiLibraryTests
 	[Fact]
 	public void LabelLaysOutTextWithTheArialFont()
 	{
-		var run = new Run("Loading");
+		var run = new Run(null);
 		var holder = new GameObject("gui").AddComponent<GuiHolder>();
 		var font = new KWFontarialbd(Tex("arialbd", 512, 256));
 		var label = new KWLabel(300, 200, font) { alignment = TextAlignment.Right, localPosition = new Vector2(100, 50) };

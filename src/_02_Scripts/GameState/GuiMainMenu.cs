@@ -171,6 +171,9 @@ public class GuiMainMenu : MonoBehaviour
 
         bottomBoard = new KWSprite(imgBoard2);
         bottomBoard.SetAnchorInRatio(new Vector2(0.5f, 1.0f));
+        mainUI2D.AddWidget(topBoard, 0);
+        mainUI2D.AddWidget(bottomPanel, 1);
+        bottomPanel.AddWidget(bottomBoard, 0);
 
         // buttons
         btnSetting = new KWButton(imgBtnSetting1, imgBtnSetting2);
