@@ -40,6 +40,8 @@ public static class Program
 	{
 		StandIn.Reset(data);
 		Scenes.Register();
+		MOGAController.Instance.Disconnect();
+		InputScript.Pad = Scenes.Pad;
 		if (scene != null) StandIn.LoadFirst(scene);
 	}
 

@@ -18,6 +18,21 @@ public static partial class Scenes
 		StandIn.RegisterScene("Start", Start);
 	}
 
+	/// `pad KEY [down|up]`, `pad connect [pocket|pro]`, `pad disconnect`, `pad axis X|Y|Z|RZ VALUE`
+	public static void Pad(string[] p)
+	{
+		MOGAController pad = MOGAController.Instance;
+		if (p[2] == "connect") pad.Connect(p.Length > 3 && p[3] == "pro" ? 1 : 0);
+		else if (p[2] == "disconnect") pad.Disconnect();
+		else if (p[2] == "axis") pad.SetAxis(Array.IndexOf(new[] { "X", "Y", "Z", "RZ" }, p[3]), float.Parse(p[4], System.Globalization.CultureInfo.InvariantCulture));
+		else
+		{
+			int key = (int)Enum.Parse(typeof(MOGAKeyCode), p[2]);
+			if (p.Length > 3) pad.Hold(key, p[3] == "down");
+			else pad.Press(key);
+		}
+	}
+
 	public static void Click(string name)
 	{
 		if (s_buttons.TryGetValue(name, out Action a)) a();

@@ -1152,7 +1152,8 @@ public class Config
         settingPanel.container.RemoveWidget(settingPanel);
 		
         Time.timeScale = timeScale;
-		GuiMainMenu.instance.OnSettingPanelClosed();
+		if (GuiMainMenu.instance != null) GuiMainMenu.instance.OnSettingPanelClosed();
+		PlayUI.isGamePadSettingUpdate = false;
     }
     #endregion
 	

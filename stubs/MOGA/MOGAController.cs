@@ -1,7 +1,7 @@
 // Stand-in for the MOGA game controller (the MOGA Pocket / Pro pad reached through its Android
 // controller service). There is no device: the host plays it. It connects the pad with
-// Connect, presses a key with Press (the key reads as down during the frame of the call
-// only) and moves a stick with SetAxis; the game reads the state through GetState,
+// Connect, presses a key with Press (the key reads as down during the next frame only) or
+// Hold, and moves a stick with SetAxis; the game reads the state through GetState,
 // GetKeyCode and GetAxisValue. Disconnected (the default), no key is down and the axes are 0.
 using UnityEngine;
 
@@ -43,6 +43,7 @@ public class MOGAController
 	bool m_connected;
 	int m_version;
 	readonly int[] m_pressedFrame = new int[KEY_COUNT];
+	readonly bool[] m_held = new bool[KEY_COUNT];
 	readonly float[] m_axes = new float[4];
 
 	public MOGAController()
@@ -51,7 +52,7 @@ public class MOGAController
 			m_pressedFrame[i] = -1;
 	}
 
-	// version: the product version the game reads (GuiMainMenu shows 1 as Pocket, 2 as Pro)
+	// version: the device's product version, 0 for MOGA Pocket, 1 for MOGA Pro
 	public void Connect(int version)
 	{
 		m_connected = true;
@@ -61,18 +62,27 @@ public class MOGAController
 
 	public void Disconnect()
 	{
+		if (m_connected)
+			Debug.Log("MOGA: disconnected");
 		m_connected = false;
-		for (int i = 0; i < KEY_COUNT; i++)
+		for (int i = 0; i < KEY_COUNT; i++) {
 			m_pressedFrame[i] = -1;
+			m_held[i] = false;
+		}
 		for (int i = 0; i < m_axes.Length; i++)
 			m_axes[i] = 0f;
-		Debug.Log("MOGA: disconnected");
 	}
 
 	public void Press(int key)
 	{
-		m_pressedFrame[key] = Time.frameCount;
+		m_pressedFrame[key] = Time.frameCount + 1;
 		Debug.Log("MOGA: press key " + key);
+	}
+
+	public void Hold(int key, bool down)
+	{
+		m_held[key] = down;
+		Debug.Log("MOGA: key " + key + (down ? " down" : " up"));
 	}
 
 	public int GetState(int state)
@@ -86,7 +96,7 @@ public class MOGAController
 
 	public int GetKeyCode(int key)
 	{
-		if (m_connected && m_pressedFrame[key] == Time.frameCount)
+		if (m_connected && (m_held[key] || m_pressedFrame[key] == Time.frameCount))
 			return ACTION_DOWN;
 		return ACTION_UP;
 	}

@@ -377,13 +377,13 @@ public class GuiMainMenu : MonoBehaviour
     void CallBack(KWWidget widget)
     {
  		if (btnMission == widget) {
-
+            OnButtonMission();
         } else if (btnEndless == widget) {
-
+            OnButtonEndless();
         } else if (btnSetting == widget) {
-
+            OnButtonSetting();
         } else if (btnMore == widget) {
-		
+            OnButtonMore();
         }
     }
 
@@ -433,6 +433,7 @@ public class GuiMainMenu : MonoBehaviour
     // 设置界面被关闭时调用
     public void OnSettingPanelClosed()
     {
+        isGamedPadMainMenuUpdate = true;
         ShowAd();
         btnSetting2.SetActive(true);
         btnMission2.SetActive(true);

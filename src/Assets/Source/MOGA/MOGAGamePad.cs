@@ -19,7 +19,12 @@ public sealed class MOGAGamePad {
 	
 	private bool[] isDowns;
 	
+	// keys released in this frame, and the frame the controller was last read
+	private bool[] isUps;
+	private int lastUpdateFrame = -1;
+	
 	private MOGAGamePad() {
+		InitData();
 	}
 	
 	//单例，线程安全
@@ -47,41 +52,71 @@ public sealed class MOGAGamePad {
 		buttons = new int[13];
 		
 		isDowns = new bool[13];
-				
+		
+		isUps = new bool[13];
+		
+		mController = MOGAController.Instance;
+		for (int i = 0; i < buttons.Length; ++i)
+			buttons[i] = MOGAController.ACTION_UP;
 	}
 	
 	private void ResetData()
 	{
+		for (int i = 0; i < isDowns.Length; ++i) {
+			isDowns[i] = false;
+			isUps[i] = false;
+		}
 	}
 	
+	// read the controller once a frame; later calls in the same frame keep what was read
 	public void Update()
 	{
+		if (lastUpdateFrame == Time.frameCount)
+			return;
+		lastUpdateFrame = Time.frameCount;
 		ResetData();
+		
+		connection = mController.GetState(MOGAController.STATE_CONNECTION);
+		padVersion = mController.GetState(MOGAController.STATE_CURRENT_PRODUCT_VERSION);
+		for (int i = 0; i < buttons.Length; ++i) {
+			int state = mController.GetKeyCode(i);
+			isDowns[i] = state == MOGAController.ACTION_DOWN && buttons[i] != MOGAController.ACTION_DOWN;
+			isUps[i] = state != MOGAController.ACTION_DOWN && buttons[i] == MOGAController.ACTION_DOWN;
+			buttons[i] = state;
+		}
+		axisX = mController.GetAxisValue(MOGAController.AXIS_X);
+		axisY = mController.GetAxisValue(MOGAController.AXIS_Y);
+		axisZ = mController.GetAxisValue(MOGAController.AXIS_Z);
+		axisRZ = mController.GetAxisValue(MOGAController.AXIS_RZ);
 	}
 	
 	public bool GetConnection()
 	{
-		return false;
+		return connection == MOGAController.ACTION_CONNECTED;
 	}
 	
+	// the device counts MOGA Pocket as 0 and MOGA Pro as 1; the menus show 1 and 2
 	public int GetPadVersion()
 	{		
-		return -1;
+		return padVersion + 1;
 	}
 	
+	// pressed in this frame
 	public bool GetKey(MOGAKeyCode mogaKeyCode)
 	{
-		return false;
+		return isDowns[(int)mogaKeyCode];
 	}
 	
+	// held down
 	public bool GetKeyDown(MOGAKeyCode mogaKeyCode)
 	{
-		return false;
+		return buttons[(int)mogaKeyCode] == MOGAController.ACTION_DOWN;
 	}
 	
+	// released in this frame
 	public bool GetKeyUp(MOGAKeyCode mogaKeyCode)
 	{
-		return false;
+		return isUps[(int)mogaKeyCode];
 	}
 	
 	private void OnApplicationFocus (bool focus) {
