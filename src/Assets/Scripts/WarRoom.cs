@@ -4478,7 +4478,7 @@ public class WarRoom : MonoBehaviour
 
         if (mogaGamePad.GetKey(MOGAKeyCode.A))
         {
-            StoreCallBack(storeBtnBuy[mogaStoreUI.frameCount]);
+            StoreCallBack(storeBtnBuy[mogaStoreUI.frameCount + 2]);
         }
     }
 }
