@@ -170,6 +170,7 @@ public class Config
 		
 		if(Application.platform == RuntimePlatform.Android)
 		{
+			KWFlurry.StartSession(flurryApiKey);
 			Prime31.GoogleIAB.init( "GOOGLE_PLAY_LICENSE_KEY" );
 
 			Prime31.GoogleIABManager.billingSupportedEvent += billingSupportedEvent;
@@ -717,6 +718,10 @@ public class Config
     
     #region Adwo
     public readonly string adwoAppId = "ADWO_APP_ID";
+    #endregion
+    
+    #region Flurry
+    public readonly string flurryApiKey = "FLURRY_API_KEY";
     #endregion
     
     #region image management
