@@ -16,6 +16,8 @@ public static partial class Scenes
 		s_buttons.Clear();
 		StandIn.RegisterScene("Loading", Loading);
 		StandIn.RegisterScene("Start", Start);
+		StandIn.RegisterScene("Select", Select);
+		StandIn.RegisterScene("CreateKWFont", CreateKWFont);
 	}
 
 	public static void Click(string name)
@@ -36,6 +38,7 @@ public static partial class Scenes
 		s_buttons.Clear();
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		Add<GlobalObject>("GlobalObject");
+		Add<UmengOldUser>("UmengOldUser");
 		var menu = Add<GuiMainMenu>("GuiMainMenu");
 		Fill(menu);
 		s_buttons["btnMission2"] = menu.OnButtonMission;

@@ -121,14 +121,14 @@ public class SelectScene : MonoBehaviour {
 		          "Scene(1~7): " + curScene);
 		y += 80;
 		GUI.Label(new Rect(x * fgScale, y * fgScale, w * fgScale, 100 * fgScale),
-		          "Gun Type(0~4): " + curGun);
+		          "Gun Type(0~3): " + curGun);
 		if (GUI.Button(new Rect((x + w) * fgScale, y * fgScale, 50 * fgScale, 50 * fgScale), imgBtnLeftArrow)) {
 			curGun = Mathf.Max(0, curGun - 1);
 			config.m_gunType = curGun;
 			RefreshGunParams();
 		}
 		if (GUI.Button(new Rect((x + w + 100) * fgScale, y * fgScale, 50 * fgScale, 50 * fgScale), imgBtnRightArrow)) {
-			curGun = Mathf.Min(4, curGun + 1);
+			curGun = Mathf.Min(config.maxGunTypes - 1, curGun + 1);
 			config.m_gunType = curGun;
 			RefreshGunParams();
 		}

@@ -16,6 +16,7 @@ public class UmengOldUser : MonoBehaviour {
 	}
 	
 	void SendOldUser(){
+		MyUmeng.LogEvent("OldUser");
 	}
 	
 }

@@ -1,0 +1,21 @@
+// The developer scenes: `Select` (the scene/level and gun chooser, SelectScene) and
+// `CreateKWFont` (the font tool that writes KWFont<Name>.png/.cs into the working folder).
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Select()
+	{
+		s_buttons.Clear();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		Add<SelectScene>("SelectScene");
+	}
+
+	static void CreateKWFont()
+	{
+		s_buttons.Clear();
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		// Arial Bold at the size of the game's KWFontarialbd (44 pixels a line)
+		Add<CreateKWFont>("CreateKWFont").font = new Font("arialbd") { fontSize = 35 };
+	}
+}
