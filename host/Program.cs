@@ -129,6 +129,7 @@ public class InputScript
 						else StandIn.Log("no gamepad in this host");
 						break;
 					case "click": clicks.Add(p[2]); break;
+					case "app": StandIn.BeforeUpdate.Add(() => StandIn.ApplicationPause(p[2] == "pause")); break;
 					case "draws": draws = true; break;
 					case "quit": quit = true; break;
 					default: StandIn.Log("unknown input event " + p[1]); break;

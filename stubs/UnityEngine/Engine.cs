@@ -44,6 +44,14 @@ namespace UnityEngine
 		}
 		/// Build and load a registered scene at once, as the first scene of a run.
 		public static void LoadFirst(string name) { Engine.LoadNow(name); }
+		/// The application goes to the background (true) or comes back (false).
+		public static void ApplicationPause(bool paused)
+		{
+			Log("application " + (paused ? "paused" : "resumed"));
+			foreach (GameObject go in Engine.Live())
+				foreach (Component c in go.m_components.ToArray())
+					if (c is MonoBehaviour mb && mb.m_awoken && !mb.m_destroyed) Engine.Call(mb, "OnApplicationPause", paused);
+		}
 		/// Run one frame of the player loop.
 		public static void RunFrame() { Engine.Frame(); }
 		/// Make GameObjects built inside `build` prefabs: kept out of the scene and never awoken.
