@@ -39,6 +39,7 @@ public static class Program
 	public static void Start(string scene, string data)
 	{
 		StandIn.Reset(data);
+		ReceiptServer.Start();
 		Scenes.Register();
 		if (scene != null) StandIn.LoadFirst(scene);
 	}

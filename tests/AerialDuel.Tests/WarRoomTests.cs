@@ -1,0 +1,157 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The war room on a 960x640 Android screen. Where things are (see `draws`): START 480,576,
+// MENU 241,576, ARMS 718,576, achievements 89,57, leaderboard 185,57, the gun stack 822,40,
+// a popup's OK 480,430; in the ARMS panel BACK 240,584 and STORE 720,584.
+public class WarRoomTests
+{
+	const string Left = "drag 600 320 280 320 8";	// turns the wall one face on
+	const string Right = "drag 280 320 600 320 8";
+
+	/// the war room on a save set up by `setup`, its doors open
+	static Run Room(Action<Config> setup = null, bool endless = false)
+	{
+		var run = new Run("WarRoom");
+		Config c = Config.GetInstance();
+		c.endlessMode = endless;
+		setup?.Invoke(c);
+		return run.Frames(40);
+	}
+	static WarRoom Wr() { return Run.Find<WarRoom>(); }
+	static object Field(string name) { return Run.Get(Wr(), name); }
+	/// what the face in front shows: the mission title, or the texture in endless mode
+	static string Front()
+	{
+		int side = (int)Field("curSide");
+		string t = Wr().title[side].text;
+		return t != "" ? t : Wr().side[side].GetComponent<Renderer>().material.mainTexture.name;
+	}
+	static string Label(string field) { return ((KWLabel)Field(field)).text; }
+	static void Rank(Config c, int rank)
+	{
+		c.m_rank = rank;
+		c.m_lastEarthMissionUnlocked = c.unlockedMissionOfRank[rank];
+		c.m_lastEarthScenesUnlocked = c.unlockedSceneOfRank[rank];
+	}
+	/// turn the wall one face at a time, `n` times; the faces shown after each turn
+	static string[] Turn(Run run, int n, string dir = Left)
+	{
+		var faces = new string[n];
+		for (int i = 0; i < n; i++) { run.Frames(25, "1 " + dir); faces[i] = Front(); }
+		return faces;
+	}
+	/// scroll the ARMS panel up by `dy` slowly enough not to fling it
+	static string Scroll(int dy) { return "drag 480 500 480 " + (500 - dy) + " " + dy / 10; }
+
+	[Fact]
+	public void EnteringFromTheMenuOpensTheDoorsOnTheHudOfTheSave()
+	{
+		var run = new Run(null);
+		Config c = Config.GetInstance();
+		Rank(c, 2);
+		c.m_experience = 123;
+		c.m_coins = 4567;
+		c.SaveConfig();
+		run = new Run("Start", RuntimePlatform.Android, run.Data).Frames(15, "1 click btnMission2");
+		Assert.True(run.Logged("level WarRoom loaded"));
+		run.Frames(10, "10 draws");
+		Assert.True(run.Drawn("Image960/WarRoom/门-1"));
+		run.Frames(30, "30 draws");
+		Assert.True(run.Logged("audio play doorOpenSound"));
+		Assert.False(run.Drawn("Image960/WarRoom/门-1"));
+		Assert.True(run.Drawn("Image960/军衔/军衔-2"));
+		Assert.True(run.Drawn("Image960/军衔/军衔名-2"));
+		Assert.Equal("123/2200", Label("xpNumber"));
+		Assert.Equal(123f / 2200f, ((KWProgressBar)Field("xpProgress")).progress, 4);
+		Assert.Equal("4567", Label("coinsNumber"));
+		Assert.Equal("Training", Front());
+	}
+
+	[Fact]
+	public void TurningToALockedMissionShowsItsRankAndStartSavesAnUnlockedOne()
+	{
+		var run = Room(c => Rank(c, 1));	// missions 0-2 open, 3 and 4 locked
+		run.Frames(60, "1 " + Left, "20 " + Left, "40 " + Left);
+		Assert.Equal("Mission 3", Front());
+		Assert.True(run.Logged("audio play wallMovingSound"));
+		run.Frames(5, "1 tap 480 576", "5 draws");
+		Assert.Equal("Rank up to First Lieutenant \nto unlock this mission.", Label("lockedMissionLabel"));
+		Assert.True(run.Drawn("Image960/MessageBox/OK-1"));
+		run.Frames(5, "1 tap 480 430", "5 draws");
+		Assert.False(run.Drawn("Image960/MessageBox/OK-1"));
+		Assert.False(run.Logged("LoadLevel"));
+
+		// back one face and a tap on it starts mission 2
+		run.Frames(30, "1 " + Right);
+		Assert.Equal("Mission 2", Front());
+		run.Frames(30, "1 tap 480 320");
+		Assert.True(run.Logged("LoadLevel Play"));
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.Equal(2, Config.GetInstance().m_level);
+	}
+
+	[Fact]
+	public void AFlickTurnsTheWallFurtherThanItsDrag()
+	{
+		var run = Room(c => Rank(c, 5));
+		run.Frames(40, "1 drag 700 320 500 320 2");
+		Assert.Equal("Mission 2", Front());
+		run.Frames(40, "1 drag 500 320 700 320 12");
+		Assert.Equal("Mission 1", Front());
+	}
+
+	[Fact]
+	public void EndlessModeListsTheEndlessScenes()
+	{
+		var run = new Run(null);
+		Rank(Config.GetInstance(), 1);	// scenes 0 and 1 open, 2 and 3 locked
+		Config.GetInstance().SaveConfig();
+		run = new Run("Start", RuntimePlatform.Android, run.Data).Frames(60, "1 click btnEndless2");
+		Assert.Equal(new[] { "WarroomBG/黄昏", "WarroomBG/阴天", "WarroomBG/月夜", "WarroomBG/TopSecret", "WarroomBG/正午" }, Turn(run, 5));
+		Turn(run, 2);
+		run.Frames(5, "1 tap 480 576");
+		Assert.Equal("You must rank up to First Lieutenant \nto unlock this scene.", Label("lockedSceneLabel"));
+		run.Frames(30, "1 tap 480 430", "5 " + Right);
+		run.Frames(30, "1 tap 480 576");
+		Assert.True(run.Logged("LoadLevel Play"));
+		Assert.Equal(1, Config.GetInstance().m_scene);
+	}
+
+	[Fact]
+	public void MenuAndAndroidBackLeaveForTheMainMenu()
+	{
+		var run = Room().Frames(30, "1 tap 241 576");
+		Assert.True(run.Logged("LoadLevel Start"));
+
+		// Back closes the store, then the ARMS panel, then leaves
+		run = Room().Frames(10, "1 tap 718 576", "5 tap 720 584");
+		Assert.True(((KWWidget)Field("storePanel")).visible);
+		run.Frames(3, "1 key Escape");
+		Assert.False(((KWWidget)Field("storePanel")).visible);
+		Assert.True(((KWWidget)Field("equipPanel")).visible);
+		run.Frames(3, "1 key Escape");
+		Assert.False(((KWWidget)Field("equipPanel")).visible);
+		Assert.False(run.Logged("LoadLevel"));
+		run.Frames(30, "1 key Escape");
+		Assert.True(run.Logged("LoadLevel Start"));
+	}
+
+	[Fact]
+	public void GunPickerChoosesABoughtGunAndSavesIt()
+	{
+		var run = Room(c => c.m_gunTypesBought[2] = 1).Frames(1, "1 draws");
+		Assert.True(run.Drawn("Image960/Other/TutorialArrow"));
+		run.Frames(20, "1 tap 822 40", "20 draws");
+		Assert.True(run.Drawn("Image960/WarRoom/枪3-1"));
+		Assert.False(run.Drawn("Image960/Other/TutorialArrow"));
+		run.Frames(20, "1 tap 822 104");
+		Assert.Equal(2, Config.GetInstance().m_gunType);
+		Assert.False((bool)Field("gunSelectPanelOpened"));
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.Equal(2, Config.GetInstance().m_gunType);
+		Assert.True(Config.GetInstance().m_gunSelectPanelOpenedOnce);
+	}
+}
