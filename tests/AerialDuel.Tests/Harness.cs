@@ -24,6 +24,9 @@ public class Run
 	/// the game's singletons are created once per program start; a new run starts without them
 	public static void ForgetSingletons()
 	{
+		// the old Config leaves the billing plug-in's events, as its ended program would
+		object old = typeof(Config).GetField("singleton", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+		if (old != null) typeof(Config).GetMethod("OnDisable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(old, null);
 		foreach (Type t in new[] { typeof(Config), typeof(MySocial) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (f.FieldType == t) f.SetValue(null, null);

@@ -43,6 +43,11 @@ public class WarRoomTests
 		for (int i = 0; i < n; i++) { run.Frames(25, "1 " + dir); faces[i] = Front(); }
 		return faces;
 	}
+	/// step frames until the store has its answer (the receipt server answers in real time)
+	static void WaitForTheStore(Run run)
+	{
+		for (int i = 0; i < 500 && !Config.GetInstance().iapBuyResultReceived; i++) { run.Frames(1); System.Threading.Thread.Sleep(10); }
+	}
 	/// scroll the ARMS panel up by `dy` slowly enough not to fling it
 	static string Scroll(int dy) { return "drag 480 500 480 " + (500 - dy) + " " + dy / 10; }
 
@@ -153,5 +158,126 @@ public class WarRoomTests
 		new Run(null, RuntimePlatform.Android, run.Data);
 		Assert.Equal(2, Config.GetInstance().m_gunType);
 		Assert.True(Config.GetInstance().m_gunSelectPanelOpenedOnce);
+	}
+
+	[Fact]
+	public void ArmsPanelUpgradesAndBuysForCoinsAndSaves()
+	{
+		var run = Room(c => { c.m_coins = 100000; c.m_gunTypeUnlocked = 1; });
+		Config cf = Config.GetInstance();
+		// armor, missile load time, missile slots; then the repair tool and its slots
+		run.Frames(20, "1 tap 718 576", "5 tap 687 207", "10 tap 687 372", "15 tap 687 507");
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { cf.m_armorLevel, cf.m_missileLoadLevel, cf.m_missileSlots });
+		Assert.Equal(95000, cf.m_coins);
+		Assert.Equal("95000", Label("equipTotalCoins"));
+		Assert.Equal("20000", Label("armorLevelUpgradeCoins"));
+		Assert.True(((KWSprite[])Field("armorLevel"))[0].visible);
+		run.Frames(50, "1 " + Scroll(300), "40 tap 687 372", "45 tap 687 512");
+		Assert.Equal(6, cf.m_toolNumber);
+		Assert.Equal(1, cf.m_toolSlots);
+		// double bounty, with its two-hour countdown
+		run.Frames(50, "1 " + Scroll(300), "40 tap 687 340");
+		Assert.True(cf.doubleBountyStarted);
+		Assert.StartsWith("01:59:5", Label("doubleBountyTime"));
+		Assert.False(((KWButton)Field("doubleBountyBuy")).enable);
+		// the light gun's damage, speed and cooler, and the middle gun bought
+		run.Frames(90, "1 " + Scroll(300), "35 " + Scroll(300), "70 tap 692 52", "75 tap 692 192", "80 tap 692 332", "85 tap 722 492");
+		Assert.Equal(new[] { 1, 1, 1 }, new[] { cf.m_bulletDamageLevels[0], cf.m_bulletSpeedLevels[0], cf.m_gunBarrelCoolerLevels[0] });
+		Assert.Equal(1, cf.m_gunTypesBought[1]);
+		Assert.True(((KWButton[])Field("gunBulletDamageLevelUpgrade"))[1].enable);
+		Assert.Equal(86850, cf.m_coins);
+
+		new Run(null, RuntimePlatform.Android, run.Data);
+		cf = Config.GetInstance();
+		Assert.Equal(86850, cf.m_coins);
+		Assert.Equal(new[] { 1, 1, 1, 1, 6 }, new[] { cf.m_armorLevel, cf.m_missileLoadLevel, cf.m_missileSlots, cf.m_toolSlots, cf.m_toolNumber });
+		Assert.Equal(new[] { 1, 1, 0, 1 }, cf.m_gunTypesBought);
+		Assert.Equal(1, cf.m_bulletDamageLevels[0]);
+		Assert.True((bool)Run.Get(cf, "doubleBountyStarted"));
+	}
+
+	[Fact]
+	public void HelpTipsOpenAndCloseAndAFullGunUpgradeIsReportedOnce()
+	{
+		var run = Room(c => { c.m_coins = 10000; c.m_bulletDamageLevels[0] = 2; c.m_bulletSpeedLevels[0] = c.m_gunBarrelCoolerLevels[0] = 3; });
+		run.Frames(10, "1 tap 718 576", "5 tap 288 166", "10 draws");
+		Assert.True(run.Drawn("Image960/Equip/对话框"));
+		// the next touch only closes the tip
+		run.Frames(5, "1 tap 687 207", "5 draws");
+		Assert.False(run.Drawn("Image960/Equip/对话框"));
+		Assert.Equal(0, Config.GetInstance().m_armorLevel);
+
+		run.Frames(110, "1 " + Scroll(450), "50 " + Scroll(450), "100 tap 692 352", "105 draws");
+		Assert.Equal(3, Config.GetInstance().m_bulletDamageLevels[0]);
+		Assert.True(run.Drawn("Image960/Achievement/成就-轻机枪升级"));
+		// another purchase does not report it again
+		run.Frames(10, "1 tap 687 72");
+		Assert.True(Config.GetInstance().doubleBountyStarted);
+		Assert.Single(run.Log, l => l.Contains("Social: ReportProgress FullUpgradeGun1"));
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.Equal(1, Config.GetInstance().m_achievementAchieved[(int)MyAchievement.FullUpgradeGun1]);
+	}
+
+	[Fact]
+	public void TopSecretReleasedFromArmsPutsTheSpaceMissionsOnTheWall()
+	{
+		var run = Room(c => { Rank(c, 5); c.m_coins = 20000; });
+		Assert.Equal(new[] { "WarroomBG/TopSecret" }, Turn(run, 1, Right));
+		// START on it offers the release; Yes opens ARMS at the top secret
+		run.Frames(20, "1 tap 480 576", "5 tap 380 440", "10 tap 702 452");
+		Assert.True(Config.GetInstance().m_topSecretUnlocked);
+		Assert.Equal(10000, Config.GetInstance().m_coins);
+		run.Frames(5, "1 tap 240 584");
+		Assert.Equal("Space Mission 1", Front());
+		run.Frames(30, "1 tap 480 576");
+		Assert.True(run.Logged("LoadLevel Play"));
+		Assert.Equal(17, Config.GetInstance().m_level);
+	}
+
+	[Fact]
+	public void CoinStoreBuysNothingUnpaidAndAddsAVerifiedPurchase()
+	{
+		var run = Room(c => c.m_coins = 100).Frames(10, "1 tap 718 576", "5 tap 720 584");
+		run.Frames(2, "1 tap 703 171");
+		Assert.True(run.Drawn("Image960/Equip/等待图标"));
+		run.Frames(5, "5 draws");
+		Assert.True(run.Logged("GoogleIAB: purchaseProduct(cn.solneno.aerialduel.coinpackage3) not paid"));
+		Assert.False(run.Drawn("Image960/Equip/等待图标"));
+		Assert.Equal(100, Config.GetInstance().m_coins);
+
+		// a paid purchase is verified by the server and its coins are added and saved
+		Prime31.GoogleIAB.nextPurchasePaid = true;
+		ReceiptServer.nextReceiptVerified = true;
+		run.Frames(3, "1 tap 703 171");
+		WaitForTheStore(run);
+		run.Frames(2, "2 draws");
+		Assert.True(run.Logged("Product:cn.solneno.aerialduel.coinpackage3    Result:++++"));
+		Assert.False(run.Drawn("Image960/Equip/等待图标"));
+		Assert.Equal(8100, Config.GetInstance().m_coins);
+		Assert.Equal("8100", Label("storeTotalCoins"));
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.Equal(8100, Config.GetInstance().m_coins);
+	}
+
+	[Fact]
+	public void AchievementsAndLeaderboardButtonsOpenTheSocialViews()
+	{
+		var run = Room().Frames(10, "1 tap 89 57", "5 tap 185 57");
+		Assert.True(run.Logged("Social: ShowAchievementsUI"));
+		Assert.True(run.Logged("Social: ShowLeaderboardUI"));
+	}
+
+	[Fact]
+	public void APaidPurchaseTheServerDoesNotVerifyAddsNoCoins()
+	{
+		var run = Room(c => c.m_coins = 100).Frames(10, "1 tap 718 576", "5 tap 720 584");
+		Prime31.GoogleIAB.nextPurchasePaid = true;
+		run.Frames(3, "1 tap 703 171");
+		WaitForTheStore(run);
+		Assert.True(run.Logged("Receiption verify failed!"));
+		Assert.Equal(100, Config.GetInstance().m_coins);
+		// the receipt is not asked about again on the next start
+		run = new Run("WarRoom", RuntimePlatform.Android, run.Data).Frames(5);
+		Assert.False(run.Logged("Unconfirmed product:"));
 	}
 }
