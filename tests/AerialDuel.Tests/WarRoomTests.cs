@@ -280,4 +280,47 @@ public class WarRoomTests
 		run = new Run("WarRoom", RuntimePlatform.Android, run.Data).Frames(5);
 		Assert.False(run.Logged("Unconfirmed product:"));
 	}
+
+	[Fact]
+	public void TheWallOpensAtTheSavedMissionOrScene()
+	{
+		var run = Room(c => { Rank(c, 3); c.m_topSecretUnlocked = true; c.m_level = 17; });
+		Assert.Equal("Space Mission 1", Front());
+		run.Frames(30, "1 tap 480 576");
+		Assert.True(run.Logged("LoadLevel Play"));
+		Assert.Equal(17, Config.GetInstance().m_level);
+		Room(c => { Rank(c, 1); c.m_topSecretUnlocked = true; c.m_scene = 6; }, true);
+		Assert.Equal("WarroomBG/太空02_飞碟", Front());
+	}
+
+	[Theory]
+	[InlineData(false, 9, 21)]	// missions 0-15 open, 16 locked
+	[InlineData(false, 10, 21)]	// every earth mission open
+	[InlineData(true, 1, 6)]	// scenes 0 and 1 open, 2 and 3 locked, 4 not shown
+	[InlineData(true, 5, 7)]	// scenes 0-3 open, 4 locked
+	public void AfterTheReleaseTheWallListsEachMissionOrSceneOnce(bool endless, int rank, int faces)
+	{
+		var run = Room(c => { Rank(c, rank); c.m_coins = 20000; }, endless);
+		Turn(run, 1, Right);
+		run.Frames(20, "1 tap 480 576", "5 tap 380 440", "10 tap 702 452", "15 tap 240 584");
+		Assert.True(Config.GetInstance().m_topSecretUnlocked);
+		string[] shown = Turn(run, faces + 1);
+		Assert.Equal(faces, shown.Take(faces).Distinct().Count());
+		Assert.Equal(shown[0], shown[faces]);
+		Assert.Contains(endless ? "WarroomBG/太空02_飞碟" : "Space Mission 4", shown);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void CompletedMarksFollowTheMissionsTheFacesShow()
+	{
+		var run = Room(c => { Rank(c, 3); c.m_topSecretUnlocked = true; c.m_level = 18; c.missionCompleted[17] = c.missionCompleted[19] = 1; });
+		int side = (int)Field("curSide");
+		GameObject[] done = Wr().sideCompleted;
+		Assert.Equal("Space Mission 2", Front());
+		Assert.Equal(new[] { true, false, true }, new[] { done[(side + 5) % 6].activeSelf, done[side].activeSelf, done[(side + 1) % 6].activeSelf });
+		Turn(run, 1);
+		Assert.Equal("Space Mission 3", Front());
+		Assert.True(done[(side + 1) % 6].activeSelf);
+	}
 }

@@ -400,7 +400,7 @@ public class WarRoom : MonoBehaviour
 
         if (config.endlessMode)
         {
-            curSelect = config.m_scene;
+            curSelect = 2 * config.m_scene - GetSceneFromSelect(config.m_scene); //the select showing m_scene: GetSceneFromSelect's shift taken back
             if (config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex - 1 - 1)
             {
                 maxSelect = config.m_lastEarthScenesUnlocked + 2 + 1;
@@ -440,7 +440,7 @@ public class WarRoom : MonoBehaviour
         }
         else
         {
-            curSelect = config.m_level;
+            curSelect = 2 * config.m_level - GetMissionFromSelect(config.m_level); //the select showing m_level: GetMissionFromSelect's shift taken back
             if (config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex - 1 - 1)
             {
                 maxSelect = config.m_lastEarthMissionUnlocked + 2 + 1;
@@ -466,7 +466,7 @@ public class WarRoom : MonoBehaviour
         }
         if (curSelect >= maxSelect)
         {
-            curSelect = maxSelect - 1 + 1;
+            curSelect = maxSelect - 1;
         }
         lastSelect = curSelect;
         curSide = (curSelect + 1) % 6;
@@ -777,13 +777,13 @@ public class WarRoom : MonoBehaviour
     {
         if (config.endlessMode)
         {
-            if (config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex - 1)
+            if (config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex - 1 - 1)
             {
-                maxSelect = config.m_lastEarthScenesUnlocked + 2;
+                maxSelect = config.m_lastEarthScenesUnlocked + 2 + 1;
             }
             else
             {
-                maxSelect = config.m_lastEarthScenesUnlocked + 1;
+                maxSelect = config.spaceSceneStartIndex; //every earth scene is on the wall, as Start counts
             }
 
             //account for the top secret option
@@ -798,13 +798,13 @@ public class WarRoom : MonoBehaviour
         }
         else
         {
-            if (config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex - 1)
+            if (config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex - 1 - 1)
             {
                 maxSelect = config.m_lastEarthMissionUnlocked + 2 + 1;
             }
             else
             {
-                maxSelect = config.m_lastEarthMissionUnlocked + 1 + 1;
+                maxSelect = config.spaceMissionStartIndex; //every earth mission is on the wall, as Start counts
             }
 
             //account for the top secret option
@@ -3067,7 +3067,7 @@ public class WarRoom : MonoBehaviour
     int GetMissionFromSelect(int select)
     {
         int actualMission = 0;
-        if (config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex - 1 &&
+        if (config.m_lastEarthMissionUnlocked < config.spaceMissionStartIndex - 1 - 1 &&
             select > (config.m_lastEarthMissionUnlocked + 1 + 1))
         {
             actualMission = select - (config.m_lastEarthMissionUnlocked + 2) + config.spaceMissionStartIndex - 1;
@@ -3082,7 +3082,7 @@ public class WarRoom : MonoBehaviour
 
     int GetSceneFromSelect(int select)
     {
-        if (config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex - 1 &&
+        if (config.m_lastEarthScenesUnlocked < config.spaceSceneStartIndex - 1 - 1 &&
             select > (config.m_lastEarthScenesUnlocked + 1 + 1))
         {
             return select - (config.m_lastEarthScenesUnlocked + 2) + config.spaceSceneStartIndex - 1;
@@ -3219,7 +3219,7 @@ public class WarRoom : MonoBehaviour
                 }
             }
 
-            if (config.missionCompleted[curSelect] == 1)
+            if (config.missionCompleted[GetMissionFromSelect(select)] == 1)
             {
                 sideCompleted[side].SetActive(true);
             }
@@ -3260,7 +3260,7 @@ public class WarRoom : MonoBehaviour
                 }
             }
 
-            if (config.missionCompleted[select] == 1)
+            if (config.missionCompleted[GetMissionFromSelect(select)] == 1)
             {
                 sideCompleted[side].SetActive(true);
             }
@@ -3304,7 +3304,7 @@ public class WarRoom : MonoBehaviour
             }
 
 
-            if (config.missionCompleted[select] == 1)
+            if (config.missionCompleted[GetMissionFromSelect(select)] == 1)
             {
                 sideCompleted[side].SetActive(true);
             }
