@@ -51,25 +51,24 @@ public static class ReceiptServer
 		while (true)
 		{
 			HttpListenerContext c = s_listener.GetContext();
-			string product = null;
-			if (c.Request.HttpMethod == "POST")
-				using (var r = new StreamReader(c.Request.InputStream, Encoding.UTF8))
-					foreach (string pair in r.ReadToEnd().Split('&'))
-						if (pair.StartsWith("product=")) product = WebUtility.UrlDecode(pair.Substring(8));
-			byte[] body;
-			if (product == null)
-			{
-				c.Response.StatusCode = 400;
-				body = Encoding.UTF8.GetBytes("no receipt");
-			}
-			else
-			{
-				bool verified = Interlocked.Exchange(ref s_verifyNext, 0) != 0;
-				body = Encoding.UTF8.GetBytes(product + (verified ? "++++" : "----"));
-			}
-			c.Response.ContentType = "text/plain";
-			c.Response.OutputStream.Write(body, 0, body.Length);
-			c.Response.Close();
+			try { Answer(c); }
+			catch (Exception) { }	// a client that went away; the next one is served
 		}
+	}
+
+	static void Answer(HttpListenerContext c)
+	{
+		string product = null;
+		if (c.Request.HttpMethod == "POST")
+			using (var r = new StreamReader(c.Request.InputStream, Encoding.UTF8))
+				foreach (string pair in r.ReadToEnd().Split('&'))
+					if (pair.StartsWith("product=")) product = WebUtility.UrlDecode(pair.Substring(8));
+		string text = "no receipt";
+		if (product == null) c.Response.StatusCode = 400;
+		else text = product + (Interlocked.Exchange(ref s_verifyNext, 0) != 0 ? "++++" : "----");
+		byte[] body = Encoding.UTF8.GetBytes(text);
+		c.Response.ContentType = "text/plain";
+		c.Response.OutputStream.Write(body, 0, body.Length);
+		c.Response.Close();
 	}
 }
