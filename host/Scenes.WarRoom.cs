@@ -31,10 +31,13 @@ public static partial class Scenes
 		}
 		// the audio sources, the gamepad frame and the two KW font textures
 		Fill(room);
-		// The ARMS and store panels stack their rows by the heights of these backgrounds; the
-		// art is not here, so its placeholders get sizes that fit the rows laid out on them.
+		// The ARMS and store panels stack their rows by the heights of these backgrounds; where
+		// the art is missing, its placeholder gets a size that fits the rows laid out on it.
 		foreach (var (path, w, h) in new[] { ("中-1", 700, 900), ("doublebounty", 700, 140), ("中-2", 700, 580), ("中-4", 700, 180),
 			("中-3", 440, 100), ("store-上", 700, 120), ("store-中", 700, 100), ("store-下", 440, 100) })
-			((Texture2D)Resources.Load("Image960/Equip/" + path, typeof(Texture2D))).Resize(w, h);
+		{
+			var t = (Texture2D)Resources.Load("Image960/Equip/" + path, typeof(Texture2D));
+			if (t.width == Placeholder.Width && t.height == Placeholder.Height) t.Resize(w, h);
+		}
 	}
 }
