@@ -16,6 +16,7 @@ public static partial class Scenes
 		s_buttons.Clear();
 		StandIn.RegisterScene("Loading", Loading);
 		StandIn.RegisterScene("Start", Start);
+		StandIn.RegisterScene("Play", Play);
 	}
 
 	public static void Click(string name)

@@ -151,6 +151,7 @@ namespace UnityEngine
 					if (w > 0f && !rb.freezeRotation)
 						go.transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity / w) * go.transform.rotation;
 				}
+				foreach (Joint j in go.GetComponents<Joint>()) j.Hold(rb);
 				rb.m_force = rb.m_torque = Vector3.zero;
 				moved[rb] = rb.m_hasLast ? rb.m_lastPos : start;
 				rb.m_lastPos = go.transform.position;
@@ -162,16 +163,29 @@ namespace UnityEngine
 		static void Collide(Dictionary<Rigidbody, Vector3> from)
 		{
 			List<Collider> cols = Colliders();
+			// each collider's body, sphere and sweep, worked out once for all pairs
+			int n = cols.Count;
+			var rbs = new Rigidbody[n];
+			var pos0 = new Vector3[n];
+			var pos1 = new Vector3[n];
+			var rad = new float[n];
+			for (int i = 0; i < n; ++i)
+			{
+				rbs[i] = cols[i].attachedRigidbody;
+				pos1[i] = cols[i].transform.position;
+				pos0[i] = Start(pos1[i], rbs[i], from);
+				rad[i] = cols[i].WorldRadius;
+			}
 			var now = new HashSet<long>();
 			var hits = new List<KeyValuePair<Collider, Collider>>();
-			for (int i = 0; i < cols.Count; ++i)
-				for (int j = i + 1; j < cols.Count; ++j)
+			for (int i = 0; i < n; ++i)
+				for (int j = i + 1; j < n; ++j)
 				{
+					Rigidbody ra = rbs[i], rb = rbs[j];
+					if ((object)ra == null && (object)rb == null) continue;
+					if ((object)ra == rb) continue;
+					if (!Overlap(pos0[i] - pos0[j], pos1[i] - pos1[j], rad[i] + rad[j])) continue;
 					Collider a = cols[i], b = cols[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra == null && rb == null) continue;
-					if (ra == rb) continue;
-					if (!Overlap(a, ra, b, rb, from)) continue;
 					long key = ((long)a.GetInstanceID() << 32) ^ (uint)b.GetInstanceID();
 					now.Add(key);
 					if (!s_touching.Contains(key)) hits.Add(new KeyValuePair<Collider, Collider>(a, b));
@@ -184,18 +198,14 @@ namespace UnityEngine
 				Send(h.Value, h.Key);
 			}
 		}
-		static Vector3 Start(Collider c, Rigidbody r, Dictionary<Rigidbody, Vector3> from)
+		static Vector3 Start(Vector3 p, Rigidbody r, Dictionary<Rigidbody, Vector3> from)
 		{
-			if (r != null && from.TryGetValue(r, out Vector3 p0)) return c.transform.position + (p0 - r.transform.position);
-			return c.transform.position;
+			if ((object)r != null && from.TryGetValue(r, out Vector3 p0)) return p + (p0 - r.transform.position);
+			return p;
 		}
-		static bool Overlap(Collider a, Rigidbody ra, Collider b, Rigidbody rb, Dictionary<Rigidbody, Vector3> from)
+		static bool Overlap(Vector3 p0, Vector3 p1, float r)
 		{
 			// relative motion of a against b during the step, as a segment against b's sphere
-			Vector3 a1 = a.transform.position, b1 = b.transform.position;
-			Vector3 a0 = Start(a, ra, from), b0 = Start(b, rb, from);
-			Vector3 p0 = a0 - b0, p1 = a1 - b1;
-			float r = a.WorldRadius + b.WorldRadius;
 			Vector3 d = p1 - p0;
 			float len2 = d.sqrMagnitude;
 			float t = len2 > 0f ? Mathf.Clamp01(-Vector3.Dot(p0, d) / len2) : 0f;
