@@ -73,7 +73,9 @@ public static partial class Scenes
 		{
 			var gun = new GameObject(name).AddComponent<Gun>();
 			gun.gameObject.AddComponent<Rigidbody>();
-			gun.gameObject.AddComponent<ConfigurableJoint>();	// every motion Locked
+			var joint = gun.gameObject.AddComponent<ConfigurableJoint>();
+			joint.xMotion = joint.yMotion = joint.zMotion = ConfigurableJointMotion.Locked;
+			joint.angularXMotion = joint.angularYMotion = joint.angularZMotion = ConfigurableJointMotion.Locked;
 			gun.bulletFirePos = new[] { Child(gun.gameObject, "firePosL").transform, Child(gun.gameObject, "firePosR").transform };
 			gun.bulletFirePos[0].localPosition = new Vector3(-0.3f, 0f, 0f);
 			gun.bulletFirePos[1].localPosition = new Vector3(0.3f, 0f, 0f);

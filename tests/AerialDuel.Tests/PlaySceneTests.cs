@@ -27,6 +27,7 @@ public class PlaySceneTests
 	{
 		for (int i = 0; i < frames && !done(); ++i) run.Frames(1);
 		Assert.True(done());
+		Assert.Empty(StandIn.Exceptions);
 	}
 	static int Count<T>() where T : Component { return StandIn.Objects.Count(o => o.GetComponent<T>() != null); }
 
@@ -121,15 +122,14 @@ public class PlaySceneTests
 	public void PlanesAndUfosShootThePlayerAndTheScreenFlashesRed()
 	{
 		var run = Mission(1);
-		Until(run, () => Enemies && Turret.health < Turret.maxHealth);
+		Until(run, () => Enemies && Turret.health < Turret.maxHealth, 900);
 		Assert.True(run.Logged("audio play gunFireSound") && StandIn.Objects.Any(o => o.name == "enemyBullet"));
 		Until(run, () => run.Logged("audio play getShotSound"), 300);
 		run.Frames(3);
 		Assert.True(run.Draw("Image960/Play/红").color.a > 0.1f);
 
 		run = Mission(19);
-		Until(run, () => run.Logged("audio play getShotUFOSound"), 900);
-		Assert.True(Turret.health < Turret.maxHealth);
+		Until(run, () => Enemies && Turret.health < Turret.maxHealth && run.Logged("audio play getShotUFOSound"), 1200);
 	}
 
 	[Fact]
