@@ -53,6 +53,7 @@ public static partial class Scenes
 		enemyBase.enemys = StandIn.Prefab(() => EnemyPrefabs(false));
 		enemyBase.darkEnemys = StandIn.Prefab(() => EnemyPrefabs(true));
 
+		// the HUD last: its Start reads the mission rules that EnemyBase.Start sets
 		var ui = Add<PlayUI>("PlayUI");
 		ui.enemyBase = enemyBase;
 		ui.player = player;
