@@ -17,6 +17,7 @@ public static partial class Scenes
 		StandIn.RegisterScene("Loading", Loading);
 		StandIn.RegisterScene("Start", Start);
 		StandIn.RegisterScene("WarRoom", WarRoomLevel);
+		StandIn.RegisterScene("Play", Play);
 		StandIn.RegisterScene("Select", Select);
 		StandIn.RegisterScene("CreateKWFont", CreateKWFont);
 	}
