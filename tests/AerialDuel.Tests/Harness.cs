@@ -27,7 +27,7 @@ public class Run
 		// the old Config leaves the billing plug-in's events, as its ended program would
 		object old = typeof(Config).GetField("singleton", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		if (old != null) typeof(Config).GetMethod("OnDisable", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(old, null);
-		foreach (Type t in new[] { typeof(Config), typeof(MySocial) })
+		foreach (Type t in new[] { typeof(Config), typeof(MySocial), typeof(MOGAGamePad) })
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (f.FieldType == t) f.SetValue(null, null);
 	}

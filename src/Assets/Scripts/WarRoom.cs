@@ -2418,7 +2418,7 @@ public class WarRoom : MonoBehaviour
             GamePadMissionUpdate();
             GamePadRotateWarRoomUpdate();
         }
-        if (isGamePadEquipUpdate)
+        else if (isGamePadEquipUpdate)
         {
             GamePadEquipUpdate();
             GamePadEquipHintUpdate();

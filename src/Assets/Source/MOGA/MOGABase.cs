@@ -8,11 +8,15 @@ public class MOGABase : MonoBehaviour {
 	protected MOGAGamePad mogaGamePad;
 	
 	protected bool m_isUpdate = false;
+	// the frame isUpdate was switched on: the key that opened the panel is not read by it again
+	int m_isUpdateFrame = -1;
 	public bool isUpdate{
 		get{
-			return m_isUpdate;
+			return m_isUpdate && m_isUpdateFrame != Time.frameCount;
 		}
 		set{
+			if(value && !m_isUpdate)
+				m_isUpdateFrame = Time.frameCount;
 			m_isUpdate = value;
 		}
 	}

@@ -3605,7 +3605,7 @@ public class PlayUI : MonoBehaviour
 		
 	}
 	void GeneratePauseFrame(){
-		if(mogaGamePad.GetConnection()==false){
+		if(mogaPause==null){
 			return;
 		}
 		mogaPauseUI = new MOGAPauseUI();
