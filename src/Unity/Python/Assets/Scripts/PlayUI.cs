@@ -622,7 +622,7 @@ public class PlayUI : MonoBehaviour
 					Application.LoadLevelAsync("WarRoom");
 					return ;
 				}
-				else
+				else if(!tutorialPause)   // not over a tutorial text, as OnApplicationPause
 				{
 					ShowPausePanel();
 				}
