@@ -98,6 +98,7 @@ namespace UnityEngine
 		[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
+			if (m_destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			if (m_activeSelf == value) return;
 			bool was = activeInHierarchy;
 			m_activeSelf = value;
@@ -398,6 +399,8 @@ namespace UnityEngine
 			if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
 		}
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
