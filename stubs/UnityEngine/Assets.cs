@@ -39,30 +39,9 @@ namespace UnityEngine
 			return y * width + x;
 		}
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
-		public Color[] GetPixels()
-		{
-			var r = new Color[m_pixels.Length];
-			for (int i = 0; i < r.Length; ++i) r[i] = m_pixels[i];
-			return r;
-		}
-		public Color[] GetPixels(int x, int y, int w, int h)
-		{
-			var r = new Color[w * h];
-			for (int j = 0; j < h; ++j) for (int i = 0; i < w; ++i) r[j * w + i] = m_pixels[Index(x + i, y + j)];
-			return r;
-		}
-		public void SetPixels(Color[] colors)
-		{
-			for (int i = 0; i < colors.Length && i < m_pixels.Length; ++i) m_pixels[i] = colors[i];
-		}
-		public void SetPixels(int x, int y, int w, int h, Color[] colors)
-		{
-			for (int j = 0; j < h; ++j) for (int i = 0; i < w; ++i) SetPixel(x + i, y + j, colors[j * w + i]);
-		}
 		public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length)); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public bool Resize(int w, int h) { width = w; height = h; m_pixels = new Color32[w * h]; return true; }
 		/// Copy pixels of what this frame's GUI drew (rect in screen pixels, bottom-left origin).
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -83,25 +62,16 @@ namespace UnityEngine
 
 	public partial class RenderTexture : Texture
 	{
-		static readonly List<RenderTexture> s_temp = new List<RenderTexture>();
 		public RenderTextureFormat format;
 		public int depth;
-		public static RenderTexture active;
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
 		public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0, RenderTextureFormat.Default); }
-		public static RenderTexture GetTemporary(int width, int height, int depth) { return GetTemporary(width, height, depth, RenderTextureFormat.Default); }
 		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format)
 		{
-			var rt = new RenderTexture(width, height, depth, format) { name = "TempBuffer " + width + "x" + height };
-			s_temp.Add(rt);
-			return rt;
+			return new RenderTexture(width, height, depth, format) { name = "TempBuffer " + width + "x" + height };
 		}
-		public static void ReleaseTemporary(RenderTexture rt) { s_temp.Remove(rt); }
-		public void Release() { }
-		public void DiscardContents() { }
-		public void MarkRestoreExpected() { }
-		public bool Create() { return true; }
+		public static void ReleaseTemporary(RenderTexture rt) { }
 	}
 
 	public partial class Shader : Object
@@ -119,14 +89,9 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; name = shader == null ? "Material" : shader.name; }
 		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; m_props = new Dictionary<string, object>(source.m_props); }
 		public void SetFloat(string prop, float v) { m_props[prop] = v; }
-		public float GetFloat(string prop) { return m_props.TryGetValue(prop, out object v) ? (float)v : 0f; }
-		public void SetColor(string prop, Color c) { m_props[prop] = c; if (prop == "_Color") color = c; }
-		public Color GetColor(string prop) { return m_props.TryGetValue(prop, out object v) ? (Color)v : (prop == "_Color" ? color : Color.black); }
 		public void SetTexture(string prop, Texture t) { m_props[prop] = t; if (prop == "_MainTex") mainTexture = t; }
-		public Texture GetTexture(string prop) { return m_props.TryGetValue(prop, out object v) ? (Texture)v : (prop == "_MainTex" ? mainTexture : null); }
 		public void SetTextureOffset(string prop, Vector2 offset) { m_props[prop + "_Offset"] = offset; }
 		public Vector2 GetTextureOffset(string prop) { return m_props.TryGetValue(prop + "_Offset", out object v) ? (Vector2)v : Vector2.zero; }
-		public void SetVector(string prop, Vector4 v) { m_props[prop] = v; }
 	}
 
 	public partial class Mesh : Object
@@ -136,13 +101,11 @@ namespace UnityEngine
 
 	public partial class AudioClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0f; }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -151,14 +114,6 @@ namespace UnityEngine
 	{
 		public Keyframe[] keys;
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-		public int length { get { return keys.Length; } }
-		public int AddKey(float time, float value)
-		{
-			var l = new List<Keyframe>(keys) { new Keyframe(time, value) };
-			l.Sort((a, b) => a.time.CompareTo(b.time));
-			keys = l.ToArray();
-			return l.FindIndex(k => k.time == time);
-		}
 		/// Hermite interpolation between the keys, clamped outside them.
 		public float Evaluate(float t)
 		{
@@ -185,8 +140,6 @@ namespace UnityEngine
 		/// the folder Resources.Load reads files from (host setting)
 		public static string Root = "Resources";
 		static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
-		public static void ClearCache() { s_cache.Clear(); }
-		public static Object Load(string path) { return Load(path, typeof(Texture2D)); }
 		public static Object Load(string path, Type type)
 		{
 			string key = type.Name + ":" + path;
@@ -203,7 +156,6 @@ namespace UnityEngine
 			s_cache[key] = o;
 			return o;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 

@@ -80,7 +80,6 @@ namespace UnityEngine
 		internal static string pendingLevel;
 		internal static AsyncOperation pendingOp;
 		internal static string loadedLevel = "";
-		internal static int loadedIndex = -1;
 		static float s_fixedAcc;
 		internal static bool inFixed;
 
@@ -88,7 +87,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in s_live.ToArray()) { go.m_destroyed = true; foreach (Component c in go.m_components) c.m_destroyed = true; }
 			s_live.Clear(); s_toAwake.Clear(); s_toDestroy.Clear(); s_destroyLater.Clear();
-			pendingLevel = null; pendingOp = null; loadedLevel = ""; loadedIndex = -1; s_fixedAcc = 0; prefabMode = false; s_building = false;
+			pendingLevel = null; pendingOp = null; loadedLevel = ""; s_fixedAcc = 0; prefabMode = false; s_building = false;
 		}
 
 		internal static IEnumerable<GameObject> Live() { return s_live.ToArray(); }
@@ -359,8 +358,6 @@ namespace UnityEngine
 			if (c.m_destroyed) return;
 			if (c is MonoBehaviour mb)
 			{
-				if (mb.m_awoken && !c.gameObject.m_destroyed && c.gameObject.activeInHierarchy && mb.m_enabled && !(c.gameObject.m_destroyed))
-				{ }
 				if (mb.m_awoken) Call(mb, "OnDestroy", null);
 				mb.StopAllCoroutines();
 				mb.m_invokes.Clear();
@@ -386,7 +383,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_live.ToArray())
 				if (!go.m_keepOnLoad && (go.hideFlags & HideFlags.DontSave) != HideFlags.DontSave && go.transform.m_parent == null && !go.m_destroyed) DestroyNow(go);
 			s_toDestroy.Clear();
-			loadedLevel = name; loadedIndex = idx;
+			loadedLevel = name;
 			Build(StandIn.Scenes[idx].Value);
 			StandIn.Log("level " + name + " loaded");
 		}

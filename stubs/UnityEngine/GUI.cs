@@ -7,9 +7,6 @@ using System.Globalization;
 namespace UnityEngine
 {
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
 	/// One thing drawn this frame: the texture (or text), where, in which colour, turned by how much.
 	public class DrawItem
@@ -29,24 +26,19 @@ namespace UnityEngine
 		}
 	}
 
-	public class GUIStyleState { public Color textColor = Color.black; public Texture2D background; }
+	public class GUIStyleState { public Color textColor = Color.black; }
 	public class GUIContent
 	{
-		public string text; public Texture image;
-		public GUIContent() { }
+		public string text;
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
 	}
 	public class GUIStyle
 	{
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public bool wordWrap;
-		public TextAnchor alignment;
 		public GUIStyleState normal = new GUIStyleState();
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { font = other.font; fontSize = other.fontSize; wordWrap = other.wordWrap; alignment = other.alignment; normal.textColor = other.normal.textColor; }
 		public Vector2 CalcSize(GUIContent content)
 		{
 			Font f = font ?? Font.Default;
@@ -61,10 +53,7 @@ namespace UnityEngine
 		public static List<DrawItem> DrawList = new List<DrawItem>();
 		static List<DrawItem> s_building = new List<DrawItem>();
 		public static Color color = Color.white;
-		public static Color contentColor = Color.white, backgroundColor = Color.white;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static int depth;
-		public static bool enabled = true;
 		/// a texture the frame is drawn into (glyph pixels), for ReadPixels
 		internal static Color32[] s_frame;
 
@@ -74,7 +63,7 @@ namespace UnityEngine
 			s_building = new List<DrawItem>();
 			s_frame = new Color32[Screen.width * Screen.height];
 		}
-		internal static void BeginOnGUI() { color = Color.white; matrix = Matrix4x4.identity; enabled = true; }
+		internal static void BeginOnGUI() { color = Color.white; matrix = Matrix4x4.identity; }
 		internal static void EndFrame() { DrawList = s_building; }
 
 		static float Rotation() { return Mathf.Atan2(matrix.m10, matrix.m00) * Mathf.Rad2Deg; }
@@ -85,8 +74,6 @@ namespace UnityEngine
 		static string Name(Texture t) { return (object)t == null ? "null" : t.name; }
 
 		public static void DrawTexture(Rect position, Texture image) { Add("tex", Name(image), position); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode mode) { Add("tex", Name(image), position); }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode mode, bool alphaBlend) { Add("tex", Name(image), position); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
 		{
 			var ci = CultureInfo.InvariantCulture;
@@ -98,15 +85,11 @@ namespace UnityEngine
 			Add("label", "\"" + (text ?? "").Replace("\n", "\\n") + "\"", position);
 			if (style != null && style.font != null) style.font.Render(text, position, style, s_frame);
 		}
-		public static void Label(Rect position, Texture image) { Add("tex", Name(image), position); }
 		public static bool Button(Rect position, string text) { Add("button", "\"" + text + "\"", position); return Clicked(position); }
 		public static bool Button(Rect position, Texture image) { Add("button", Name(image), position); return Clicked(position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, image); }
 
 		static bool Clicked(Rect r)
 		{
-			if (!enabled) return false;
 			Vector2 p;
 			if (Input.MouseClickedThisFrame) p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 			else
@@ -127,11 +110,6 @@ namespace UnityEngine
 		{
 			Vector3 pv = new Vector3(pivot.x, pivot.y, 0f);
 			GUI.matrix = Matrix4x4.TRS(pv, Quaternion.Euler(0f, 0f, angle), Vector3.one) * Matrix4x4.TRS(-pv, Quaternion.identity, Vector3.one) * GUI.matrix;
-		}
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivot)
-		{
-			Vector3 pv = new Vector3(pivot.x, pivot.y, 0f);
-			GUI.matrix = Matrix4x4.TRS(pv, Quaternion.identity, new Vector3(scale.x, scale.y, 1f)) * Matrix4x4.TRS(-pv, Quaternion.identity, Vector3.one) * GUI.matrix;
 		}
 	}
 

@@ -40,10 +40,4 @@ namespace UnityEngine
 			get { return angularXMotion == ConfigurableJointMotion.Locked && angularYMotion == ConfigurableJointMotion.Locked && angularZMotion == ConfigurableJointMotion.Locked; }
 		}
 	}
-
-	public partial class FixedJoint
-	{
-		internal override bool LinearLocked { get { return true; } }
-		internal override bool AngularLocked { get { return true; } }
-	}
 }

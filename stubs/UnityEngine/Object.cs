@@ -10,7 +10,6 @@ namespace UnityEngine
 {
 	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, NotEditable = 8, HideAndDontSave = 61 }
 	public enum Space { World = 0, Self = 1 }
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 	public partial class Object
 	{
@@ -49,13 +48,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (GameObject go in Engine.Live())
-				if (go.activeInHierarchy) { T c = go.GetComponent<T>(); if (c != null) return c; }
-			return null;
-		}
 	}
 
 	public partial class GameObject : Object
@@ -77,10 +69,6 @@ namespace UnityEngine
 			t.m_gameObject = this;
 			m_components.Add(t);
 			if (!prefab) Engine.Register(this);
-		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return (Transform)m_components[0]; } }
@@ -105,7 +93,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now) Engine.ActiveChanged(this, now);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
@@ -120,11 +107,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T[] GetComponents<T>()
@@ -147,61 +129,22 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			var l = new List<T>();
-			CollectInChildren(l, includeInactive);
-			return l.ToArray();
-		}
-		void CollectInChildren<T>(List<T> l, bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return;
-			l.AddRange(GetComponents<T>());
-			foreach (Transform ch in transform.m_children) ch.gameObject.CollectInChildren(l, includeInactive);
-		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value, SendMessageOptions options)
+		public void SendMessage(string method, object value)
 		{
 			bool found = false;
 			foreach (Component c in m_components.ToArray())
 			{
 				if (c is MonoBehaviour mb && Engine.Call(mb, method, value)) found = true;
 			}
-			if (!found && options == SendMessageOptions.RequireReceiver)
+			if (!found)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
-			{
-				string[] parts = name.Trim('/').Split('/');
-				foreach (GameObject go in Engine.Live())
-				{
-					if (go.transform.parent != null || go.name != parts[0] || !go.activeInHierarchy) continue;
-					Transform t = go.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-					if (parts.Length == 1) return go;
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
-			}
 			foreach (GameObject go in Engine.Live()) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var l = new List<GameObject>();
-			foreach (GameObject go in Engine.Live()) if (go.tag == tag && go.activeInHierarchy) l.Add(go);
-			return l.ToArray();
 		}
 	}
 
@@ -214,14 +157,7 @@ namespace UnityEngine
 		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
-		public void SendMessage(string method) { m_gameObject.SendMessage(method); }
-		public void SendMessage(string method, object value) { m_gameObject.SendMessage(method, value); }
-		public void SendMessage(string method, object value, SendMessageOptions o) { m_gameObject.SendMessage(method, value, o); }
 
 		// the stand-in's own renderers, audio and physics hook in here
 		internal virtual void OnAddedInternal() { }
@@ -241,7 +177,6 @@ namespace UnityEngine
 					Engine.Call(mb, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine
@@ -256,7 +191,6 @@ namespace UnityEngine
 		internal bool m_awoken, m_started;
 		internal List<Coroutine> m_coroutines = new List<Coroutine>();
 		internal List<KeyValuePair<float, string>> m_invokes = new List<KeyValuePair<float, string>>();
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -266,21 +200,11 @@ namespace UnityEngine
 			Engine.Step(this, co);
 			return co;
 		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-		public void StopCoroutine(Coroutine co) { if (co != null) { co.m_done = true; m_coroutines.Remove(co); } }
 		public void StopAllCoroutines() { foreach (Coroutine c in m_coroutines) c.m_done = true; m_coroutines.Clear(); }
 		public void Invoke(string methodName, float time) { m_invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName)); }
-		public void CancelInvoke() { m_invokes.Clear(); }
-		public void CancelInvoke(string methodName) { m_invokes.RemoveAll(p => p.Value == methodName); }
-		public bool IsInvoking(string methodName) { return m_invokes.Exists(p => p.Value == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public partial class Transform : Component, IEnumerable
+	public partial class Transform : Component
 	{
 		internal Transform m_parent;
 		internal List<Transform> m_children = new List<Transform>();
@@ -305,7 +229,6 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		[Obsolete] public int GetChildCount() { return m_children.Count; }
 		public Transform GetChild(int i) { return m_children[i]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 		public Transform Find(string n)
 		{
 			string[] parts = n.Split('/');
@@ -319,8 +242,6 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public Transform FindChild(string n) { return Find(n); }
-		public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
 
 		public Vector3 position
 		{
@@ -342,7 +263,7 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -361,7 +282,6 @@ namespace UnityEngine
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space)
@@ -369,7 +289,6 @@ namespace UnityEngine
 			position += space == Space.World ? t : rotation * t;
 		}
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space space) { Translate(new Vector3(x, y, z), space); }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{
@@ -378,38 +297,13 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space space)
-		{
-			if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
-		public void LookAt(Vector3 target, Vector3 worldUp)
-		{
-			Vector3 d = target - position;
-			if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp);
-		}
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 	}
 
 	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-	[AttributeUsage(AttributeTargets.Class)]
-	public class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)]
 	public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine), plain: rigidbodies integrate forces and velocities in
 // FixedUpdate; colliders are tested as spheres from their size (swept along the step so fast
 // bullets do not pass through), and a new overlap sends OnCollisionEnter to both objects.
-// Joints only hold their fields.
+// Joints are in Joints.cs.
 using System;
 using System.Collections.Generic;
 
@@ -12,8 +12,8 @@ namespace UnityEngine
 	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation;
+		public float mass = 1f, angularDrag = 0.05f;
+		public bool useGravity = true, isKinematic;
 		internal Vector3 m_force, m_torque, m_lastPos;
 		internal bool m_hasLast;
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
@@ -28,8 +28,6 @@ namespace UnityEngine
 				default: velocity += f; break;
 			}
 		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-		public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.rotation * f, mode); }
 		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
 		public void AddTorque(Vector3 t, ForceMode mode)
 		{
@@ -42,18 +40,11 @@ namespace UnityEngine
 				default: angularVelocity += t; break;
 			}
 		}
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public partial class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 		/// the radius the stand-in tests with, before the object's scale
 		public float radius = 0.5f;
 		public Rigidbody attachedRigidbody
@@ -64,55 +55,22 @@ namespace UnityEngine
 		{
 			get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
 		}
-		public Bounds bounds { get { float r = WorldRadius; return new Bounds(transform.position, new Vector3(2 * r, 2 * r, 2 * r)); } }
 	}
 	public partial class SphereCollider : Collider { }
-	public partial class BoxCollider : Collider
-	{
-		Vector3 m_size = Vector3.one;
-		public Vector3 size { get { return m_size; } set { m_size = value; radius = value.magnitude * 0.5f; } }
-		public Vector3 center;
-	}
-	public partial class CapsuleCollider : Collider { public float height = 2f; }
-	public partial class MeshCollider : Collider { }
-
-	public struct ContactPoint
-	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
-	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 relativeVelocity { get; internal set; }
-		public ContactPoint[] contacts { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public partial class Joint : Component
 	{
 		public Rigidbody connectedBody;
-		public Vector3 anchor, axis = Vector3.right, connectedAnchor;
-		public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity;
 	}
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 	public partial class ConfigurableJoint : Joint
 	{
 		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
-	}
-	public partial class FixedJoint : Joint { }
-	public partial class HingeJoint : Joint { }
-
-	public struct RaycastHit
-	{
-		public Vector3 point, normal;
-		public float distance;
-		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -144,11 +102,10 @@ namespace UnityEngine
 				{
 					rb.velocity += (rb.m_force + (rb.useGravity ? gravity : Vector3.zero)) * dt;
 					rb.angularVelocity += rb.m_torque * dt;
-					if (rb.drag > 0f) rb.velocity *= Mathf.Max(0f, 1f - rb.drag * dt);
 					if (rb.angularDrag > 0f) rb.angularVelocity *= Mathf.Max(0f, 1f - rb.angularDrag * dt);
 					go.transform.position = start + rb.velocity * dt;
 					float w = rb.angularVelocity.magnitude;
-					if (w > 0f && !rb.freezeRotation)
+					if (w > 0f)
 						go.transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, rb.angularVelocity / w) * go.transform.rotation;
 				}
 				foreach (Joint j in go.GetComponents<Joint>()) j.Hold(rb);
@@ -214,13 +171,8 @@ namespace UnityEngine
 		static void Send(Collider self, Collider other)
 		{
 			if (self == null || other == null) return;
-			Rigidbody ro = other.attachedRigidbody, rs = self.attachedRigidbody;
-			var col = new Collision
-			{
-				collider = other,
-				relativeVelocity = (ro != null ? ro.velocity : Vector3.zero) - (rs != null ? rs.velocity : Vector3.zero),
-				contacts = new[] { new ContactPoint { point = other.transform.position, normal = (self.transform.position - other.transform.position).normalized, thisCollider = self, otherCollider = other } }
-			};
+			Rigidbody rs = self.attachedRigidbody;
+			var col = new Collision { collider = other };
 			var targets = new List<GameObject> { self.gameObject };
 			if (rs != null && rs.gameObject != self.gameObject) targets.Add(rs.gameObject);
 			foreach (GameObject go in targets)
@@ -228,27 +180,5 @@ namespace UnityEngine
 					if (c is MonoBehaviour mb && mb.enabled && !mb.m_destroyed && mb.m_awoken) Engine.Call(mb, "OnCollisionEnter", col);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
-		{
-			hit = new RaycastHit();
-			Vector3 dir = direction.normalized;
-			float best = maxDistance;
-			bool found = false;
-			foreach (Collider c in Colliders())
-			{
-				Vector3 oc = c.transform.position - origin;
-				float proj = Vector3.Dot(oc, dir);
-				float r = c.WorldRadius;
-				float d2 = oc.sqrMagnitude - proj * proj;
-				if (d2 > r * r) continue;
-				float dist = proj - (float)Math.Sqrt(r * r - d2);
-				if (dist < 0f || dist > best) continue;
-				best = dist; found = true;
-				hit = new RaycastHit { distance = dist, point = origin + dir * dist, collider = c, normal = (origin + dir * dist - c.transform.position).normalized };
-			}
-			return found;
-		}
 	}
 }

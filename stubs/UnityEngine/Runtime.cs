@@ -26,8 +26,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return Engine.inFixed ? s_fixed : s_delta; } }
 		public static float time { get { return Engine.inFixed ? fixedTime : s_time; } }
 		public static float fixedTime { get; internal set; }
-		public static float unscaledDeltaTime { get { return StandIn.FrameStep; } }
-		public static float smoothDeltaTime { get { return s_delta; } }
 		public static float timeScale { get { return s_scale; } set { s_scale = Mathf.Max(0f, value); } }
 		public static float fixedDeltaTime { get { return s_fixed; } set { s_fixed = value; } }
 		public static float realtimeSinceStartup { get { return s_real; } }
@@ -40,8 +38,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		static string s_data;
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
-		public static bool isPlaying { get { return true; } }
 		internal static void Reset(string dataPath) { s_data = dataPath; }
 		public static string persistentDataPath
 		{
@@ -51,10 +47,7 @@ namespace UnityEngine
 		{
 			get { string p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; }
 		}
-		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
 		public static string loadedLevelName { get { return Engine.loadedLevel; } }
-		public static int loadedLevel { get { return Engine.loadedIndex; } }
-		public static int levelCount { get { return StandIn.Scenes.Count; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, null); }
 		public static void LoadLevel(int index) { Engine.RequestLevel(Engine.LevelName(index), null); }
 		public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); Engine.RequestLevel(name, op); return op; }
@@ -76,7 +69,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "StandIn"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
 		public static bool supportsRenderTextures { get { return true; } }
 		public static bool supportsImageEffects { get { return true; } }
 		public static bool SupportsRenderTextureFormat(RenderTextureFormat f) { return true; }
@@ -85,10 +77,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { StandIn.Log("Debug.Log " + message); }
-		public static void LogWarning(object message) { StandIn.Log("Debug.LogWarning " + message); }
 		public static void LogError(object message) { StandIn.Log("Debug.LogError " + message); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	public struct Touch
@@ -97,37 +86,35 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
 	{
 		static readonly List<Touch> s_touches = new List<Touch>();
-		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>(), s_keysHeld = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 		static readonly bool[] s_mouse = new bool[3], s_mouseDown = new bool[3], s_mouseUp = new bool[3];
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition;
 		public static Vector3 acceleration = new Vector3(0f, 0f, -1f);
 		public static bool compensateSensors = true;
-		public static bool multiTouchEnabled = true;
 
 		internal static void Reset()
 		{
-			s_touches.Clear(); s_keysDown.Clear(); s_keysHeld.Clear(); s_keysUp.Clear(); s_axes.Clear();
+			s_touches.Clear(); s_keysDown.Clear(); s_axes.Clear();
 			for (int i = 0; i < 3; ++i) s_mouse[i] = s_mouseDown[i] = s_mouseUp[i] = false;
 			mousePosition = Vector3.zero; acceleration = new Vector3(0f, 0f, -1f);
 		}
 		internal static void EndFrame()
 		{
-			s_keysDown.Clear(); s_keysUp.Clear();
+			s_keysDown.Clear();
 			for (int i = 0; i < 3; ++i) s_mouseDown[i] = s_mouseUp[i] = false;
 			s_axes.Remove("Mouse X"); s_axes.Remove("Mouse Y");
 		}
 
 		// the host's side: this frame's input
 		public static void SetTouches(IEnumerable<Touch> touches) { s_touches.Clear(); s_touches.AddRange(touches); }
-		public static void PressKey(KeyCode k) { s_keysDown.Add(k); s_keysUp.Add(k); }
+		public static void PressKey(KeyCode k) { s_keysDown.Add(k); }
 		public static void SetMouse(int button, bool down)
 		{
 			if (down && !s_mouse[button]) s_mouseDown[button] = true;
@@ -139,15 +126,11 @@ namespace UnityEngine
 
 		public static int touchCount { get { return s_touches.Count; } }
 		public static Touch[] touches { get { return s_touches.ToArray(); } }
-		public static Touch GetTouch(int i) { return s_touches[i]; }
 		public static bool GetKeyDown(KeyCode k) { return s_keysDown.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return s_keysUp.Contains(k); }
-		public static bool GetKey(KeyCode k) { return s_keysDown.Contains(k) || s_keysHeld.Contains(k); }
 		public static bool GetMouseButton(int b) { return s_mouse[b]; }
 		public static bool GetMouseButtonDown(int b) { return s_mouseDown[b]; }
 		public static bool GetMouseButtonUp(int b) { return s_mouseUp[b]; }
 		public static float GetAxis(string name) { return s_axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 	}
 
 	public enum KeyCode
