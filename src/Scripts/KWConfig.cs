@@ -86,57 +86,24 @@ public static class KWConfig
 		File.Move(tempPath, path, true);
 	}
 
-	public static int GetInteger(int groupHandle, int id, int defaultValue)
-	{
-		object value;
-		if(GetGroup(groupHandle).values.TryGetValue(id, out value) && value is int)
-			return (int)value;
-		return defaultValue;
-	}
+	public static int GetInteger(int groupHandle, int id, int defaultValue) { return Get(groupHandle, id, defaultValue); }
+	public static bool GetBoolean(int groupHandle, int id, bool defaultValue) { return Get(groupHandle, id, defaultValue); }
+	public static long GetInt64(int groupHandle, int id, long defaultValue) { return Get(groupHandle, id, defaultValue); }
+	public static string GetString(int groupHandle, int id, string defaultValue) { return Get(groupHandle, id, defaultValue); }
 
-	public static void SetInteger(int groupHandle, int id, int value)
-	{
-		GetGroup(groupHandle).values[id] = value;
-	}
-
-	public static bool GetBoolean(int groupHandle, int id, bool defaultValue)
-	{
-		object value;
-		if(GetGroup(groupHandle).values.TryGetValue(id, out value) && value is bool)
-			return (bool)value;
-		return defaultValue;
-	}
-
-	public static void SetBoolean(int groupHandle, int id, bool value)
-	{
-		GetGroup(groupHandle).values[id] = value;
-	}
-
-	public static long GetInt64(int groupHandle, int id, long defaultValue)
-	{
-		object value;
-		if(GetGroup(groupHandle).values.TryGetValue(id, out value) && value is long)
-			return (long)value;
-		return defaultValue;
-	}
-
-	public static void SetInt64(int groupHandle, int id, long value)
-	{
-		GetGroup(groupHandle).values[id] = value;
-	}
-
-	public static string GetString(int groupHandle, int id, string defaultValue)
-	{
-		object value;
-		if(GetGroup(groupHandle).values.TryGetValue(id, out value) && value is string)
-			return (string)value;
-		return defaultValue;
-	}
-
+	public static void SetInteger(int groupHandle, int id, int value) { GetGroup(groupHandle).values[id] = value; }
+	public static void SetBoolean(int groupHandle, int id, bool value) { GetGroup(groupHandle).values[id] = value; }
+	public static void SetInt64(int groupHandle, int id, long value) { GetGroup(groupHandle).values[id] = value; }
 	// null is stored as an empty string: the text file cannot tell them apart
-	public static void SetString(int groupHandle, int id, string value)
+	public static void SetString(int groupHandle, int id, string value) { GetGroup(groupHandle).values[id] = value == null ? string.Empty : value; }
+
+	// the stored value when it has the type asked for, else the caller's default
+	private static T Get<T>(int groupHandle, int id, T defaultValue)
 	{
-		GetGroup(groupHandle).values[id] = value == null ? string.Empty : value;
+		object value;
+		if(GetGroup(groupHandle).values.TryGetValue(id, out value) && value is T)
+			return (T)value;
+		return defaultValue;
 	}
 
 	// Always returns a new array of the given length: missing entries are 0,

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 
 namespace Solneno
@@ -26,19 +25,7 @@ namespace Solneno
 
 				if(typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
 				{
-					GameObject gameObject = new GameObject(typeof(T).Name);
-					// AddComponent<T> needs T : Component, which this class cannot state
-					MethodInfo addComponent = null;
-					foreach(MethodInfo method in typeof(GameObject).GetMethods())
-					{
-						if(method.Name == "AddComponent" && method.IsGenericMethodDefinition
-							&& method.GetParameters().Length == 0)
-						{
-							addComponent = method;
-							break;
-						}
-					}
-					s_instance = (T)addComponent.MakeGenericMethod(typeof(T)).Invoke(gameObject, null);
+					s_instance = (T)(object)new GameObject(typeof(T).Name).AddComponent(typeof(T));
 				}
 				else
 				{
