@@ -42,7 +42,6 @@ public static class Program
 		ReceiptServer.Start();
 		Scenes.Register();
 		MOGAController.Instance.Disconnect();
-		InputScript.Pad = Scenes.Pad;
 		if (scene != null) StandIn.LoadFirst(scene);
 	}
 
@@ -61,8 +60,6 @@ public class InputScript
 	readonly Dictionary<int, Touch> m_held = new Dictionary<int, Touch>();
 	readonly List<KeyValuePair<int, string[]>> m_generated = new List<KeyValuePair<int, string[]>>();
 	bool m_mouseHeld;
-	/// handlers for `pad ...` lines (the gamepad stand-in registers one)
-	public static Action<string[]> Pad;
 
 	public InputScript(IEnumerable<string> lines)
 	{
@@ -125,10 +122,7 @@ public class InputScript
 					case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[2], true)); break;
 					case "axis": Input.SetAxis(p[2] + (p.Length > 4 ? " " + p[3] : ""), F(p[p.Length - 1])); break;
 					case "accel": Input.acceleration = new Vector3(F(p[2]), F(p[3]), F(p[4])); break;
-					case "pad":
-						if (Pad != null) Pad(p);
-						else StandIn.Log("no gamepad in this host");
-						break;
+					case "pad": Scenes.Pad(p); break;
 					case "click": clicks.Add(p[2]); break;
 					case "app": StandIn.BeforeUpdate.Add(() => StandIn.ApplicationPause(p[2] == "pause")); break;
 					case "draws": draws = true; break;
@@ -171,6 +165,6 @@ public class InputScript
 	{
 		var pos = new Vector2(x, Screen.height - y);
 		Vector2 last = m_held.TryGetValue(id, out Touch prev) ? prev.position : pos;
-		touches[id] = new Touch { fingerId = id, phase = phase, position = pos, deltaPosition = pos - last, deltaTime = StandIn.FrameStep, tapCount = 1 };
+		touches[id] = new Touch { fingerId = id, phase = phase, position = pos, deltaPosition = pos - last, deltaTime = StandIn.FrameStep };
 	}
 }

@@ -7,7 +7,6 @@ public static partial class Scenes
 {
 	static void Play()
 	{
-		s_buttons.Clear();
 		// the turret: Player (bumps) > room (yaw) > aim (pitch) > camera looking along aim's -x
 		var player = Add<Player>("Player");
 		GameObject room = Child(player.gameObject, "room"), aim = Child(room, "aim");

@@ -6,15 +6,13 @@ public static partial class Scenes
 {
 	static void Select()
 	{
-		s_buttons.Clear();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		MainCamera();
 		Add<SelectScene>("SelectScene");
 	}
 
 	static void CreateKWFont()
 	{
-		s_buttons.Clear();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		MainCamera();
 		// Arial Bold at the size of the game's KWFontarialbd (44 pixels a line)
 		Add<CreateKWFont>("CreateKWFont").font = new Font("arialbd") { fontSize = 35 };
 	}

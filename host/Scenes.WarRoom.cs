@@ -6,8 +6,7 @@ public static partial class Scenes
 {
 	static void WarRoomLevel()
 	{
-		s_buttons.Clear();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		MainCamera();
 		Add<GlobalObject>("GlobalObject");
 		var room = Add<WarRoom>("WarRoom");
 		// each face: a renderer with a self-illuminated material, a lock cover, shadows behind

@@ -14,12 +14,12 @@ public static partial class Scenes
 	{
 		StandIn.Scenes.Clear();
 		s_buttons.Clear();
-		StandIn.RegisterScene("Loading", Loading);
-		StandIn.RegisterScene("Start", Start);
-		StandIn.RegisterScene("WarRoom", WarRoomLevel);
-		StandIn.RegisterScene("Play", Play);
-		StandIn.RegisterScene("Select", Select);
-		StandIn.RegisterScene("CreateKWFont", CreateKWFont);
+		Level("Loading", Loading);
+		Level("Start", Start);
+		Level("WarRoom", WarRoomLevel);
+		Level("Play", Play);
+		Level("Select", Select);
+		Level("CreateKWFont", CreateKWFont);
 	}
 
 	/// `pad KEY [down|up]`, `pad connect [pocket|pro]`, `pad disconnect`, `pad axis X|Y|Z|RZ VALUE`
@@ -45,15 +45,13 @@ public static partial class Scenes
 
 	static void Loading()
 	{
-		s_buttons.Clear();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		MainCamera();
 		new GameObject("GuiLoadingMain").AddComponent<GuiLoadingMain>();
 	}
 
 	static void Start()
 	{
-		s_buttons.Clear();
-		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		MainCamera();
 		Add<GlobalObject>("GlobalObject");
 		Add<UmengOldUser>("UmengOldUser");
 		var menu = Add<GuiMainMenu>("GuiMainMenu");
@@ -65,6 +63,9 @@ public static partial class Scenes
 	}
 
 	// ---- helpers ----
+	/// a level's builder; a new level starts with no scene buttons
+	static void Level(string name, Action build) { StandIn.RegisterScene(name, () => { s_buttons.Clear(); build(); }); }
+	static void MainCamera() { new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>(); }
 	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 	static GameObject Child(GameObject parent, string name)
 	{
