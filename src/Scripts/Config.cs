@@ -913,7 +913,8 @@ public class Config
             changePhoto.MakeCenterAsAnchor();
             changePhoto.localPosition = new Vector2(136, 184);
             changePhoto.action = SettingCallbackSelectUserPhoto;
-            settingPanel.AddWidget(changePhoto, 1);
+            if(Application.platform == RuntimePlatform.IPhonePlayer) //KWImagePicker picks only on iPhone
+                settingPanel.AddWidget(changePhoto, 1);
 
             
             KWButton closeButton = new KWButton(new Vector2(80, 80), imgSetBtnClose1, imgSetBtnClose2);
@@ -1286,6 +1287,8 @@ public class Config
 	
 	public bool UpgradeArmorLevel()
 	{
+		if(m_coins < armorPrice[m_armorLevel])
+			return false;
 		m_coins -= armorPrice[m_armorLevel];
 		m_armorLevel++;
 		
@@ -1299,6 +1302,8 @@ public class Config
 	}
 	public bool UpgradeMissileLoadLevel()
 	{
+		if(m_coins < missileLoadTimePrice[m_missileLoadLevel])
+			return false;
 		m_coins -= missileLoadTimePrice[m_missileLoadLevel];
 		m_missileLoadLevel++;
 		
@@ -1312,6 +1317,8 @@ public class Config
 	}
 	public bool UpgradeMissileSlots()
 	{
+		if(m_coins < missileStationPrice[m_missileSlots])
+			return false;
 		m_coins -= missileStationPrice[m_missileSlots];
 		m_missileSlots++;
 		
@@ -1325,6 +1332,8 @@ public class Config
 	}
 	public bool BuyOneToolBox()
 	{
+		if(m_coins < toolPrice)
+			return false;
 		m_coins -= toolPrice;
 		m_toolNumber++;
 		
@@ -1339,6 +1348,8 @@ public class Config
 	
 	public bool UpgradeToolSlots()
 	{
+		if(m_coins < toolStationPrice[m_toolSlots])
+			return false;
 		m_coins -= toolStationPrice[m_toolSlots];
 		m_toolSlots++;
 		
@@ -1353,6 +1364,8 @@ public class Config
 	
 	public bool ReleaseTopSecret()
 	{
+		if(m_coins < topSecretPrice)
+			return false;
 		m_coins -= topSecretPrice;
 		m_topSecretUnlocked = true;
 		m_gunTypesBought[spaceGunType] = 1;
@@ -1361,6 +1374,8 @@ public class Config
 
 	public bool BuyDoubleBounty()
 	{
+		if(m_coins < doubleBountyPrice)
+			return false;
 		m_coins -= doubleBountyPrice;
 		m_doubleBountyStartTime = DateTime.Now;
 		doubleBountyStarted = true;
@@ -1369,6 +1384,8 @@ public class Config
 
 	public bool BuyGun(int gunType)
 	{
+		if(m_coins < gunPrice[gunType])
+			return false;
 		m_coins -= gunPrice[gunType];
 		m_gunTypesBought[gunType] = 1;
 		
@@ -1383,6 +1400,8 @@ public class Config
 	
 	public bool UpgradeBulletDamageLevel(int gunType)
 	{
+		if(m_coins < bulletDamagePrice[gunType, m_bulletDamageLevels[gunType]])
+			return false;
 		m_coins -= bulletDamagePrice[gunType, m_bulletDamageLevels[gunType]];
 		m_bulletDamageLevels[gunType]++;
 		
@@ -1399,6 +1418,8 @@ public class Config
 	
 	public bool UpgradeGunCoolerLevel(int gunType)
 	{
+		if(m_coins < gunCoolerPrice[gunType, m_gunBarrelCoolerLevels[gunType]])
+			return false;
 		m_coins -= gunCoolerPrice[gunType, m_gunBarrelCoolerLevels[gunType]];
 		m_gunBarrelCoolerLevels[gunType]++;
 		
@@ -1415,6 +1436,8 @@ public class Config
 	
 	public bool UpgradeBulletSpeedLevel(int gunType)
 	{
+		if(m_coins < bulletSpeedPrice[gunType, m_bulletSpeedLevels[gunType]])
+			return false;
 		m_coins -= bulletSpeedPrice[gunType, m_bulletSpeedLevels[gunType]];
 		m_bulletSpeedLevels[gunType]++;
 		
@@ -1612,6 +1635,7 @@ public class Config
 			image = (Texture2D)Resources.Load("Image960/Achievement/成就-XX时间击落架数", typeof(Texture2D));
 			break;
         case MyAchievement.TimeKill2:
+        case MyAchievement.TimeKill3:
 			image = (Texture2D)Resources.Load("Image960/Achievement/成就-XX时间击落架数", typeof(Texture2D));
 			break;
         case MyAchievement.UseMissileTimes1:

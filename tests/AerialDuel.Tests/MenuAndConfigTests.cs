@@ -45,7 +45,8 @@ public class MenuAndConfigTests
 	[Fact]
 	public void SettingsAreChangedSavedAndLoadedOnTheNextStart()
 	{
-		var run = new Run("Start").Frames(3, "1 click btnSetting2");
+		var run = new Run("Start").Frames(3, "1 click btnSetting2", "3 draws");
+		Assert.False(run.Drawn("Image960/setting/change-1"));	// the photo picker is iPhone's
 		Config config = Config.GetInstance();
 		Assert.True(config.musicOn && config.soundOn && config.enemyHealthBarOn && !config.controlByAcceleration);
 		// the panel is centred on the 960x640 screen; placeholder art is 64x64

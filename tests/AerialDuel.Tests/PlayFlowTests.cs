@@ -188,6 +188,11 @@ public class PlayFlowTests
 		First.hp = 0;
 		run.Frames(3);
 		Assert.True(run.Logged("ReportProgress EndlessKill1 ") && run.Logged("ReportProgress TimeKill1 "));
+		// more kills within the window: TimeKill3's banner shows its image
+		Until(run, bannerGone, 120);
+		while (Base.timeKillList.Count < MySocial.GetInstance().timeKill3_Kills) Base.timeKillList.Add(Time.time);
+		run.Frames(3);
+		Assert.True(run.Logged("ReportProgress TimeKill3 ") && run.Drawn("Image960/Achievement/成就-XX时间击落架数"));
 		Until(run, () => run.Drawn("Image960/pause/game over"), 900);
 		Assert.True(run.Logged("ReportScore " + Base.levelScore + " to EndlessScore") && run.Logged("to TotalKilledEnemies"));
 		foreach (string a in new[] { "EndlessSurvive1", "EndlessKill1", "TimeKill1" })

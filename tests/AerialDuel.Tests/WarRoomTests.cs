@@ -197,6 +197,28 @@ public class WarRoomTests
 	}
 
 	[Fact]
+	public void ArmsWithTooFewCoinsOffersTheStoreAndChangesNothing()
+	{
+		var run = Room(c => { c.m_coins = 500; c.SaveConfig(); });
+		run.Frames(10, "1 tap 718 576", "5 tap 687 507", "10 draws");	// missile slots cost 2000
+		Assert.True(run.Drawn("Image960/MessageBox/yes-1"));
+		run.Frames(5, "1 tap 360 400", "5 draws");
+		Assert.True(run.Drawn("Image960/Equip/store-上"));
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.Equal(new[] { 500, 0 }, new[] { Config.GetInstance().m_coins, Config.GetInstance().m_missileSlots });
+	}
+
+	[Fact]
+	public void ANewPlayerSeesNoCoinsAndTheRankThatUnlocksEndlessScene1()
+	{
+		var run = Room(null, true);
+		Assert.Equal("0", Label("coinsNumber"));
+		Turn(run, 1);
+		run.Frames(5, "1 tap 480 576");
+		Assert.Equal("You must rank up to Second Lieutenant \nto unlock this scene.", Label("lockedSceneLabel"));
+	}
+
+	[Fact]
 	public void HelpTipsOpenAndCloseAndAFullGunUpgradeIsReportedOnce()
 	{
 		var run = Room(c => { c.m_coins = 10000; c.m_bulletDamageLevels[0] = 2; c.m_bulletSpeedLevels[0] = c.m_gunBarrelCoolerLevels[0] = 3; });
@@ -294,20 +316,21 @@ public class WarRoomTests
 	}
 
 	[Theory]
-	[InlineData(false, 9, 21)]	// missions 0-15 open, 16 locked
-	[InlineData(false, 10, 21)]	// every earth mission open
-	[InlineData(true, 1, 6)]	// scenes 0 and 1 open, 2 and 3 locked, 4 not shown
-	[InlineData(true, 5, 7)]	// scenes 0-3 open, 4 locked
-	public void AfterTheReleaseTheWallListsEachMissionOrSceneOnce(bool endless, int rank, int faces)
+	[InlineData(false, 9, 21, "Space Mission 2")]	// missions 0-15 open, 16 locked
+	[InlineData(false, 10, 21, "Space Mission 2")]	// every earth mission open
+	[InlineData(true, 1, 6, "WarroomBG/太空02_飞碟")]	// scenes 0 and 1 open, 2 and 3 locked, 4 not shown
+	[InlineData(true, 5, 7, "WarroomBG/太空02_飞碟")]	// scenes 0-3 open, 4 locked
+	public void AfterTheReleaseTheWallListsEachMissionOrSceneOnceInOrder(bool endless, int rank, int faces, string next)
 	{
 		var run = Room(c => { Rank(c, rank); c.m_coins = 20000; }, endless);
-		Turn(run, 1, Right);
+		Turn(run, 1, Right);	// the top secret face, past the first one
 		run.Frames(20, "1 tap 480 576", "5 tap 380 440", "10 tap 702 452", "15 tap 240 584");
 		Assert.True(Config.GetInstance().m_topSecretUnlocked);
-		string[] shown = Turn(run, faces + 1);
-		Assert.Equal(faces, shown.Take(faces).Distinct().Count());
-		Assert.Equal(shown[0], shown[faces]);
-		Assert.Contains(endless ? "WarroomBG/太空02_飞碟" : "Space Mission 4", shown);
+		string first = Front();
+		string[] left = Turn(run, faces), right = Turn(run, faces, Right);
+		Assert.Equal(next, left[0]);
+		Assert.Equal(faces, left.Distinct().Count());
+		Assert.Equal(new[] { first }.Concat(left.Take(faces - 1)), right.Reverse());
 		Assert.Empty(StandIn.Exceptions);
 	}
 

@@ -296,7 +296,7 @@ public class WarRoom : MonoBehaviour
     float equipDragPanelMoveSpeed;
     bool equipGotoTopSecret = false;
 
-    int totalCoins;
+    int totalCoins = -1; //no count yet: the first frame after the doors writes it, 0 included
     float scaleX;
     float scaleY;
     float scale;
@@ -817,6 +817,9 @@ public class WarRoom : MonoBehaviour
                 maxSelect++;
             }
         }
+        curSide = (curSelect + 1) % 6; //the wall shows curSelect under the new maxSelect, as Start turns it
+        curRotation = targetRotation = -curSelect * 60;
+        wall.rotation = initRotation * Quaternion.AngleAxis(curRotation, Vector3.up);
     }
 
     void OpenGunSelectPanel()
@@ -3455,6 +3458,9 @@ public class WarRoom : MonoBehaviour
         lockedScenePanel.visible = true;
         switch (scene)
         {
+            case 1:
+                lockedSceneLabel.text = "You must rank up to Second Lieutenant \nto unlock this scene.";
+                break;
             case 2:
                 lockedSceneLabel.text = "You must rank up to First Lieutenant \nto unlock this scene.";
                 break;
