@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using BigGustave;
 
 namespace UnityEngine
 {
@@ -55,9 +56,21 @@ namespace UnityEngine
 					SetPixel(destX + i, destY + j, c);
 				}
 		}
-		public byte[] EncodeToPNG() { return Png.Encode(this); }
-		public bool LoadImage(byte[] data) { return Png.Decode(data, this); }
-		internal Color32[] raw { get { return m_pixels; } set { m_pixels = value; } }
+		// the PNG's top row is the texture's last one
+		public byte[] EncodeToPNG()
+		{
+			var png = PngBuilder.Create(width, height, true);
+			for (int i = 0; i < m_pixels.Length; ++i) { Color32 c = m_pixels[i]; png.SetPixel(new Pixel(c.r, c.g, c.b, c.a, false), i % width, height - 1 - i / width); }
+			return png.Save();
+		}
+		public bool LoadImage(byte[] data)
+		{
+			Png png;
+			try { png = Png.Open(data); } catch (Exception) { return false; }
+			width = png.Width; height = png.Height; m_pixels = new Color32[width * height];
+			for (int i = 0; i < m_pixels.Length; ++i) { Pixel p = png.GetPixel(i % width, height - 1 - i / width); m_pixels[i] = new Color32(p.R, p.G, p.B, p.A); }
+			return true;
+		}
 	}
 
 	public partial class RenderTexture : Texture
