@@ -15,7 +15,7 @@ namespace UnityEngine
 	{
 		bool m_playing;
 		public bool isPlaying { get { return m_playing && enabled && gameObject.activeInHierarchy; } }
-		public void Play() { m_playing = true; StandIn.Log("audio play " + name); }
+		public void Play() { if (!enabled || !gameObject.activeInHierarchy) return; m_playing = true; StandIn.Log("audio play " + name); }
 		public void Stop() { if (m_playing) StandIn.Log("audio stop " + name); m_playing = false; }
 	}
 
