@@ -12,13 +12,13 @@ public class Enemy1 : Enemy {
 		PassThrough
 	}
 
-	private float turnRate = 60f;			//degrees per second
-	private float attackAngle = 20f;		//open fire when the player is inside this cone
-	private float breakDistance = 300f;		//break off the attack when this near
-	private float minTurnAngle = 30f;		//break turn when no turn angles are given
-	private float maxTurnAngle = 90f;
-	private float maxClimbRate = 0.3f;
-	private float waitingAngle = 20f;		//circle by aiming this far ahead
+	public float turnRate = 60f;			//degrees per second
+	public float attackAngle = 20f;			//open fire when the player is inside this cone
+	public float breakDistance = 300f;		//break off the attack when this near
+	public float minTurnAngle = 30f;		//break turn when no turn angles are given
+	public float maxTurnAngle = 90f;
+	public float maxClimbRate = 0.3f;
+	public float waitingAngle = 20f;		//circle by aiming this far ahead
 
 	private Enemy1_Status status;
 	private Quaternion nextRotation;
