@@ -80,10 +80,7 @@ public static class KWConfig
 		string folder = Path.GetDirectoryName(path);
 		if(!string.IsNullOrEmpty(folder))
 			Directory.CreateDirectory(folder);
-		// write a temporary file first so that a broken write leaves the old save intact
-		string tempPath = path + ".tmp";
-		File.WriteAllText(tempPath, text.ToString(), new UTF8Encoding(false));
-		File.Move(tempPath, path, true);
+		File.WriteAllText(path, text.ToString(), new UTF8Encoding(false));
 	}
 
 	public static int GetInteger(int groupHandle, int id, int defaultValue) { return Get(groupHandle, id, defaultValue); }
