@@ -39,8 +39,9 @@ public static partial class Scenes
 
 	public static void Click(string name)
 	{
-		if (s_buttons.TryGetValue(name, out Action a)) a();
-		else StandIn.Log("no button " + name + " in this scene");
+		if (!s_buttons.TryGetValue(name, out Action a)) StandIn.Log("no button " + name + " in this scene");
+		else if (!GameObject.Find(name)) StandIn.Log("button " + name + " is hidden");	// the button's object (Fill names it after the field) is inactive
+		else a();
 	}
 
 	static void Loading()

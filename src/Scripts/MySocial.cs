@@ -170,6 +170,12 @@ public class MySocial
 		SetDesc(MyAchievement.FullUpgradeGun2, "Fully upgrade the Middle Machine Gun");
 		SetDesc(MyAchievement.FullUpgradeGun3, "Fully upgrade the Heavy Machine Gun");
 		SetDesc(MyAchievement.FullUpgradeGun4, "Fully upgrade the Space Gun");
+
+		// nothing is reported or shown until the local user is signed in
+		Social.localUser.Authenticate(delegate(bool success)
+		{
+			Debug.Log("MySocial: local user " + (success ? "signed in" : "not signed in"));
+		});
 	}
 
 	public static MySocial GetInstance()

@@ -1,11 +1,23 @@
 // Stand-in for Unity's Social API (UnityEngine.Social: Game Center / Google Play Games).
 // Nobody is signed in: every report answers false, and each call is logged.
 using System;
+using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
 	public static class Social
 	{
+		public static ILocalUser localUser { get; } = new LocalUser();
+
+		class LocalUser : ILocalUser
+		{
+			public void Authenticate(Action<bool> callback)
+			{
+				Debug.Log("Social: Authenticate (not signed in)");
+				if (callback != null) callback(false);
+			}
+		}
+
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
 		{
 			Debug.Log("Social: ReportProgress " + achievementID + " " + progress + " (not signed in)");
@@ -27,5 +39,13 @@ namespace UnityEngine
 		{
 			Debug.Log("Social: ShowLeaderboardUI (not signed in)");
 		}
+	}
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+	public interface ILocalUser
+	{
+		void Authenticate(Action<bool> callback);
 	}
 }

@@ -43,6 +43,24 @@ public class MenuAndConfigTests
 	}
 
 	[Fact]
+	public void TheMenuTriesToSignInToTheSocialService()
+	{
+		var run = new Run("Start").Frames(2);
+		Assert.Single(run.Log, l => l.Contains("Social: Authenticate"));
+		Assert.True(run.Logged("MySocial: local user not signed in"));
+	}
+
+	[Fact]
+	public void MenuButtonsHiddenBySettingsCannotBeClicked()
+	{
+		var run = new Run("Start").Frames(5, "1 click btnSetting2", "3 click btnMission2");
+		Assert.True(run.Logged("button btnMission2 is hidden"));
+		Assert.False(run.Logged("LoadLevel WarRoom"));
+		run.Frames(6, "1 tap 790 110", "4 click btnMission2");
+		Assert.True(run.Logged("LoadLevel WarRoom"));
+	}
+
+	[Fact]
 	public void SettingsAreChangedSavedAndLoadedOnTheNextStart()
 	{
 		var run = new Run("Start").Frames(3, "1 click btnSetting2");

@@ -27,19 +27,20 @@ public class ToolsTests
 		Assert.Equal(1, c.m_level);
 		Assert.False(c.endlessMode);
 		Assert.Equal(1, c.m_scene);
-		// four guns: the arrow stops at gun 3
-		Assert.Equal(3, c.m_gunType);
-		Assert.True(run.Drawn("\"Gun Type(0~3): 3\""));
-		Assert.Equal(1, c.m_bulletSpeedLevels[3]);
-		Assert.Equal(1, c.m_bulletDamageLevels[3]);
-		Assert.Equal(1, c.m_gunBarrelCoolerLevels[3]);
+		// the arrow stops at the last earth gun, 2 (gun 3 is the space gun)
+		Assert.Equal(2, c.m_gunType);
+		Assert.True(run.Drawn("\"Gun Type(0~2): 2\""));
+		Assert.Equal(1, c.m_bulletSpeedLevels[2]);
+		Assert.Equal(1, c.m_bulletDamageLevels[2]);
+		Assert.Equal(1, c.m_gunBarrelCoolerLevels[2]);
 		Assert.Equal(1, c.m_armorLevel);
 		Assert.Equal(1, c.colorCorrection);
 
 		// Reset2 makes a save in mid-game, Reset a new one
 		run.Frames(3, "1 tap 860 590");
 		Assert.Equal(24000, c.m_coins);
-		Assert.Equal(0, c.m_bulletSpeedLevels[3] + c.m_armorLevel);
+		Assert.Equal(0, c.m_bulletSpeedLevels[2] + c.m_armorLevel);
+		Assert.True(run.Drawn("\"Bullet Speed(0~3): 0\"") && run.Drawn("\"Bullet Damage(0~3): 0\"") && run.Drawn("\"Cooler Level(0~3): 0\""));
 		run.Frames(3, "1 tap 860 490");
 		Assert.Equal(0, c.m_coins);
 		Assert.Equal(0, c.m_rank);
@@ -47,8 +48,29 @@ public class ToolsTests
 		run.Frames(3, "1 tap 400 560");
 		Assert.True(run.Logged("LoadLevel Play"));
 		run = new Run("Select", RuntimePlatform.Android, run.Data).Frames(16, "2 tap 100 590");
-		Assert.Equal(3, Config.GetInstance().m_gunType);
+		Assert.Equal(2, Config.GetInstance().m_gunType);
 		Assert.True(run.Logged("level Start loaded"));
+	}
+
+	[Fact]
+	public void SelectSceneTopSceneInEndlessAndTopGunOnMission1PlayAndFire()
+	{
+		// endless (level 0): the scene arrow stops at Config.endlessSceneInfo's last scene
+		var run = new Run("Select").Frames(26, Enumerable.Range(0, 8).Select(i => (2 + 3 * i) + " tap 380 100").ToArray());
+		Assert.Equal(6, Config.GetInstance().m_scene);
+		Assert.True(run.Drawn("\"Scene(0~6): 6\""));
+		StartAndFire(run);
+		// mission 1: the gun arrow stops at the last earth gun
+		run = new Run("Select").Frames(17, "2 tap 380 20", "5 tap 370 170", "8 tap 370 170", "11 tap 370 170", "14 tap 370 170");
+		Assert.Equal(2, Config.GetInstance().m_gunType);
+		StartAndFire(run);
+	}
+	static void StartAndFire(Run run)
+	{
+		run.Frames(80, "1 tap 400 560", "70 touch 1 began 800 500");
+		Assert.True(run.Logged("level Play loaded"));
+		Assert.True(Run.Find<Player>().gunHeat > 0);
+		Assert.Empty(StandIn.Exceptions);
 	}
 
 	[Fact]
@@ -200,11 +222,23 @@ public class ToolsTests
 		// a save from before version 1.2 has no version entry
 		string data = TempDir();
 		File.WriteAllText(Path.Combine(data, "AirShooter.store"), "1\tI\t0\n");
-		var run = new Run("Start", RuntimePlatform.Android, data).Frames(10);
+		var run = new Run("Start", RuntimePlatform.Android, data);
 		Assert.True(Config.GetInstance().isOldUser);
+		run.Frames(10);
 		Assert.True(run.Logged("umengEvent(OldUser)"));
 
 		run = new Run("Start").Frames(10);
 		Assert.False(run.Logged("OldUser"));
+	}
+
+	[Fact]
+	public void AnOldSaveIsReportedOnceALaunch()
+	{
+		string data = TempDir();
+		File.WriteAllText(Path.Combine(data, "AirShooter.store"), "1\tI\t0\n");
+		// to the war room and back: the main menu is built again
+		var run = new Run("Start", RuntimePlatform.Android, data).Frames(100, "10 click btnMission2", "60 tap 241 576");
+		Assert.Equal(2, run.Log.Count(l => l.Contains("level Start loaded")));
+		Assert.Single(run.Log, l => l.Contains("umengEvent(OldUser)"));
 	}
 }

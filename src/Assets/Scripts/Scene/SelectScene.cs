@@ -118,17 +118,17 @@ public class SelectScene : MonoBehaviour {
 		          "Level(0~2): " + curLevel);
 		y += 80;
 		GUI.Label(new Rect(x * fgScale, y * fgScale, w * fgScale, 100 * fgScale), 
-		          "Scene(1~7): " + curScene);
+		          "Scene(0~6): " + curScene);
 		y += 80;
 		GUI.Label(new Rect(x * fgScale, y * fgScale, w * fgScale, 100 * fgScale),
-		          "Gun Type(0~3): " + curGun);
+		          "Gun Type(0~2): " + curGun);
 		if (GUI.Button(new Rect((x + w) * fgScale, y * fgScale, 50 * fgScale, 50 * fgScale), imgBtnLeftArrow)) {
 			curGun = Mathf.Max(0, curGun - 1);
 			config.m_gunType = curGun;
 			RefreshGunParams();
 		}
 		if (GUI.Button(new Rect((x + w + 100) * fgScale, y * fgScale, 50 * fgScale, 50 * fgScale), imgBtnRightArrow)) {
-			curGun = Mathf.Min(config.maxGunTypes - 1, curGun + 1);
+			curGun = Mathf.Min(config.spaceGunType - 1, curGun + 1);
 			config.m_gunType = curGun;
 			RefreshGunParams();
 		}
@@ -201,12 +201,14 @@ public class SelectScene : MonoBehaviour {
 		                        btnWidth * fgScale, 
 		                        btnHeight * fgScale), "Reset")) {
 			config.ResetGameStatus();
+			RefreshGunParams();
 		}
 		if (GUI.Button(new Rect(Screen.width - btnWidth * fgScale, 
 		                        Screen.height - btnHeight*fgScale, 
 		                        btnWidth * fgScale, 
 		                        btnHeight * fgScale), "Reset2")) {
 			config.ResetGameStatus2();
+			RefreshGunParams();
 		}
 	}
 
@@ -240,11 +242,11 @@ public class SelectScene : MonoBehaviour {
 		}
 
 		if (btnSceneDown == widget) {
-			curScene = Mathf.Max(1, curScene - 1);
+			curScene = Mathf.Max(0, curScene - 1);
 			config.m_scene = curScene;
 		}
 		if (btnSceneUp == widget) {
-			curScene = Mathf.Min(7, curScene + 1);
+			curScene = Mathf.Min(config.endlessSceneInfo.Length - 1, curScene + 1);
 			config.m_scene = curScene;
 		}
 	}

@@ -17,6 +17,7 @@ public class UmengOldUser : MonoBehaviour {
 	
 	void SendOldUser(){
 		MyUmeng.LogEvent("OldUser");
+		config.isOldUser = false;	// once a launch: Config lives as long as the program
 	}
 	
 }
