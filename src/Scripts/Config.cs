@@ -131,6 +131,7 @@ public class Config
 	
 	private MySocial social;
 	private MOGASettingUI mogaSettingUI;
+	private MOGAGamePad mogaGamePad;
 	
 	#region Singleton
 	private static Config singleton;
@@ -952,14 +953,51 @@ public class Config
 	
 	private void GenerateFrame()
 	{
+		if(mogaSettingUI != null || !mogaGamePad.GetConnection())
+			return;
+		
+		mogaSettingUI = new MOGASettingUI();
+		mogaSettingUI.settingPanel = settingPanel;
+		
+		// sound and music on one row, the enemy health bar under them
+		Vector2 size = new Vector2(imgSetCheckboxOn.width + 20, imgSetCheckboxOn.height + 20);
+		mogaSettingUI.framePoss[0] = soundSwitch.localPosition + size / 2;
+		mogaSettingUI.framePoss[1] = musicSwitch.localPosition + size / 2;
+		mogaSettingUI.framePoss[2] = enemyHealthSwitch.localPosition + size / 2;
+		for(int i = 0; i < 3; i++)
+			mogaSettingUI.frameSizes[i] = size;
+		
+		mogaSettingUI.GenerateFrame();
 	}
     
     private void GamePadSettingAwake()
     {
+        mogaGamePad = MOGAGamePad.Instance;
     }
 
     public void GamePadSettingUpdate()
     {
+        mogaGamePad.Update();
+        GenerateFrame();
+        if(mogaSettingUI == null)
+            return;
+        
+        if(mogaGamePad.GetKey(MOGAKeyCode.A))
+        {
+            KWCheckbox checkbox = mogaSettingUI.frameCount == 0 ? soundSwitch : (mogaSettingUI.frameCount == 1 ? musicSwitch : enemyHealthSwitch);
+            checkbox.isChecked = !checkbox.isChecked;
+            checkbox.action(checkbox);
+        }
+        if(mogaGamePad.GetKey(MOGAKeyCode.B))
+            SettingCallbackClose(null);
+        if(mogaGamePad.GetKey(MOGAKeyCode.Left))
+            mogaSettingUI.MoveFrame(MOGAMove.Left);
+        if(mogaGamePad.GetKey(MOGAKeyCode.Right))
+            mogaSettingUI.MoveFrame(MOGAMove.Right);
+        if(mogaGamePad.GetKey(MOGAKeyCode.Up))
+            mogaSettingUI.MoveFrame(MOGAMove.Up);
+        if(mogaGamePad.GetKey(MOGAKeyCode.Down))
+            mogaSettingUI.MoveFrame(MOGAMove.Down);
     }
     #endregion
 	

@@ -45,11 +45,55 @@ public class GamePadTests
 		Assert.False(pad.GetConnection() || pad.GetKeyDown(MOGAKeyCode.A));
 	}
 
+	[Fact]
+	public void SettingsPanelIsWorkedByPadFromTheMenuAndThePause()
+	{
+		var run = new Run("Start").Frames(8, "1 pad connect pocket", "3 pad A", "5 pad Left", "7 pad A");
+		Config config = Config.GetInstance();
+		var frame = (MOGABaseUI)Run.Get(config, "mogaSettingUI");
+		Assert.True(config.soundOn);	// the A that opened the panel is not read by it
+		run.Frames(6, "1 pad Right", "3 pad Down", "5 pad A");
+		Assert.Equal(2, frame.frameCount);
+		Assert.False(config.enemyHealthBarOn);
+		run.Frames(4, "1 pad B", "3 pad Left");
+		Assert.Equal(3, ((MOGABaseUI)Field<GuiMainMenu>("mogaMainMenuUI")).frameCount);
+		new Run(null, RuntimePlatform.Android, run.Data);
+		Assert.False(Config.GetInstance().enemyHealthBarOn);
+
+		// from the pause panel: Settings, music off, B back to the panel, whose Resume works
+		run = PadMission().Frames(20, "1 pad Start", "3 pad Down", "5 pad Down", "7 pad A", "9 pad Right", "11 pad A", "13 pad B", "15 pad Up", "17 pad Up", "19 pad A");
+		Assert.False(Config.GetInstance().musicOn);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void APadConnectedInAnOpenWarRoomWorksItsWallArmsStoreAndStart()
+	{
+		var run = new Run("WarRoom").Frames(40);
+		run.Frames(30, "1 pad connect pocket", "3 pad Up", "5 pad Right");
+		Assert.Equal(1, (int)Field<WarRoom>("curSelect"));
+		run.Frames(30, "1 pad Left", "20 pad Down", "22 pad Right", "24 pad A", "26 pad X", "28 pad A");
+		Assert.True(run.Logged("purchaseProduct(") && run.Logged("not paid"));
+		run.Frames(50, "1 pad B", "3 pad B", "5 pad Start");
+		Assert.True(run.Logged("LoadLevel Play"));
+		Assert.Empty(StandIn.Exceptions);
+	}
+
+	[Fact]
+	public void APadConnectedDuringABattlePausesAndResumes()
+	{
+		var run = PadMission(false).Frames(6, "1 pad connect pocket", "3 pad Start", "6 draws");
+		Assert.True(Paused(run));
+		run.Frames(3, "1 pad A", "3 draws");
+		Assert.False(Paused(run));
+	}
+
 	/// `level` loaded on the save set up by `setup`, with a pad that the menus have seen connected
-	static Run Padded(string level, Action<Config> setup = null)
+	static Run Padded(string level, Action<Config> setup = null, bool connected = true)
 	{
 		var run = new Run(null);
-		MOGAController.Instance.Connect(0);
+		if (connected) MOGAController.Instance.Connect(0);
 		MOGAGamePad.Instance.Update();
 		setup?.Invoke(Config.GetInstance());
 		Application.LoadLevel(level);
@@ -113,9 +157,9 @@ public class GamePadTests
 		Assert.Empty(StandIn.Exceptions);
 	}
 
-	static Run PadMission()
+	static Run PadMission(bool connected = true)
 	{
-		var run = Padded("Play", c => { c.m_level = 1; c.endlessMode = false; });
+		var run = Padded("Play", c => { c.m_level = 1; c.endlessMode = false; }, connected);
 		Until(run, () => Find<EnemyBase>().EnemyList?.Count > 0, 300);
 		return run;
 	}

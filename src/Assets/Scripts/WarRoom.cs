@@ -3971,6 +3971,10 @@ public class WarRoom : MonoBehaviour
         {
             return;
         }
+        if (mogaMissionUI == null)
+        {
+            GenerateFrame(); //a pad connected after the panel was built
+        }
 
         if (isLockedTopSecretShow)
         {
@@ -4235,6 +4239,10 @@ public class WarRoom : MonoBehaviour
         {
             return;
         }
+        if (mogaEquipUI == null)
+        {
+            GenerateEquipFrame(); //a pad connected after the panel was built
+        }
 
         if (isCoinNotEnoughShow)
         {
@@ -4465,6 +4473,10 @@ public class WarRoom : MonoBehaviour
         if (!mogaGamePad.GetConnection())
         {
             return;
+        }
+        if (mogaStoreUI == null)
+        {
+            GenerateStoreFrame(); //a pad connected after the panel was built
         }
 
         if (mogaGamePad.GetKey(MOGAKeyCode.Up))

@@ -306,7 +306,7 @@ public class GuiMainMenu : MonoBehaviour
         }
 
         // 更新游戏手柄设置
-        if (isGamePadSettingUpdate)
+        else if (isGamePadSettingUpdate)
         {
             config.GamePadSettingUpdate();
         }
@@ -412,6 +412,7 @@ public class GuiMainMenu : MonoBehaviour
 	
         config.ShowSettingPanel(mainUI2D, buttonSound);
         isGamePadSettingUpdate = true;
+        isGamedPadMainMenuUpdate = false;
         btnSetting2.SetActive(false);
         btnMission2.SetActive(false);
         btnEndless2.SetActive(false);
@@ -434,6 +435,7 @@ public class GuiMainMenu : MonoBehaviour
     public void OnSettingPanelClosed()
     {
         isGamedPadMainMenuUpdate = true;
+        isGamePadSettingUpdate = false;
         ShowAd();
         btnSetting2.SetActive(true);
         btnMission2.SetActive(true);

@@ -3555,6 +3555,9 @@ public class PlayUI : MonoBehaviour
 	}
 	void GamePadPlayUpdate(){
 		mogaGamePad.Update();
+		if(mogaPause==null){
+			GamePadStart(); //a pad connected after Start
+		}
 		if(mogaGamePad.GetConnection() && mogaGamePad!=null){
 			if(playConnectionCount < 60){
 				playConnectionCount ++;
