@@ -1,15 +1,14 @@
 // Stand-in for Unity's Social API (UnityEngine.Social: Game Center / Google Play Games).
 // Nobody is signed in: every report answers false, and each call is logged.
 using System;
-using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
 	public static class Social
 	{
-		public static ILocalUser localUser { get; } = new LocalUser();
+		public static readonly LocalUser localUser = new LocalUser();
 
-		class LocalUser : ILocalUser
+		public class LocalUser
 		{
 			public void Authenticate(Action<bool> callback)
 			{
@@ -39,13 +38,5 @@ namespace UnityEngine
 		{
 			Debug.Log("Social: ShowLeaderboardUI (not signed in)");
 		}
-	}
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-	public interface ILocalUser
-	{
-		void Authenticate(Action<bool> callback);
 	}
 }
