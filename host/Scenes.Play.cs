@@ -145,7 +145,7 @@ public static partial class Scenes
 		var go = new GameObject(type.ToString());
 		var e = (Enemy)go.AddComponent(cls);
 		go.AddComponent<SphereCollider>().radius = radius;
-		go.AddComponent<AudioSource>().name = type + "Engine";
+		go.AddComponent<AudioSource>();	// the engine sound
 		e.enemyType = type;
 		e.radius = radius;
 		e.speed = 200f;

@@ -17,7 +17,7 @@ public class Control :MonoBehaviour
     {
     }
 
-    void FixedUpdate()
+    void Update()
     {
      
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.IO;
 
 public class CreateKWFont : MonoBehaviour
@@ -93,11 +94,18 @@ public class CreateKWFont : MonoBehaviour
 
             if (count == 3)
             {
-                tex.ReadPixels(new Rect(0, Screen.height - texHeight, texWidth, texHeight), 0, 0);
-                CreateFontTexture();
+                StartCoroutine(ReadFontTexture());
                 created = true;
             }
         }
+    }
+
+    // the frame buffer can be read once the frame is drawn
+    IEnumerator ReadFontTexture()
+    {
+        yield return new WaitForEndOfFrame();
+        tex.ReadPixels(new Rect(0, Screen.height - texHeight, texWidth, texHeight), 0, 0);
+        CreateFontTexture();
     }
 
     void CreateFontTexture()

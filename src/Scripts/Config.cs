@@ -677,7 +677,7 @@ public class Config
 	public readonly int[] gunPrice = {0, 4000, 50000, 0};
 	public readonly int[,] bulletDamagePrice = {{50, 100, 200}, {1000, 1800, 4000}, {10000, 18000, 40000}, {4000, 10000, 20000}};
 	public readonly int[,] bulletSpeedPrice = {{50, 100, 200}, {1000, 1800, 4000}, {10000, 18000, 40000}, {4000, 10000, 20000}};
-	public readonly int[,] gunCoolerPrice = {{50, 100, 200}, {1000, 1800, 400}, {10000, 18000, 40000}, {4000, 10000, 20000}};
+	public readonly int[,] gunCoolerPrice = {{50, 100, 200}, {1000, 1800, 4000}, {10000, 18000, 40000}, {4000, 10000, 20000}};
 
 	public readonly CoinPackageInfo[] coinPrice = 
 	{

@@ -48,6 +48,7 @@ namespace UnityEngine
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			Color32[] frame = GUI.s_frame;
+			if (frame == null) StandIn.Log("ReadPixels outside a drawing frame: nothing read");
 			for (int j = 0; j < (int)source.height; ++j)
 				for (int i = 0; i < (int)source.width; ++i)
 				{

@@ -134,7 +134,7 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		static readonly HashSet<string> s_logged = new HashSet<string>();
+		internal static readonly HashSet<string> s_logged = new HashSet<string>();
 		public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)

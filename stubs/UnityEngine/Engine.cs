@@ -37,6 +37,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
+			Graphics.s_logged.Clear();
 			LogLines.Clear(); Exceptions.Clear(); BeforeUpdate.Clear();
 			QuitRequested = false;
 			Application.Reset(dataPath);
@@ -241,6 +242,7 @@ namespace UnityEngine
 			}
 			GUI.EndFrame();
 			foreach (MonoBehaviour mb in Behaviours()) StepCoroutines(mb, true);
+			GUI.s_frame = null;	// the frame buffer can be read only while the frame is drawn
 			ProcessDestroys();
 			for (int i = s_destroyLater.Count - 1; i >= 0; --i)
 				if (s_destroyLater[i].Key <= Time.time) { DestroyNow(s_destroyLater[i].Value); s_destroyLater.RemoveAt(i); }

@@ -211,6 +211,11 @@ public class GamePadTests
 		run.Frames(4, "1 pad Up", "3 pad A");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Empty(StandIn.Exceptions);
+		// pulled again, it pauses once: Resume by touch plays on without the pad
+		run.Frames(45, "20 pad disconnect", "45 draws");
+		Assert.True(Paused(run));
+		run.Frames(30, "1 tap 479 154", "30 draws");
+		Assert.False(Paused(run));
 	}
 
 	[Fact]

@@ -119,6 +119,22 @@ public class PlaySceneTests
 	}
 
 	[Fact]
+	public void AHealthBarStraightAheadSitsInTheMiddleWhereverTheCameraIs()
+	{
+		var run = new Run(null);
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>().transform.position = new Vector3(100f, 50f, 0f);
+		var bar = new GameObject("healthBar").AddComponent<EnemyHealth>();
+		bar.background = new GameObject("background").transform;
+		bar.bar = new GameObject("bar").transform;
+		bar.bar.SetParent(bar.transform, false);
+		bar.transform.position = new Vector3(100f, 50f, 500f);
+		run.Frames(1);
+		bar.barVisible = true;
+		run.Frames(1);
+		Assert.Equal(new Vector3(0f, 0f, 10f), bar.bar.localPosition);
+	}
+
+	[Fact]
 	public void PlanesAndUfosShootThePlayerAndTheScreenFlashesRed()
 	{
 		var run = Mission(1);

@@ -105,8 +105,7 @@ public class ToolsTests
 	{
 		foreach (RuntimePlatform p in new[] { RuntimePlatform.Android, RuntimePlatform.WindowsPlayer })
 		{
-			var run = new Run(null, p);
-			Time.fixedDeltaTime = StandIn.FrameStep;	// one FixedUpdate a frame
+			var run = new Run(null, p);	// the default fixed step is not a frame's
 			var control = new GameObject("Control").AddComponent<Control>();
 			control.room = new GameObject("room").transform;
 			control.aim = new GameObject("aim").transform;
@@ -134,6 +133,32 @@ public class ToolsTests
 		run.Frames(16);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.02f, Time.fixedDeltaTime);
+		// two seconds: three quarters of the way back after a second and a half
+		TimeManager.Instance().Slow(0.2f, 2f);
+		run.Frames(45);
+		Assert.Equal(0.8f, Time.timeScale, 3);
+	}
+
+	[Fact]
+	public void BloomFillsAFineLookupTableSurvivesAReEnableAndPassesThePictureOnWhenIdle()
+	{
+		var run = new Run(null);
+		var bloom = new GameObject("cam").AddComponent<Camera>().gameObject.AddComponent<BloomEffect>();
+		bloom.bloomEffectEnabled = true;
+		bloom.curveResolution = 512;
+		bloom.redChannel = bloom.greenChannel = bloom.blueChannel = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		run.Frames(2);
+		Assert.Equal(400f / 512f, ((Texture2D)Run.Get(bloom, "_rgbChannelTex")).GetPixel(400, 0).r, 2);
+		// switched off and on again: its material was released and is made again
+		bloom.enabled = false;
+		run.Frames(1);
+		bloom.enabled = true;
+		run.Frames(2);
+		Assert.Empty(StandIn.Exceptions);
+		// with no effect on, the picture is copied through
+		bloom.bloomEffectEnabled = false;
+		run.Frames(1);
+		Assert.True(run.Logged("Graphics.Blit copy pass -1"));
 	}
 
 	[Fact]

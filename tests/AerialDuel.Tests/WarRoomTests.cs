@@ -163,7 +163,7 @@ public class WarRoomTests
 	[Fact]
 	public void ArmsPanelUpgradesAndBuysForCoinsAndSaves()
 	{
-		var run = Room(c => { c.m_coins = 100000; c.m_gunTypeUnlocked = 1; });
+		var run = Room(c => { c.m_coins = 100000; c.m_gunTypeUnlocked = 1; c.m_gunBarrelCoolerLevels[1] = 2; });
 		Config cf = Config.GetInstance();
 		// armor, missile load time, missile slots; then the repair tool and its slots
 		run.Frames(20, "1 tap 718 576", "5 tap 687 207", "10 tap 687 372", "15 tap 687 507");
@@ -185,6 +185,7 @@ public class WarRoomTests
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { cf.m_bulletDamageLevels[0], cf.m_bulletSpeedLevels[0], cf.m_gunBarrelCoolerLevels[0] });
 		Assert.Equal(1, cf.m_gunTypesBought[1]);
 		Assert.True(((KWButton[])Field("gunBulletDamageLevelUpgrade"))[1].enable);
+		Assert.Equal("4000", ((KWLabel[])Field("gunCoolerLevelUpgradeCoins"))[1].text);	// its third cooler, as its third damage and speed
 		Assert.Equal(86850, cf.m_coins);
 
 		new Run(null, RuntimePlatform.Android, run.Data);

@@ -71,10 +71,16 @@ public class BloomEffect : MonoBehaviour {
 			DestroyImmediate(apply);
 			apply = null;
 		}
+		if (_rgbChannelTex) {
+			DestroyImmediate(_rgbChannelTex);
+			_rgbChannelTex = null;
+		}
 	}
 	
 	
 	void OnRenderImage (RenderTexture source, RenderTexture destination) {
+		CreateMaterials ();
+		UpdateParameters ();
 		RenderTexture cur = null;
 		RenderTexture bloomResult = null;
 		RenderTexture glassResult = null;
@@ -154,7 +160,9 @@ public class BloomEffect : MonoBehaviour {
 			RenderTexture.ReleaseTemporary (t3);
 		} else if (colorCorrectionEnabled) {
 			Graphics.Blit (glassResult, destination, apply, 5);
-		} 
+		} else if (!glassCam) {
+			Graphics.Blit (source, destination);
+		}
 				
 		if(glassResult != source){
 			RenderTexture.ReleaseTemporary (glassResult);
@@ -174,7 +182,7 @@ public class BloomEffect : MonoBehaviour {
             Vector3 p = Vector3.zero;
             float range = (float)curveResolution;
             float invRange = 1.0f / range;
-            float step = 1.0f/256.0f;
+            float step = Mathf.Min(1.0f/256.0f, invRange);
             float stepx = 0.0f;
             int I = 0;
             for (float time = 0.0f; time <= 1.0f; time += step)

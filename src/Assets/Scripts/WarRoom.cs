@@ -1887,6 +1887,7 @@ public class WarRoom : MonoBehaviour
         if (numUpgradeableItems > 0)
         {
             upgradeableItems.text = numUpgradeableItems.ToString();
+            upgradeableItemPanel.visible = true;
         }
         else
         {
@@ -3142,6 +3143,8 @@ public class WarRoom : MonoBehaviour
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
+
+                sideCover[side].SetActive(false);
             }
             else
             {
@@ -3169,6 +3172,8 @@ public class WarRoom : MonoBehaviour
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
+
+                sideCover[side].SetActive(false);
             }
             else
             {

@@ -60,7 +60,7 @@ public class EnemyHealth : MonoBehaviour {
         {
 			Vector3 localPosInCameraCoord = transform.position - Camera.main.transform.position;
 			transform.rotation = Camera.main.transform.rotation * Quaternion.AngleAxis(-90.0f, Vector3.forward) * Quaternion.AngleAxis(180.0f, Vector3.up);
-			Vector3 viewPos = Camera.main.WorldToViewportPoint(localPosInCameraCoord) - new Vector3(0.5f,0.5f,0);
+			Vector3 viewPos = Camera.main.WorldToViewportPoint(transform.position) - new Vector3(0.5f,0.5f,0);
 			float distance = localPosInCameraCoord.magnitude;
 			float planeSizeInDist1 = 2 * distance * Mathf.Tan(horiAngleByCamera * Mathf.Deg2Rad) * sizeRatio;
 			transform.localScale = new Vector3(planeSizeInDist1, planeSizeInDist1, 1);		//设置在屏幕上的血条的缩放大小

@@ -99,7 +99,7 @@ public class KWJoystick : KWWidget
 								m_control.y = 2 * dp.y / rectSize.y;
 							}
 						} else 
-						if (touch.phase == TouchPhase.Ended) {
+						if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 							m_touched = false;
 							m_control = Vector2.zero;
 						}

@@ -49,12 +49,18 @@ public class KWLabel : KWWidget
 	
 	public TextAlignment alignment {
 		get { return m_alignment; }
-		set { m_alignment = value; }
+		set {
+			m_alignment = value;
+			if (m_createLabelTexture) RefreshTexture();
+		}
 	}
 	
 	public bool wrap {
 		get { return m_wrap; }
-		set { m_wrap = value; }
+		set {
+			m_wrap = value;
+			if (m_createLabelTexture) RefreshTexture();
+		}
 	}
 	
 	public string text {

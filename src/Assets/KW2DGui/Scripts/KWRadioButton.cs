@@ -37,6 +37,7 @@ public class KWRadioButton : KWWidget
 		    			m_touched = true;
 						if (rbGroup != null) rbGroup.RadioButtonTouched(this);
 						if (action != null) action(this);
+						break;
 		    		}
 		    	}
 			}

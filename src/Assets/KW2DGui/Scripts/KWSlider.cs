@@ -100,7 +100,7 @@ public class KWSlider : KWWidget
 						    		if (action != null) action(this);
 					    		}
 		    				} else
-		    				if (touch.phase == TouchPhase.Ended) {
+		    				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 		    					m_touched = false;
 		    				}
 		    			}

@@ -34,7 +34,7 @@ public class TimeManager : MonoBehaviour {
 				Time.timeScale = 1f;
 				Time.fixedDeltaTime = defaultFixedDeltaTime;
 			}else{
-				float tmpRate = Mathf.Lerp(slowRate, 1f, (curve.Evaluate(Time.realtimeSinceStartup - beginSlowTime))/(slowTime - beginSlowTime));
+				float tmpRate = Mathf.Lerp(slowRate, 1f, curve.Evaluate((Time.realtimeSinceStartup - beginSlowTime)/(slowTime - beginSlowTime)));
 				Time.timeScale = tmpRate;
 				Time.fixedDeltaTime = defaultFixedDeltaTime * tmpRate;
 			}

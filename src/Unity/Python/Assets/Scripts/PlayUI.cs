@@ -169,6 +169,8 @@ public class PlayUI : MonoBehaviour
 	Texture imgRankupRankIconBG;
 	KWPopupPanel rankupPanel;
 	KWLabel rankupText;
+	KWSprite rankupIcon;
+	KWSprite rankupTitleText;
 	KWLabel rankupUnlock1;
 	KWLabel rankupUnlock2;
 	KWButton rankupOK;
@@ -1210,7 +1212,7 @@ public class PlayUI : MonoBehaviour
 				{
 					foreach(KWTouch touch in KWGui2D.touches) 
 					{
-						if(fireFingerId == touch.fingerId && touch.phase == TouchPhase.Ended)
+						if(fireFingerId == touch.fingerId && (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled))
 						{
 							gunFiring = false;
 							break;
@@ -2098,7 +2100,7 @@ public class PlayUI : MonoBehaviour
 						TouchPadControl(touch.position - lastTouchControlValue);
 						lastTouchControlValue = touch.position;
 					}
-					else if(touch.phase == TouchPhase.Ended)
+					else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 					{
 						TouchPadControl(touch.position - lastTouchControlValue);
 						touchControlBegin = false;
@@ -2704,6 +2706,7 @@ public class PlayUI : MonoBehaviour
 			icon.localScaleY = 1.2f;
 			icon.localPosition = new Vector2(-170, -100);
 			rankupPanel.AddWidget(icon, 2);
+			rankupIcon = icon;
 			
 			KWSprite titleText = new KWSprite(config.GetRankTitleImage(config.m_rank));
 			titleText.MakeCenterAsAnchor();
@@ -2711,6 +2714,7 @@ public class PlayUI : MonoBehaviour
 			titleText.localScaleY = 1.2f;
 			titleText.localPosition = new Vector2(0, -100);
 			rankupPanel.AddWidget(titleText, 2);
+			rankupTitleText = titleText;
 			
 			rankupText = new KWLabel(700, 150, fontWhite);
 			rankupText.localScaleX = 0.7f;
@@ -2725,6 +2729,8 @@ public class PlayUI : MonoBehaviour
 			rankupPanel.AddWidget(rankupOK, 2);
 		}
 		
+		rankupIcon.SetImage(config.GetRankIconImage(config.m_rank));	// the panel is kept for a later rank-up
+		rankupTitleText.SetImage(config.GetRankTitleImage(config.m_rank));
 		rankupText.text = config.rankupText[config.m_rank];
 		rankupPanel.visible = true;
 		
@@ -3568,6 +3574,7 @@ public class PlayUI : MonoBehaviour
 			}
 			if(playConnectionCount >= 12 && palyUnconnectionCount >= 12){
 				CallBack(btnPause);
+				playConnectionCount = palyUnconnectionCount = 0;	// pause once for a disconnect
 			}
 			return;
 		}
@@ -3575,7 +3582,9 @@ public class PlayUI : MonoBehaviour
 			CallBack(btnPause);
 		}
 		
-		gunFiring = false;
+		if(KWGui2D.touchCount == 0 || mogaGamePad.GetKeyUp(MOGAKeyCode.A) || mogaGamePad.GetKeyUp(MOGAKeyCode.R1) || mogaGamePad.GetKeyUp(MOGAKeyCode.R2)){
+			gunFiring = false;	// else a finger on the shooting area may be firing
+		}
 		if(mogaGamePad.GetKeyDown(MOGAKeyCode.A) || mogaGamePad.GetKeyDown(MOGAKeyCode.R1) || mogaGamePad.GetKeyDown(MOGAKeyCode.R2) ){
 			gunFiring = true;
 		}
