@@ -47,23 +47,23 @@ public class KWFont
 	/// copy a char pixels into a array
 	public int WriteChar(Color32[] dest, int x, int y, int maxWidth, int maxHeight, char c)
 	{
-		if(x < maxWidth && x > -asciiMap[(int)c].m_width && y < maxHeight)
+		if(x < maxWidth && x > -asciiMap[c].m_width && y < maxHeight)
 		{
 			int skipX = Mathf.Max(-x, 0);
 			int actuallyheight = Mathf.Min(m_height, maxHeight - y);
-			int actuallywidth = Mathf.Min((int)asciiMap[(int)c].m_width, (int)maxWidth - x);
+			int actuallywidth = Mathf.Min(asciiMap[c].m_width, maxWidth - x);
 			
 			for(int i = skipX; i < actuallywidth; ++i)
 			{
 				for(int j = 0; j < actuallyheight; ++j)
 	     		{
 					dest[(maxHeight - j - y - 1) * maxWidth + i + x] 
-						=  cache[(textHeight - j - asciiMap[(int)c].m_y -1) * textWidth 
-					             	+ i + asciiMap[(int)c].m_x];
+						=  cache[(textHeight - j - asciiMap[c].m_y -1) * textWidth 
+					             	+ i + asciiMap[c].m_x];
 				}
 			} 
 		}
-		return (int)asciiMap[(int)c].m_width;
+		return asciiMap[c].m_width;
 	}
 	
 	
@@ -74,19 +74,19 @@ public class KWFont
 		int x, int y, /*x, y is position offset and begin from top left corner*/
 		int maxWidth, int maxHeight)/*the size of Texture2D*/
 	{
-		if(x < maxWidth && x > -asciiMap[(int)c].m_width && y < maxHeight)
+		if(x < maxWidth && x > -asciiMap[c].m_width && y < maxHeight)
 		{
 			int skipX = Mathf.Max(-x, 0);
 			int actuallyheight = Mathf.Min(m_height, maxHeight - y);
-			int actuallywidth = Mathf.Min((int)asciiMap[(int)c].m_width, (int)maxWidth - x) - skipX;
+			int actuallywidth = Mathf.Min(asciiMap[c].m_width, maxWidth - x) - skipX;
 			
 			Rect pos = new Rect(dest.x + x * scaleX, dest.y + y * scaleY, actuallywidth * scaleX, actuallyheight * scaleY);
-			Rect tex = new Rect((asciiMap[(int)c].m_x + skipX) / (float)textWidth, 
-				1 - (float)(asciiMap[(int)c].m_y + actuallyheight) / textHeight,
+			Rect tex = new Rect((asciiMap[c].m_x + skipX) / (float)textWidth, 
+				1 - (float)(asciiMap[c].m_y + actuallyheight) / textHeight,
 				(float)actuallywidth / textWidth, (float)actuallyheight / textHeight);
 			GUI.DrawTextureWithTexCoords(pos, m_fontTexture, tex);
 		}
-		return (int)asciiMap[(int)c].m_width;
+		return asciiMap[c].m_width;
 	}
 	
 	
@@ -98,11 +98,11 @@ public class KWFont
 		int len = 0;
 		for(int i = 0; i < str.Length; ++i)
 		{
-			if(len + asciiMap[(int)str[i]].m_width > width) return num;
+			if(len + asciiMap[str[i]].m_width > width) return num;
 			else
 			{
 				num++;
-				len += asciiMap[(int)str[i]].m_width;
+				len += asciiMap[str[i]].m_width;
 			}
 		}
 		return num;
@@ -115,7 +115,7 @@ public class KWFont
 		int len = 0;
 		for(int i = 0; i < str.Length; ++i)
 		{
-			len += asciiMap[(int)str[i]].m_width;
+			len += asciiMap[str[i]].m_width;
 		}
 		return len;
 	}

@@ -843,7 +843,7 @@ public class Config
         {
             float scaleFactor = Mathf.Min((float)Screen.width / 960, (float)Screen.height / 640);
             settingPanel = new KWPopupPanel();
-            settingPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            settingPanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             settingPanel.localScaleX = scaleFactor;
             settingPanel.localScaleY = scaleFactor;
             

@@ -193,7 +193,7 @@ namespace UnityEngine
 			{
 				if (mb.m_destroyed || !mb.m_enabled || !mb.gameObject.activeInHierarchy) continue;
 				if (needStarted && !mb.m_started) continue;
-				Call(mb, name, (object[])null);
+				Call(mb, name, null);
 			}
 		}
 
@@ -206,7 +206,7 @@ namespace UnityEngine
 			{
 				if (mb.m_started || mb.m_destroyed || !mb.m_enabled || !mb.gameObject.activeInHierarchy) continue;
 				mb.m_started = true;
-				Call(mb, "Start", (object[])null);
+				Call(mb, "Start", null);
 			}
 			s_fixedAcc += Time.deltaTime;
 			int steps = 0;
@@ -238,7 +238,7 @@ namespace UnityEngine
 				if (!mb.m_started || mb.m_destroyed || !mb.m_enabled || !mb.gameObject.activeInHierarchy) continue;
 				if (!Has(mb, "OnGUI")) continue;
 				GUI.BeginOnGUI();
-				Call(mb, "OnGUI", (object[])null);
+				Call(mb, "OnGUI", null);
 			}
 			GUI.EndFrame();
 			foreach (MonoBehaviour mb in Behaviours()) StepCoroutines(mb, true);
@@ -267,7 +267,7 @@ namespace UnityEngine
 				{
 					if (p.Key > Time.time || mb.m_destroyed) continue;
 					mb.m_invokes.Remove(p);
-					Call(mb, p.Value, (object[])null);
+					Call(mb, p.Value, null);
 				}
 			}
 		}

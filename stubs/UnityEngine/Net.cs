@@ -27,7 +27,7 @@ namespace UnityEngine
 		public bool isDone { get { return m_task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
+		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;

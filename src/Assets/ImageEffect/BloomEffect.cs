@@ -178,9 +178,9 @@ public class BloomEffect : MonoBehaviour {
 	void UpdateParameters () 
 	{		
         // these evaluate the horribly performing animation curves into a lut texture
-        if (updateTextures && (object)redChannel != null && (object)greenChannel != null && (object)blueChannel != null) {
+        if (updateTextures && redChannel != null && greenChannel != null && blueChannel != null) {
             Vector3 p = Vector3.zero;
-            float range = (float)curveResolution;
+            float range = curveResolution;
             float invRange = 1.0f / range;
             float step = Mathf.Min(1.0f/256.0f, invRange);
             float stepx = 0.0f;

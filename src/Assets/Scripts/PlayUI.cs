@@ -2283,7 +2283,7 @@ public class PlayUI : MonoBehaviour
 		{
 			newPitch += accelPitches[i];
 		}
-		newPitch /= (float)curPitchIndex;
+		newPitch /= curPitchIndex;
 		
 		pitch = Mathf.Clamp(newPitch, pitchLimit.x, pitchLimit.y);
 		aim.localRotation = Quaternion.AngleAxis(pitch, Vector3.forward);

@@ -382,8 +382,8 @@ public class WarRoom : MonoBehaviour
         }
 
 
-        scaleX = ((float)Screen.width) / 960.0f;
-        scaleY = ((float)Screen.height) / 640.0f;
+        scaleX = Screen.width / 960.0f;
+        scaleY = Screen.height / 640.0f;
         scale = Mathf.Min(scaleX, scaleY);
         config = Config.GetInstance();
         config.InitSocialSystem();
@@ -494,8 +494,8 @@ public class WarRoom : MonoBehaviour
         gui2D = new KWGui2D();
 
         doorPanel = new KWPopupPanel();
-        doorPanel.localScaleX = (float)Screen.width / 1024.0f;
-        doorPanel.localScaleY = (float)Screen.height / 768.0f;
+        doorPanel.localScaleX = Screen.width / 1024.0f;
+        doorPanel.localScaleY = Screen.height / 768.0f;
         gui2D.AddWidget(doorPanel, 100);
 
         doorLeft = new KWSprite(imgDoorLeft);
@@ -520,9 +520,9 @@ public class WarRoom : MonoBehaviour
         topLeftPanel.AddWidget(tempSprite, 1);
 
         btnAchieve = new KWButton(
-            (Texture)null,
+            null,
             imgBtnAchieve2,
-            (Texture)null);
+            null);
         btnAchieve.MakeCenterAsAnchor();
         btnAchieve.localPosition = new Vector2(112.0f, 72.0f);
         btnAchieve.action = CallBack;
@@ -530,9 +530,9 @@ public class WarRoom : MonoBehaviour
         topLeftPanel.AddWidget(btnAchieve, 2);
 
         btnLeader = new KWButton(
-            (Texture)null,
+            null,
             imgBtnLeader2,
-            (Texture)null);
+            null);
         btnLeader.MakeCenterAsAnchor();
         btnLeader.localPosition = new Vector2(232.0f, 72.0f);
         btnLeader.action = CallBack;
@@ -569,7 +569,7 @@ public class WarRoom : MonoBehaviour
         topPanel.AddWidget(xpProgress, 1);
         if (config.m_rank < config.maxRanks)
         {
-            xpProgress.progress = ((float)config.m_experience) / ((float)config.rankUpExp[config.m_rank]);
+            xpProgress.progress = config.m_experience / ((float)config.rankUpExp[config.m_rank]);
             xpNumber.text = config.m_experience.ToString() + "/" + config.rankUpExp[config.m_rank].ToString();
         }
         else
@@ -708,7 +708,7 @@ public class WarRoom : MonoBehaviour
         btnMenu = new KWButton(
             imgBtnMenu1,
             imgBtnMenu2,
-            (Texture)null);
+            null);
         btnMenu.MakeCenterAsAnchor();
         btnMenu.localPosition = new Vector2(-298.0f, -80.0f);
         btnMenu.action = CallBack;
@@ -718,7 +718,7 @@ public class WarRoom : MonoBehaviour
         btnEquip = new KWButton(
             imgBtnEquip1,
             imgBtnEquip2,
-            (Texture)null);
+            null);
         btnEquip.MakeCenterAsAnchor();
         btnEquip.localPosition = new Vector2(298.0f, -80.0f);
         btnEquip.action = CallBack;
@@ -755,7 +755,7 @@ public class WarRoom : MonoBehaviour
         btnStart = new KWButton(
             imgBtnStart1,
             imgBtnStart2,
-            (Texture)null);
+            null);
         btnStart.MakeCenterAsAnchor();
         btnStart.localPosition = new Vector2(0.0f, -80.0f);
         btnStart.action = CallBack;
@@ -837,7 +837,7 @@ public class WarRoom : MonoBehaviour
             if (config.m_gunTypesBought[i] == 1)
             {
                 gunSelPanel[i].visible = true;
-                float targetY = gunSelectPanelStartY + ((int)numGunOpened) * imgGunBGMiddle.height;
+                float targetY = gunSelectPanelStartY + numGunOpened * imgGunBGMiddle.height;
                 float tempX = gunSelPanel[i].localPosition.x;
                 float tempY = gunSelPanel[i].localPosition.y + Time.deltaTime * numGunOpened * imgGunBGMiddle.height / gunSelectPanelOpenTime;
 
@@ -934,13 +934,13 @@ public class WarRoom : MonoBehaviour
             equipPanel.AddWidget(equipLeftBoard, 1);
 
             equipRightBoard = new KWSprite(imgEquipLeftBoard);
-            equipRightBoard.localPosition = new Vector2((float)Screen.width, 0.0f);
+            equipRightBoard.localPosition = new Vector2(Screen.width, 0.0f);
             equipRightBoard.localScaleX = -scaleX * 1.25f;
             equipRightBoard.localScaleY = scaleY * 1.25f;
             equipPanel.AddWidget(equipRightBoard, 1);
 
             equipCoinsPanel = new KWPanel();
-            equipCoinsPanel.localPosition = new Vector2((float)Screen.width, 0.0f);
+            equipCoinsPanel.localPosition = new Vector2(Screen.width, 0.0f);
             equipCoinsPanel.localScaleX = scale;
             equipCoinsPanel.localScaleY = scale;
             equipPanel.AddWidget(equipCoinsPanel, 3);
@@ -956,7 +956,7 @@ public class WarRoom : MonoBehaviour
             equipCoinsPanel.AddWidget(equipTotalCoins, 2);
 
             equipBottomPanel = new KWPanel();
-            equipBottomPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)Screen.height);
+            equipBottomPanel.localPosition = new Vector2(Screen.width / 2, Screen.height);
             equipBottomPanel.localScaleX = 0.8f * scale;
             equipBottomPanel.localScaleY = 0.8f * scale;
             equipPanel.AddWidget(equipBottomPanel, 3);
@@ -983,7 +983,7 @@ public class WarRoom : MonoBehaviour
 
             equipDragPanelY = 0.0f;
             equipDragPanel = new KWPanel();
-            equipDragPanel.localPosition = new Vector2((float)(Screen.width / 2), 0.0f);
+            equipDragPanel.localPosition = new Vector2(Screen.width / 2, 0.0f);
             equipDragPanel.localScaleX = scaleX;
             equipDragPanel.localScaleY = scaleX;
             equipPanel.AddWidget(equipDragPanel, 2);
@@ -1006,7 +1006,7 @@ public class WarRoom : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 armorLevel[i] = new KWSprite(imgEquipUpgradedBar);
-                armorLevel[i].localPosition = new Vector2((float)(-90 + i * commonUpgradeItemInterval), 200.0f);
+                armorLevel[i].localPosition = new Vector2(-90 + i * commonUpgradeItemInterval, 200.0f);
                 armorLevel[i].visible = false;
                 equipCommPanel.AddWidget(armorLevel[i], 2);
             }
@@ -1044,7 +1044,7 @@ public class WarRoom : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 missileLoadingTimeLevel[i] = new KWSprite(imgEquipUpgradedBar);
-                missileLoadingTimeLevel[i].localPosition = new Vector2((float)(-90 + i * commonUpgradeItemInterval), 368.0f);
+                missileLoadingTimeLevel[i].localPosition = new Vector2(-90 + i * commonUpgradeItemInterval, 368.0f);
                 missileLoadingTimeLevel[i].visible = false;
                 equipCommPanel.AddWidget(missileLoadingTimeLevel[i], 2);
             }
@@ -1083,7 +1083,7 @@ public class WarRoom : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 missileStationLevel[i] = new KWSprite(imgEquipUpgradedBar);
-                missileStationLevel[i].localPosition = new Vector2((float)(-88 + i * commonUpgradeItemInterval), 503.0f);
+                missileStationLevel[i].localPosition = new Vector2(-88 + i * commonUpgradeItemInterval, 503.0f);
                 missileStationLevel[i].visible = false;
                 equipCommPanel.AddWidget(missileStationLevel[i], 2);
             }
@@ -1157,7 +1157,7 @@ public class WarRoom : MonoBehaviour
             for (int i = 0; i < 3; i++)
             {
                 toolboxStationLevel[i] = new KWSprite(imgEquipUpgradedBar);
-                toolboxStationLevel[i].localPosition = new Vector2((float)(-90 + i * commonUpgradeItemInterval), 810.0f);
+                toolboxStationLevel[i].localPosition = new Vector2(-90 + i * commonUpgradeItemInterval, 810.0f);
                 toolboxStationLevel[i].visible = false;
                 equipCommPanel.AddWidget(toolboxStationLevel[i], 2);
             }
@@ -1301,7 +1301,7 @@ public class WarRoom : MonoBehaviour
                 topSecretPanel.AddWidget(topSecretPrice, 2);
                 topSecretPrice.text = config.topSecretPrice.ToString();
 
-                topSecretUnlock = new KWButton(imgEquipBtnRelease1, imgEquipBtnRelease2, (Texture)null);
+                topSecretUnlock = new KWButton(imgEquipBtnRelease1, imgEquipBtnRelease2, null);
                 topSecretUnlock.localPosition = new Vector2(190.0f, 60.0f);
                 topSecretUnlock.action = EquipCallBack;
                 topSecretPanel.AddWidget(topSecretUnlock, 4);
@@ -1334,7 +1334,7 @@ public class WarRoom : MonoBehaviour
         if (equipGotoTopSecret)
         {
             equipDragPanelY = -equipDragPanelMaxY;
-            equipDragPanel.localPosition = new Vector2((float)(Screen.width / 2), equipDragPanelY);
+            equipDragPanel.localPosition = new Vector2(Screen.width / 2, equipDragPanelY);
             equipGotoTopSecret = false;
         }
 
@@ -1478,7 +1478,7 @@ public class WarRoom : MonoBehaviour
             gunCoinIcon[gunIndex].localPosition = new Vector2(iconPosX, iconPosY);
             emptyGunPanel.AddWidget(gunCoinIcon[gunIndex], 2);
             gunPrice[gunIndex] = new KWLabel(regularpriceX, 45, fontWhite, true);
-            gunPrice[gunIndex].localPosition = new Vector2(iconPosX + priceIconWidth, (float)iconPosY);
+            gunPrice[gunIndex].localPosition = new Vector2(iconPosX + priceIconWidth, iconPosY);
             gunPrice[gunIndex].alignment = TextAlignment.Left;
             gunPrice[gunIndex].text = config.gunPrice[gunIndex].ToString();
             emptyGunPanel.AddWidget(gunPrice[gunIndex], 2);
@@ -1901,7 +1901,7 @@ public class WarRoom : MonoBehaviour
     void ShowLoadingPanel()
     {
         KWPopupPanel loadingPanel = config.GetLoadingPanel();
-        loadingPanel.localPosition = new Vector2((float)(Screen.width / 2), 0.75f * Screen.height);
+        loadingPanel.localPosition = new Vector2(Screen.width / 2, 0.75f * Screen.height);
         gui2D.AddWidget(loadingPanel, 200);
 
         loadingNewScene = true;
@@ -2225,14 +2225,14 @@ public class WarRoom : MonoBehaviour
             storePanel.AddWidget(storeLeftBoard, 1);
 
             KWSprite storeRightBoard = new KWSprite(imgEquipLeftBoard);
-            storeRightBoard.localPosition = new Vector2((float)Screen.width, 0.0f);
+            storeRightBoard.localPosition = new Vector2(Screen.width, 0.0f);
             storeRightBoard.localScaleX = -scaleX * 1.25f;
             storeRightBoard.localScaleY = scaleY * 1.25f;
             storePanel.AddWidget(storeRightBoard, 1);
 
 
             KWPanel storeCoinsPanel = new KWPanel();
-            storeCoinsPanel.localPosition = new Vector2((float)Screen.width, 0.0f);
+            storeCoinsPanel.localPosition = new Vector2(Screen.width, 0.0f);
             storeCoinsPanel.localScaleX = scale;
             storeCoinsPanel.localScaleY = scale;
             storePanel.AddWidget(storeCoinsPanel, 5);
@@ -2254,7 +2254,7 @@ public class WarRoom : MonoBehaviour
             btnStoreFreeCoins.action = FreeCoinsCallback;
 
             KWPanel storeBottomPanel = new KWPanel();
-            storeBottomPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)Screen.height);
+            storeBottomPanel.localPosition = new Vector2(Screen.width / 2, Screen.height);
             storeBottomPanel.localScaleX = 0.8f * scale;
             storeBottomPanel.localScaleY = 0.8f * scale;
             storePanel.AddWidget(storeBottomPanel, 3);
@@ -2272,7 +2272,7 @@ public class WarRoom : MonoBehaviour
 
             storeDragPanelY = 0.0f;
             storeDragPanel = new KWPanel();
-            storeDragPanel.localPosition = new Vector2((float)(Screen.width / 2), 0.0f);
+            storeDragPanel.localPosition = new Vector2(Screen.width / 2, 0.0f);
             storeDragPanel.localScaleX = scaleX;
             storeDragPanel.localScaleY = scaleX;
             storePanel.AddWidget(storeDragPanel, 2);
@@ -2289,17 +2289,17 @@ public class WarRoom : MonoBehaviour
             {
                 KWSprite storeBG2 = new KWSprite(imgStoreBG2);
                 storeBG2.SetAnchorInRatio(new Vector2(0.5f, 0.0f));
-                storeBG2.localPosition = new Vector2(0.0f, (float)imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height));
+                storeBG2.localPosition = new Vector2(0.0f, imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height));
                 storeDragPanel.AddWidget(storeBG2, 1);
 
                 storeBtnBuy[i] = new KWButton(imgStoreBtnBuy1, imgStoreBtnBuy2);
-                storeBtnBuy[i].localPosition = new Vector2(191.0f, (float)imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 19.0f);
+                storeBtnBuy[i].localPosition = new Vector2(191.0f, imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 19.0f);
                 storeBtnBuy[i].action = StoreCallBack;
                 storeDragPanel.AddWidget(storeBtnBuy[i], 2);
 
 
                 KWLabel tempLabel = new KWLabel(280, 45, fontWhite, true);
-                tempLabel.localPosition = new Vector2(-210.0f, (float)imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 12.0f);
+                tempLabel.localPosition = new Vector2(-210.0f, imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 12.0f);
                 tempLabel.localScaleX = 0.7f;
                 tempLabel.localScaleY = 0.7f;
                 storeDragPanel.AddWidget(tempLabel, 2);
@@ -2307,7 +2307,7 @@ public class WarRoom : MonoBehaviour
 
                 KWLabel tempPriceLabel = new KWLabel(600, 45, fontWhite, true);
 
-                tempPriceLabel.localPosition = new Vector2(-210.0f, (float)imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 45.0f);
+                tempPriceLabel.localPosition = new Vector2(-210.0f, imgStoreBG1.height + ((float)(i - 2) * imgStoreBG2.height) + 45.0f);
                 tempPriceLabel.localScaleX = 0.5f;
                 tempPriceLabel.localScaleY = 0.5f;
                 storeDragPanel.AddWidget(tempPriceLabel, 2);
@@ -2435,22 +2435,22 @@ public class WarRoom : MonoBehaviour
 
         if (Screen.width != screenWidth || Screen.height != screenHeight)
         {
-            scaleX = ((float)Screen.width) / 960.0f;
-            scaleY = ((float)Screen.height) / 640.0f;
+            scaleX = Screen.width / 960.0f;
+            scaleY = Screen.height / 640.0f;
             scale = Mathf.Min(scaleX, scaleY);
 
             topLeftPanel.localScaleX = 0.8f * scale;
             topLeftPanel.localScaleY = 0.8f * scale;
 
-            topPanel.localPosition = new Vector2((float)(Screen.width / 2), 0.0f);
+            topPanel.localPosition = new Vector2(Screen.width / 2, 0.0f);
             topPanel.localScaleX = scale;
             topPanel.localScaleY = scale;
 
-            topRightPanel.localPosition = new Vector2((float)Screen.width, 0.0f);
+            topRightPanel.localPosition = new Vector2(Screen.width, 0.0f);
             topRightPanel.localScaleX = 0.95f * scale;
             topRightPanel.localScaleY = 0.95f * scale;
 
-            bottomPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)Screen.height);
+            bottomPanel.localPosition = new Vector2(Screen.width / 2, Screen.height);
             bottomPanel.localScaleX = 0.8f * scale;
             bottomPanel.localScaleY = 0.8f * scale;
 
@@ -2640,12 +2640,12 @@ public class WarRoom : MonoBehaviour
                                     if (storePanelOpened)
                                     {
                                         finalY = Mathf.Clamp(storeDragPanelY + tempY / storePanel.worldScaleY, -storeDragPanelMaxY, 0.0f);
-                                        storeDragPanel.localPosition = new Vector2((float)(Screen.width / 2), finalY);
+                                        storeDragPanel.localPosition = new Vector2(Screen.width / 2, finalY);
                                     }
                                     else
                                     {
                                         finalY = Mathf.Clamp(equipDragPanelY + tempY / equipPanel.worldScaleY, -equipDragPanelMaxY, 0.0f);
-                                        equipDragPanel.localPosition = new Vector2((float)(Screen.width / 2), finalY);
+                                        equipDragPanel.localPosition = new Vector2(Screen.width / 2, finalY);
                                     }
 
                                     if (touch.phase == TouchPhase.Ended)
@@ -2717,12 +2717,12 @@ public class WarRoom : MonoBehaviour
                             if (storePanelOpened)
                             {
                                 storeDragPanelY = Mathf.Clamp(storeDragPanelY + Time.deltaTime * equipDragPanelMoveSpeed / storePanel.worldScaleY, -storeDragPanelMaxY, 0.0f);
-                                storeDragPanel.localPosition = new Vector2((float)(Screen.width / 2), storeDragPanelY);
+                                storeDragPanel.localPosition = new Vector2(Screen.width / 2, storeDragPanelY);
                             }
                             else
                             {
                                 equipDragPanelY = Mathf.Clamp(equipDragPanelY + Time.deltaTime * equipDragPanelMoveSpeed / equipPanel.worldScaleY, -equipDragPanelMaxY, 0.0f);
-                                equipDragPanel.localPosition = new Vector2((float)(Screen.width / 2), equipDragPanelY);
+                                equipDragPanel.localPosition = new Vector2(Screen.width / 2, equipDragPanelY);
                             }
                             equipDragPanelMoveSpeed -= Time.deltaTime * equipDragPanelMoveSpeed;
                         }
@@ -3330,13 +3330,13 @@ public class WarRoom : MonoBehaviour
             storeBuyWaitingPanel = new KWPopupPanel();
             storeBuyWaitingPanel.localScaleX = scale;
             storeBuyWaitingPanel.localScaleY = scale;
-            storeBuyWaitingPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            storeBuyWaitingPanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             gui2D.AddWidget(storeBuyWaitingPanel, 22);
 
             KWSprite blackCover = new KWSprite(config.imgBlackCover);
             blackCover.MakeCenterAsAnchor();
-            blackCover.localScaleX = (float)Screen.width * 2.0f / config.imgBlackCover.width;
-            blackCover.localScaleY = (float)Screen.height * 2.0f / config.imgBlackCover.height;
+            blackCover.localScaleX = Screen.width * 2.0f / config.imgBlackCover.width;
+            blackCover.localScaleY = Screen.height * 2.0f / config.imgBlackCover.height;
             blackCover.alpha = 0.4f;
             storeBuyWaitingPanel.AddWidget(blackCover, 0);
 
@@ -3356,13 +3356,13 @@ public class WarRoom : MonoBehaviour
             coinNotEnoughPanel = new KWPopupPanel();
             coinNotEnoughPanel.localScaleX = scale;
             coinNotEnoughPanel.localScaleY = scale;
-            coinNotEnoughPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            coinNotEnoughPanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             gui2D.AddWidget(coinNotEnoughPanel, 21);
 
             KWSprite blackCover = new KWSprite(config.imgBlackCover);
             blackCover.MakeCenterAsAnchor();
-            blackCover.localScaleX = (float)Screen.width * 2.0f / config.imgBlackCover.width;
-            blackCover.localScaleY = (float)Screen.height * 2.0f / config.imgBlackCover.height;
+            blackCover.localScaleX = Screen.width * 2.0f / config.imgBlackCover.width;
+            blackCover.localScaleY = Screen.height * 2.0f / config.imgBlackCover.height;
             coinNotEnoughPanel.AddWidget(blackCover, 0);
 
             KWSprite msgBoxSprite = new KWSprite(config.imgMsgBox);
@@ -3424,13 +3424,13 @@ public class WarRoom : MonoBehaviour
             lockedScenePanel = new KWPopupPanel();
             lockedScenePanel.localScaleX = scale;
             lockedScenePanel.localScaleY = scale;
-            lockedScenePanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            lockedScenePanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             gui2D.AddWidget(lockedScenePanel, 20);
 
             KWSprite blackCover = new KWSprite(config.imgBlackCover);
             blackCover.MakeCenterAsAnchor();
-            blackCover.localScaleX = (float)Screen.width * 2.0f / config.imgBlackCover.width;
-            blackCover.localScaleY = (float)Screen.height * 2.0f / config.imgBlackCover.height;
+            blackCover.localScaleX = Screen.width * 2.0f / config.imgBlackCover.width;
+            blackCover.localScaleY = Screen.height * 2.0f / config.imgBlackCover.height;
             lockedScenePanel.AddWidget(blackCover, 0);
 
             KWSprite msgBoxSprite = new KWSprite(config.imgMsgBox);
@@ -3493,13 +3493,13 @@ public class WarRoom : MonoBehaviour
             lockedMissionPanel = new KWPopupPanel();
             lockedMissionPanel.localScaleX = scale;
             lockedMissionPanel.localScaleY = scale;
-            lockedMissionPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            lockedMissionPanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             gui2D.AddWidget(lockedMissionPanel, 20);
 
             KWSprite blackCover = new KWSprite(config.imgBlackCover);
             blackCover.MakeCenterAsAnchor();
-            blackCover.localScaleX = (float)Screen.width * 2.0f / config.imgBlackCover.width;
-            blackCover.localScaleY = (float)Screen.height * 2.0f / config.imgBlackCover.height;
+            blackCover.localScaleX = Screen.width * 2.0f / config.imgBlackCover.width;
+            blackCover.localScaleY = Screen.height * 2.0f / config.imgBlackCover.height;
             lockedMissionPanel.AddWidget(blackCover, 0);
 
             KWSprite msgBoxSprite = new KWSprite(config.imgMsgBox);
@@ -3593,13 +3593,13 @@ public class WarRoom : MonoBehaviour
             lockedTopSecretPanel = new KWPopupPanel();
             lockedTopSecretPanel.localScaleX = scale;
             lockedTopSecretPanel.localScaleY = scale;
-            lockedTopSecretPanel.localPosition = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+            lockedTopSecretPanel.localPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             gui2D.AddWidget(lockedTopSecretPanel, 20);
 
             KWSprite blackCover = new KWSprite(config.imgBlackCover);
             blackCover.MakeCenterAsAnchor();
-            blackCover.localScaleX = (float)Screen.width * 2.0f / config.imgBlackCover.width;
-            blackCover.localScaleY = (float)Screen.height * 2.0f / config.imgBlackCover.height;
+            blackCover.localScaleX = Screen.width * 2.0f / config.imgBlackCover.width;
+            blackCover.localScaleY = Screen.height * 2.0f / config.imgBlackCover.height;
             lockedTopSecretPanel.AddWidget(blackCover, 0);
 
             KWSprite msgBoxSprite = new KWSprite(config.imgMsgBox);
@@ -3667,8 +3667,8 @@ public class WarRoom : MonoBehaviour
         sceneTextures[4] = (Texture2D)Resources.Load("WarroomBG/月夜", typeof(Texture2D));
         sceneTextures[5] = (Texture2D)Resources.Load("WarroomBG/太空01_飞碟", typeof(Texture2D));
         sceneTextures[6] = (Texture2D)Resources.Load("WarroomBG/太空02_飞碟", typeof(Texture2D));
-        sceneTextures[7] = (Texture2D)null;
-        sceneTextures[8] = (Texture2D)null;
+        sceneTextures[7] = null;
+        sceneTextures[8] = null;
         sceneTextures[9] = (Texture2D)Resources.Load("WarroomBG/TopSecret", typeof(Texture2D));
     }
 
@@ -3902,9 +3902,9 @@ public class WarRoom : MonoBehaviour
         mogaMissionUI.framePoss[4] = btnEquip.localPosition;
         mogaMissionUI.frameSizes[0] = new Vector2(178.0f, 59.0f);
         mogaMissionUI.frameSizes[1] = new Vector2(0.0f, 0.0f);
-        mogaMissionUI.frameSizes[2] = new Vector2((float)imgBtnMenu1.width, (float)imgBtnMenu1.height);
-        mogaMissionUI.frameSizes[3] = new Vector2((float)imgBtnStart1.width, (float)imgBtnStart1.height);
-        mogaMissionUI.frameSizes[4] = new Vector2((float)imgBtnEquip1.width, (float)imgBtnEquip1.height);
+        mogaMissionUI.frameSizes[2] = new Vector2(imgBtnMenu1.width, imgBtnMenu1.height);
+        mogaMissionUI.frameSizes[3] = new Vector2(imgBtnStart1.width, imgBtnStart1.height);
+        mogaMissionUI.frameSizes[4] = new Vector2(imgBtnEquip1.width, imgBtnEquip1.height);
 
         mogaMissionUI.GenerateFrame();
     }

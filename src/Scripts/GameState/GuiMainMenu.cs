@@ -480,8 +480,8 @@ public class GuiMainMenu : MonoBehaviour
             moreGamePanel = new KWPopupPanel();
             mainUI2D.AddWidget(moreGamePanel, 1);
             KWSprite background = new KWSprite(imgMoreGameBG);
-            background.localScaleX = (float)Screen.width / (float)imgMoreGameBG.width;
-            background.localScaleY = (float)Screen.height / (float)imgMoreGameBG.height;
+            background.localScaleX = Screen.width / (float)imgMoreGameBG.width;
+            background.localScaleY = Screen.height / (float)imgMoreGameBG.height;
             moreGamePanel.AddWidget(background, 1);
 
             float iconScale = 1.2f;
@@ -617,10 +617,10 @@ public class GuiMainMenu : MonoBehaviour
         mogaMainMenuUI.framePoss[2] = btnEndless.localPosition;
         mogaMainMenuUI.framePoss[3] = btnMore.localPosition;
 
-        mogaMainMenuUI.frameSizes[0] = new Vector2((float)imgBtnSetting1.width, (float)imgBtnSetting1.height);
-        mogaMainMenuUI.frameSizes[1] = new Vector2((float)imgBtnMission1.width, (float)imgBtnMission1.height);
-        mogaMainMenuUI.frameSizes[2] = new Vector2((float)imgBtnEndless1.width, (float)imgBtnEndless1.height);
-        mogaMainMenuUI.frameSizes[3] = new Vector2((float)imgBtnMore1.width, (float)imgBtnMore1.height);
+        mogaMainMenuUI.frameSizes[0] = new Vector2(imgBtnSetting1.width, imgBtnSetting1.height);
+        mogaMainMenuUI.frameSizes[1] = new Vector2(imgBtnMission1.width, imgBtnMission1.height);
+        mogaMainMenuUI.frameSizes[2] = new Vector2(imgBtnEndless1.width, imgBtnEndless1.height);
+        mogaMainMenuUI.frameSizes[3] = new Vector2(imgBtnMore1.width, imgBtnMore1.height);
 
         mogaMainMenuUI.GenerateFrame();
 

@@ -4,7 +4,7 @@ using System.Collections;
 public class KWWidgetContainer : KWWidget
 {
 	public KWWidgetContainer() 
-        : base(Vector2.zero, (Texture)null, (Texture)null, (Texture)null)
+        : base(Vector2.zero, null, null, null)
 	{
 		widgetList = new ArrayList();
 	}

@@ -38,7 +38,7 @@ public class MOGAEquipUI : MOGABaseUI {
 	{
 		base.RefreshFrame();
 		
-		equipDragPanel.localPosition = new Vector2((int)(Screen.width / 2), (float)-framePoss[frameCount].y - (int)((frameCount - 4) * 40));
+		equipDragPanel.localPosition = new Vector2(Screen.width / 2, (float)-framePoss[frameCount].y - (frameCount - 4) * 40);
 		
 	}
 	

@@ -9,7 +9,7 @@ public class KWCheckbox : KWWidget
 	/// params: normalImage, checkedImage
 	public KWCheckbox(Texture uncheckedImage, Texture checkedImage):
 		base(
-			new Vector2((float)checkedImage.width, (float)checkedImage.height),
+			new Vector2(checkedImage.width, checkedImage.height),
 			uncheckedImage, checkedImage, null)
 	{
 	}
@@ -21,7 +21,7 @@ public class KWCheckbox : KWWidget
 	public KWCheckbox(Texture uncheckedImage, Texture checkedImage, 
 		Texture disableImage): 
 		base(
-			new Vector2((float)checkedImage.width, (float)checkedImage.height), 
+			new Vector2(checkedImage.width, checkedImage.height), 
 			uncheckedImage, checkedImage, disableImage)
 	{
 	}
