@@ -117,10 +117,10 @@ public class PlayUI : MonoBehaviour
 	float joystickPitchRatio;
 	
 	Vector2 radarCenter = new Vector2(90,90);
-	Texture imgRadarPanel, imgRadarScaner, imgRadarPlane;
+	Texture imgRadarPanel, imgRadarScanner, imgRadarPlane;
 	Texture imgRadarDotGreen, imgRadarDotRed, imgRadarDotYellow;
 	KWPanel radar;
-	KWSprite radarPanel, radarScaner, radarPlane;
+	KWSprite radarPanel, radarScanner, radarPlane;
 	float radarRadius;
 	public float radarDetectDistance = 2000;
 	ArrayList radarDots;
@@ -272,7 +272,7 @@ public class PlayUI : MonoBehaviour
 	public MOGAPauseUI mogaPauseUI;
 	public MOGAGameOverUI mogaGameOverUI;
 	int playConnectionCount = 0;
-	int palyUnconnectionCount = 0;
+	int playUnconnectionCount = 0;
 	
 	void Awake()
 	{
@@ -458,9 +458,9 @@ public class PlayUI : MonoBehaviour
 		radarPanel.MakeCenterAsAnchor();
 		radar.AddWidget(radarPanel, 1);
 		
-		radarScaner = new KWSprite(imgRadarScaner);
-		radarScaner.SetAnchorInRatio(new Vector2(0.5f, 0.95f));
-		radar.AddWidget(radarScaner, 2);
+		radarScanner = new KWSprite(imgRadarScanner);
+		radarScanner.SetAnchorInRatio(new Vector2(0.5f, 0.95f));
+		radar.AddWidget(radarScanner, 2);
 		
 		radarPlane = new KWSprite(imgRadarPlane);
 		radarPlane.SetAnchorInRatio(new Vector2(0.5f, 0.4f));
@@ -703,12 +703,11 @@ public class PlayUI : MonoBehaviour
 		// animation
 		if(tutorialArrowPanel != null && tutorialArrowPanel.visible == true)
 		{
-			Vector2 tutorialArrowPanelLocalPos = tutorialArrow.localPosition;
-			float dt = tutorialArrowPanelLocalPos.y + 60*(Time.realtimeSinceStartup - lastTutorialMoveTime)*tutorialArrowMoveDir;
-			if(Mathf.Abs(dt) >= 9.99f)
+			float arrowY = tutorialArrow.localPosition.y + 60*(Time.realtimeSinceStartup - lastTutorialMoveTime)*tutorialArrowMoveDir;
+			if(Mathf.Abs(arrowY) >= 9.99f)
 				tutorialArrowMoveDir *= -1;
-			dt = Mathf.Clamp(dt, -10, 10);
-			tutorialArrow.localPosition = new Vector2(0, dt);
+			arrowY = Mathf.Clamp(arrowY, -10, 10);
+			tutorialArrow.localPosition = new Vector2(0, arrowY);
 			lastTutorialMoveTime = Time.realtimeSinceStartup;
 		}
 		
@@ -877,8 +876,8 @@ public class PlayUI : MonoBehaviour
 			float showNextTime = 0.3f; 
 			if(gameOverPanelAddCoins)
 			{
-				int addExpOnce = Mathf.Max((int)(gameOverPanelAddedValue*Time.deltaTime/gameOverPanelAddValueTime), 1);
-				coinsBeforeStart += addExpOnce;
+				int addCoinsOnce = Mathf.Max((int)(gameOverPanelAddedValue*Time.deltaTime/gameOverPanelAddValueTime), 1);
+				coinsBeforeStart += addCoinsOnce;
 				if(coinsBeforeStart >= config.m_coins)
 				{
 					coinsBeforeStart = config.m_coins;
@@ -1047,8 +1046,7 @@ public class PlayUI : MonoBehaviour
 		
 		//  Radar
 		int nearbyEnemyCount = 0;
-		ArrayList list = enemyBase.EnemyList;
-		foreach(Enemy enemy in list)
+		foreach(Enemy enemy in enemyBase.EnemyList)
 		{
 			if(enemy.dead || enemy.disappear)
 				continue;
@@ -1277,7 +1275,7 @@ public class PlayUI : MonoBehaviour
 			}
 			else
 			{
-				Control_NoneMobile();
+				Control_NonMobile();
 			}
 		}
 		else if(updateGame == true)
@@ -1708,86 +1706,86 @@ public class PlayUI : MonoBehaviour
 		}
 		
 		DateTime now = DateTime.Now;
-		string text1 = now.Day + "." + now.Hour.ToString("D2") + ":" + now.Minute.ToString("D2") + ":" + now.Second.ToString("D2") + ",";
+		string csvLine = now.Day + "." + now.Hour.ToString("D2") + ":" + now.Minute.ToString("D2") + ":" + now.Second.ToString("D2") + ",";
 		
 		if(config.endlessMode)
 		{
-			text1 += "0";
+			csvLine += "0";
 		}
 		else
 		{
-			text1 += config.m_level;
+			csvLine += config.m_level;
 		}
-		text1 += ",";
+		csvLine += ",";
 		
 		if(enemyBase.levelCompleted)
-			text1 += "1,";
+			csvLine += "1,";
 		else
-			text1 += "0,";
+			csvLine += "0,";
 		
-		text1 += levelPassTime.ToString("F1");
-		text1 += ",";
+		csvLine += levelPassTime.ToString("F1");
+		csvLine += ",";
 		
-		text1 += enemyBase.killedEnemies;
-		text1 += ",";
+		csvLine += enemyBase.killedEnemies;
+		csvLine += ",";
 		
-		for(int i = 0; i < 14; i++)
+		for(int i = 0; i < enemyBase.killedEnemiesByType.Length; i++)
 		{
-			text1 += enemyBase.killedEnemiesByType[i];
-			text1 += ",";
+			csvLine += enemyBase.killedEnemiesByType[i];
+			csvLine += ",";
 		}
 		
-		text1 += config.m_toolSlots;
-		text1 += ",";
-		text1 += repairTimes;
-		text1 += ",";
-		text1 += config.m_missileSlots;
-		text1 += ",";
-		text1 += config.m_missileLoadLevel;
-		text1 += ",";
-		text1 += missileFireTimes;
-		text1 += ",";
+		csvLine += config.m_toolSlots;
+		csvLine += ",";
+		csvLine += repairTimes;
+		csvLine += ",";
+		csvLine += config.m_missileSlots;
+		csvLine += ",";
+		csvLine += config.m_missileLoadLevel;
+		csvLine += ",";
+		csvLine += missileFireTimes;
+		csvLine += ",";
 		
-		text1 += config.m_armorLevel;
-		text1 += ",";
+		csvLine += config.m_armorLevel;
+		csvLine += ",";
 		if(config.CurrentSceneUseSpaceSkybox())
 		{
-			text1 += config.spaceGunType;
-			text1 += ",";
-			text1 += config.m_bulletDamageLevels[config.spaceGunType];
-			text1 += ",";
-			text1 += config.m_bulletSpeedLevels[config.spaceGunType];
-			text1 += ",";
-			text1 += config.m_gunBarrelCoolerLevels[config.spaceGunType];	
+			csvLine += config.spaceGunType;
+			csvLine += ",";
+			csvLine += config.m_bulletDamageLevels[config.spaceGunType];
+			csvLine += ",";
+			csvLine += config.m_bulletSpeedLevels[config.spaceGunType];
+			csvLine += ",";
+			csvLine += config.m_gunBarrelCoolerLevels[config.spaceGunType];	
 		}
 		else
 		{
-			text1 += config.m_gunType;
-			text1 += ",";
-			text1 += config.m_bulletDamageLevels[config.m_gunType];
-			text1 += ",";
-			text1 += config.m_bulletSpeedLevels[config.m_gunType];
-			text1 += ",";
-			text1 += config.m_gunBarrelCoolerLevels[config.m_gunType];
+			csvLine += config.m_gunType;
+			csvLine += ",";
+			csvLine += config.m_bulletDamageLevels[config.m_gunType];
+			csvLine += ",";
+			csvLine += config.m_bulletSpeedLevels[config.m_gunType];
+			csvLine += ",";
+			csvLine += config.m_gunBarrelCoolerLevels[config.m_gunType];
 		}
 		
-		text1 += ",";
-		text1 += config.maxTimeKill_5Second;
-		text1 += ",";
-		text1 += config.maxTimeKill;
-		text1 += ",";
-		text1 += config.maxTimeKill_15Second;
+		csvLine += ",";
+		csvLine += config.maxTimeKill_5Second;
+		csvLine += ",";
+		csvLine += config.maxTimeKill;
+		csvLine += ",";
+		csvLine += config.maxTimeKill_15Second;
 		
 		
-		text1 += ",";
-		text1 += levelExperience;
-		text1 += ",";
-		text1 += levelCoins;
-		text1 += ",";
-		text1 += config.m_coins;
+		csvLine += ",";
+		csvLine += levelExperience;
+		csvLine += ",";
+		csvLine += levelCoins;
+		csvLine += ",";
+		csvLine += config.m_coins;
 		
 		
-		writer.WriteLine(text1);
+		writer.WriteLine(csvLine);
 		writer.Close();
 	}
 	
@@ -2142,7 +2140,7 @@ public class PlayUI : MonoBehaviour
 			if(Application.platform != RuntimePlatform.Android && 
 				Application.platform != RuntimePlatform.IPhonePlayer)
 			{
-				Control_NoneMobile();
+				Control_NonMobile();
 			}
 		}
 	}
@@ -2158,7 +2156,7 @@ public class PlayUI : MonoBehaviour
 					yaw += vec.x * touchControlYawRatio * (1 + 0.05f*config.touchSensiHori);
 					
 					room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-					radarScaner.localRotation = yaw;
+					radarScanner.localRotation = yaw;
 					radarPlane.localRotation = yaw;
 				}
 			}
@@ -2167,7 +2165,7 @@ public class PlayUI : MonoBehaviour
 				yaw += vec.x * touchControlYawRatio * (1 + 0.05f*config.touchSensiHori);
 				
 				room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-				radarScaner.localRotation = yaw;
+				radarScanner.localRotation = yaw;
 				radarPlane.localRotation = yaw;
 			}
 		}
@@ -2199,7 +2197,7 @@ public class PlayUI : MonoBehaviour
 			if(Application.platform != RuntimePlatform.Android && 
 				Application.platform != RuntimePlatform.IPhonePlayer)
 			{
-				Control_NoneMobile();
+				Control_NonMobile();
 			}
 		}
 	}
@@ -2215,7 +2213,7 @@ public class PlayUI : MonoBehaviour
 					yaw += (maxYawSpeed + config.touchSensiHori) * vec.x * Time.deltaTime;
 					
 					room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-					radarScaner.localRotation = yaw;
+					radarScanner.localRotation = yaw;
 					radarPlane.localRotation = yaw;
 				}
 			}
@@ -2224,7 +2222,7 @@ public class PlayUI : MonoBehaviour
 				yaw += (maxYawSpeed + config.touchSensiHori*2 - 40.0f) * vec.x * Time.deltaTime;
 				
 				room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-				radarScaner.localRotation = yaw;
+				radarScanner.localRotation = yaw;
 				radarPlane.localRotation = yaw;
 			}
 		}
@@ -2245,7 +2243,7 @@ public class PlayUI : MonoBehaviour
 					yaw += maxYawSpeed * vec.x * Time.deltaTime;
 					
 					room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-					radarScaner.localRotation = yaw;
+					radarScanner.localRotation = yaw;
 					radarPlane.localRotation = yaw;
 				}
 			}
@@ -2254,7 +2252,7 @@ public class PlayUI : MonoBehaviour
 				yaw += maxYawSpeed * vec.x * Time.deltaTime;
 				
 				room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-				radarScaner.localRotation = yaw;
+				radarScanner.localRotation = yaw;
 				radarPlane.localRotation = yaw;
 			}
 		}
@@ -2293,12 +2291,12 @@ public class PlayUI : MonoBehaviour
 	{
 		yaw += turretAutoRotateSpeed*Time.deltaTime;
 		room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-		radarScaner.localRotation = yaw;
+		radarScanner.localRotation = yaw;
 		radarPlane.localRotation = yaw;
 	}
 	
 	
-	void Control_NoneMobile()
+	void Control_NonMobile()
 	{
 		if(!enemyBase.turretAutoRotate)
 		{
@@ -2311,7 +2309,7 @@ public class PlayUI : MonoBehaviour
 					yaw += 4*Input.GetAxis("Mouse X");
 					
 					room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-					radarScaner.localRotation = yaw;
+					radarScanner.localRotation = yaw;
 					radarPlane.localRotation = yaw;
 				}
 			}
@@ -2320,7 +2318,7 @@ public class PlayUI : MonoBehaviour
 				yaw += 4*Input.GetAxis("Mouse X");
 				
 				room.localRotation = Quaternion.AngleAxis(yaw, Vector3.up);
-				radarScaner.localRotation = yaw;
+				radarScanner.localRotation = yaw;
 				radarPlane.localRotation = yaw;
 			}
 		}
@@ -3406,7 +3404,7 @@ public class PlayUI : MonoBehaviour
 		imgJoystickHandle = (Texture2D)Resources.Load("Image960/Play/摇杆", typeof(Texture2D));
 		
 		imgRadarPanel = (Texture2D)Resources.Load("Image960/Play/雷达盘", typeof(Texture2D));
-		imgRadarScaner = (Texture2D)Resources.Load("Image960/Play/雷达-扫描仪", typeof(Texture2D));
+		imgRadarScanner = (Texture2D)Resources.Load("Image960/Play/雷达-扫描仪", typeof(Texture2D));
 		imgRadarPlane = (Texture2D)Resources.Load("Image960/Play/雷达-小飞机", typeof(Texture2D));
 		imgRadarDotGreen = (Texture2D)Resources.Load("Image960/Play/雷达点-绿", typeof(Texture2D));
 		imgRadarDotRed = (Texture2D)Resources.Load("Image960/Play/雷达点-红", typeof(Texture2D));
@@ -3555,9 +3553,8 @@ public class PlayUI : MonoBehaviour
 	
 	
 	float NormValue(float a){
-		float temp = 4.0f+8.0f*Mathf.Abs(a);
-		float ret = a * temp;
-		return ret;
+		float gain = 4.0f+8.0f*Mathf.Abs(a);
+		return a * gain;
 	}
 	void GamePadPlayUpdate(){
 		mogaGamePad.Update();
@@ -3569,12 +3566,12 @@ public class PlayUI : MonoBehaviour
 				playConnectionCount ++;
 			}
 		}else{
-			if(palyUnconnectionCount < 60){
-				palyUnconnectionCount ++;
+			if(playUnconnectionCount < 60){
+				playUnconnectionCount ++;
 			}
-			if(playConnectionCount >= 12 && palyUnconnectionCount >= 12){
+			if(playConnectionCount >= 12 && playUnconnectionCount >= 12){
 				CallBack(btnPause);
-				playConnectionCount = palyUnconnectionCount = 0;	// pause once for a disconnect
+				playConnectionCount = playUnconnectionCount = 0;	// pause once for a disconnect
 			}
 			return;
 		}
@@ -3626,7 +3623,7 @@ public class PlayUI : MonoBehaviour
 		mogaPauseUI.framePoss[1] = pauseRestart.localPosition;
 		mogaPauseUI.framePoss[2] = pauseSettings.localPosition;
 		mogaPauseUI.framePoss[3] = pauseMenu.localPosition;
-		for(int i=0;i<4;i++){
+		for(int i=0;i<mogaPauseUI.frameSizes.Length;i++){
 			mogaPauseUI.frameSizes[i] = new Vector2(180,90);
 		}
 		mogaPauseUI.GenerateFrame();
@@ -3653,7 +3650,7 @@ public class PlayUI : MonoBehaviour
 		mogaGameOverUI.goPanel =goPanel;
 		mogaGameOverUI.framePoss[0] = goMenu.localPosition;
 		mogaGameOverUI.framePoss[1] = goRetry.localPosition;
-		for(int i=0;i<2;i++){
+		for(int i=0;i<mogaGameOverUI.frameSizes.Length;i++){
 			mogaGameOverUI.frameSizes[i] = new Vector2(180,90);
 		}
 		mogaGameOverUI.GenerateFrame();
