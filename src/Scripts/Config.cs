@@ -12,7 +12,7 @@ public class Config
     private const int bulletDamageLevelsID = 13;
     private const int bulletSpeedLevelsID = 14;
     private const int gunBarrelCoolerLevelsID = 15;
-    private const int gunStablityLevelsID = 16;
+    private const int gunStabilityLevelsID = 16;
     private const int missileLoadLevelID = 17;
     private const int missileSlotLevelID = 18;
     private const int toolNumberID = 19;
@@ -95,7 +95,7 @@ public class Config
 	public int[] m_bulletDamageLevels;
 	public int[] m_bulletSpeedLevels;
 	public int[] m_gunBarrelCoolerLevels;
-	public int[] m_gunStablityLevels;
+	public int[] m_gunStabilityLevels;
 	public int[] missionCompleted;
 	public int m_lastEarthScenesUnlocked;
 	public int m_lastEarthMissionUnlocked;
@@ -964,7 +964,7 @@ public class Config
 		mogaSettingUI.framePoss[0] = soundSwitch.localPosition + size / 2;
 		mogaSettingUI.framePoss[1] = musicSwitch.localPosition + size / 2;
 		mogaSettingUI.framePoss[2] = enemyHealthSwitch.localPosition + size / 2;
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < mogaSettingUI.frameSizes.Length; i++)
 			mogaSettingUI.frameSizes[i] = size;
 		
 		mogaSettingUI.GenerateFrame();
@@ -1104,10 +1104,10 @@ public class Config
     {
         if(useUserPhoto)
         {
-            string resources_path = Application.temporaryCachePath + "/kwimagepicker.png";
-			if(System.IO.File.Exists(resources_path))
+            string photoPath = Application.temporaryCachePath + "/kwimagepicker.png";
+			if(System.IO.File.Exists(photoPath))
 			{
-				FileStream fileStream = System.IO.File.Open(resources_path, FileMode.Open);
+				FileStream fileStream = System.IO.File.Open(photoPath, FileMode.Open);
            		BinaryReader binaryReader = new BinaryReader(fileStream);
            		byte[] buffer = binaryReader.ReadBytes((int)fileStream.Length);
            		imgUserPhoto = new Texture2D(128, 128);
@@ -1925,33 +1925,33 @@ public class Config
 			m_toolSlots = 1;
 			m_missileSlots = 1;
 			m_missileLoadLevel = 0;
-			m_bulletDamageLevels[3] = 0;
-            m_bulletSpeedLevels[3] = 0;
-            m_gunBarrelCoolerLevels[3] = 0; break;
+			m_bulletDamageLevels[spaceGunType] = 0;
+            m_bulletSpeedLevels[spaceGunType] = 0;
+            m_gunBarrelCoolerLevels[spaceGunType] = 0; break;
 		case 18:
 			m_armorLevel = 2;
 			m_toolSlots = 2;
 			m_missileSlots = 2;
 			m_missileLoadLevel = 2;
-			m_bulletDamageLevels[3] = 0;
-            m_bulletSpeedLevels[3] = 0;
-            m_gunBarrelCoolerLevels[3] = 0; break; 
+			m_bulletDamageLevels[spaceGunType] = 0;
+            m_bulletSpeedLevels[spaceGunType] = 0;
+            m_gunBarrelCoolerLevels[spaceGunType] = 0; break; 
 		case 19:
 			m_armorLevel = 3;
 			m_toolSlots = 3;
 			m_missileSlots = 3;
 			m_missileLoadLevel = 3;
-			m_bulletDamageLevels[3] = 2;
-            m_bulletSpeedLevels[3] = 2;
-            m_gunBarrelCoolerLevels[3] = 2; break;
+			m_bulletDamageLevels[spaceGunType] = 2;
+            m_bulletSpeedLevels[spaceGunType] = 2;
+            m_gunBarrelCoolerLevels[spaceGunType] = 2; break;
 		case 20:
 			m_armorLevel = 3;
 			m_toolSlots = 3;
 			m_missileSlots = 3;
 			m_missileLoadLevel = 3;
-			m_bulletDamageLevels[3] = 3;
-            m_bulletSpeedLevels[3] = 3;
-            m_gunBarrelCoolerLevels[3] = 3; break;
+			m_bulletDamageLevels[spaceGunType] = 3;
+            m_bulletSpeedLevels[spaceGunType] = 3;
+            m_gunBarrelCoolerLevels[spaceGunType] = 3; break;
 		default: break;
 		}
 	}
@@ -1966,11 +1966,11 @@ public class Config
 		TextWriter textWriter;
 		string outLine;
 		
-		string resources_path = Application.temporaryCachePath;
-		resources_path += "/InternalTestStat.csv";
-        if(System.IO.File.Exists(resources_path))
+		string statFilePath = Application.temporaryCachePath;
+		statFilePath += "/InternalTestStat.csv";
+        if(System.IO.File.Exists(statFilePath))
         {
-            fileStream = System.IO.File.Open(resources_path, FileMode.Append);
+            fileStream = System.IO.File.Open(statFilePath, FileMode.Append);
 		    textWriter = new StreamWriter(fileStream);
         }
         else

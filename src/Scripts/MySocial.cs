@@ -68,7 +68,6 @@ public class MySocial
 	public readonly int rankup3_Rank = 7;
 	public readonly int rankup4_Rank = 11;
 
-	// The thresholds below are judgements: nothing in the game fixes them.
 	// Enemies shot down in one endless battle.
 	public readonly int endlessKill1_Kills = 50;
 	public readonly int endlessKill2_Kills = 100;

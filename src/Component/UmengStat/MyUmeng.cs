@@ -12,20 +12,17 @@ public static class MyUmeng {
 	}
 	public static void LogEvent(string eventName, int level)
 	{
-		string temp = level.ToString();
-		string eventId = eventName + temp;
+		string eventId = eventName + level.ToString();
 		
 		KWUmeng.Event(eventId);
 	}
 	public static void LogEvent(string fatherName, int fatherLevel, string eventName, int level)
 	{
-		string temp1 = fatherLevel.ToString();
-		string temp2 = fatherName + temp1;
+		string fatherPart = fatherName + fatherLevel.ToString();
 		
-		string temp3 = level.ToString();
-		string temp4 = eventName + temp3;
+		string eventPart = eventName + level.ToString();
 		
-		string eventId = temp2 + temp4;
+		string eventId = fatherPart + eventPart;
 		KWUmeng.Event(eventId);
 	}
 	public static void LogEventWithLabel(string eventId, string label)
@@ -35,20 +32,17 @@ public static class MyUmeng {
 	
 	public static void LogEventWithLabel(string eventName, int level, string label)
 	{
-		string temp = level.ToString();
-		string eventId = eventName + temp;
+		string eventId = eventName + level.ToString();
 		
 		KWUmeng.EventWithLabel(eventId, label);
 	}
 	public static void LogEventWithLabel(string fatherName, int fatherLevel, string eventName, int level, string label)
 	{
-		string temp1 = fatherLevel.ToString();
-		string temp2 = fatherName + temp1;
+		string fatherPart = fatherName + fatherLevel.ToString();
 		
-		string temp3 = level.ToString();
-		string temp4 = eventName + temp3;
+		string eventPart = eventName + level.ToString();
 		
-		string eventId = temp2 + temp4;
+		string eventId = fatherPart + eventPart;
 		KWUmeng.EventWithLabel(eventId, label);
 	}
 }

@@ -1,4 +1,4 @@
-// Banner sizes for KWAdwo.ShowBanner. No caller names a size; these are plain banner sizes.
+// Banner sizes for KWAdwo.ShowBanner.
 public enum KWAdwoBannerSize
 {
     Size320x50,

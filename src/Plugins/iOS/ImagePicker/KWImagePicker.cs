@@ -68,7 +68,7 @@ public class KWImagePickerWrapper : MonoBehaviour
 
 public static class KWImagePicker
 {
-	private static GameObject iapGameObject;
+	private static GameObject pickerGameObject;
 	private static KWImagePickerWrapper wrapper;
 
 	public static void PickImage(int expectedSize, KWImagePickerCallback callback)
@@ -82,9 +82,9 @@ public static class KWImagePicker
 		{
 			if (wrapper == null)
 			{
-				iapGameObject = new GameObject("KWImagePickerObject");
-				iapGameObject.hideFlags = HideFlags.HideAndDontSave;
-				wrapper = iapGameObject.AddComponent<KWImagePickerWrapper>();
+				pickerGameObject = new GameObject("KWImagePickerObject");
+				pickerGameObject.hideFlags = HideFlags.HideAndDontSave;
+				wrapper = pickerGameObject.AddComponent<KWImagePickerWrapper>();
 			}
 
 			wrapper.imagePickerDelegate = callback;
