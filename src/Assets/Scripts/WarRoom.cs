@@ -825,8 +825,8 @@ public class WarRoom : MonoBehaviour
     void OpenGunSelectPanel()
     {
         int numGunOpened = 1; //including the always-there option, which is the currently selected gun
-        bool closing = false;
-        int closingPanelIndex = 0;
+        bool opening = false;
+        int openingPanelIndex = 0;
         for (int i = 1; i < config.maxGunTypes; i++)
         {
             if (i == config.spaceGunType)
@@ -849,17 +849,17 @@ public class WarRoom : MonoBehaviour
                 else
                 {
                     gunSelPanel[i].localPosition = new Vector2(tempX, tempY);
-                    closing = true;
+                    opening = true;
                 }
 
-                closingPanelIndex = i;
+                openingPanelIndex = i;
                 numGunOpened += 1;
             }
         }
 
-        gunSelBottomPanel.localPosition = gunSelPanel[closingPanelIndex].localPosition;
+        gunSelBottomPanel.localPosition = gunSelPanel[openingPanelIndex].localPosition;
 
-        if (!closing)
+        if (!opening)
         {
             if (numGunOpened > 1)
             {
@@ -1191,15 +1191,15 @@ public class WarRoom : MonoBehaviour
             helpToolSlots.action = EquipHelpCallback;
             equipCommPanel.AddWidget(helpToolSlots, 3);
 
-            float numUpgradebleItem = imgEquipCommBG.height;
+            float contentHeight = imgEquipCommBG.height;
 
             KWSprite doubleBounty = new KWSprite(imgEquipDoubleBounty);
             doubleBounty.SetAnchorInRatio(new Vector2(0.5f, 0.0f));
-            doubleBounty.localPosition = new Vector2(0.0f, numUpgradebleItem);
+            doubleBounty.localPosition = new Vector2(0.0f, contentHeight);
             equipCommPanel.AddWidget(doubleBounty, 1);
 
             doubleBountyTime = new KWLabel(180, 45, fontWhite);
-            doubleBountyTime.localPosition = new Vector2(-14.0f, numUpgradebleItem + 40.0f);
+            doubleBountyTime.localPosition = new Vector2(-14.0f, contentHeight + 40.0f);
             doubleBountyTime.localScaleX = 0.8f;
             doubleBountyTime.localScaleY = 0.8f;
             doubleBountyTime.alignment = TextAlignment.Left;
@@ -1209,7 +1209,7 @@ public class WarRoom : MonoBehaviour
 
             firstmoveleft = 180;
             firsticonPosX = -firstmoveleft;
-            firsticonPosY = (int)numUpgradebleItem + 80;
+            firsticonPosY = (int)contentHeight + 80;
             KWSprite DoubleBountyBuyCoinIcon = new KWSprite(imgEquipCoinIcon);
             DoubleBountyBuyCoinIcon.localPosition = new Vector2(firsticonPosX, firsticonPosY);
             equipCommPanel.AddWidget(DoubleBountyBuyCoinIcon, 3);
@@ -1221,7 +1221,7 @@ public class WarRoom : MonoBehaviour
             DoubleBountyBuyCoins.text = config.doubleBountyPrice.ToString();
             equipCommPanel.AddWidget(DoubleBountyBuyCoins, 2);
             doubleBountyBuy = new KWButton(imgEquipBtnBuy1, imgEquipBtnBuy2, imgEquipBtnBuy3);
-            doubleBountyBuy.localPosition = new Vector2(175.0f, numUpgradebleItem + 40.0f);
+            doubleBountyBuy.localPosition = new Vector2(175.0f, contentHeight + 40.0f);
             doubleBountyBuy.action = EquipCallBack;
             equipCommPanel.AddWidget(doubleBountyBuy, 2);
 
@@ -1234,11 +1234,11 @@ public class WarRoom : MonoBehaviour
             helpDoubleBounty = new KWButton(new Vector2(80.0f, 80.0f), imgEquipQuestionMark, imgEquipQuestionMark);
 
             helpDoubleBounty.MakeCenterAsAnchor();
-            helpDoubleBounty.localPosition = new Vector2(-320.0f, numUpgradebleItem + 32.0f);
+            helpDoubleBounty.localPosition = new Vector2(-320.0f, contentHeight + 32.0f);
             helpDoubleBounty.action = EquipHelpCallback;
             equipCommPanel.AddWidget(helpDoubleBounty, 3);
 
-            numUpgradebleItem += imgEquipDoubleBounty.height;
+            contentHeight += imgEquipDoubleBounty.height;
 
 
             gunBuy = new KWButton[config.maxGunTypes];
@@ -1264,24 +1264,24 @@ public class WarRoom : MonoBehaviour
             for (int i = 0; i < config.spaceGunType; i++)
             {
                 KWPanel tempGunPanel = CreateGunPanel(i);
-                tempGunPanel.localPosition = new Vector2(0.0f, numUpgradebleItem);
+                tempGunPanel.localPosition = new Vector2(0.0f, contentHeight);
                 equipDragPanel.AddWidget(tempGunPanel, 1);
 
-                numUpgradebleItem += imgEquipGunBG.height;
+                contentHeight += imgEquipGunBG.height;
             }
 
             spaceGunPanel = CreateGunPanel(config.spaceGunType);
-            spaceGunPanel.localPosition = new Vector2(0.0f, numUpgradebleItem);
+            spaceGunPanel.localPosition = new Vector2(0.0f, contentHeight);
             equipDragPanel.AddWidget(spaceGunPanel, 1);
 
-            equipDragPanelMaxY_SpaceGun = numUpgradebleItem + imgEquipGunBG.height; //make space for the bottom panel.
+            equipDragPanelMaxY_SpaceGun = contentHeight + imgEquipGunBG.height; //make space for the bottom panel.
 
             if (!config.m_topSecretUnlocked)
             {
                 spaceGunPanel.visible = false;
 
                 topSecretPanel = new KWPanel();
-                topSecretPanel.localPosition = new Vector2(0.0f, numUpgradebleItem);
+                topSecretPanel.localPosition = new Vector2(0.0f, contentHeight);
                 equipDragPanel.AddWidget(topSecretPanel, 1);
 
                 KWSprite topSecretBG = new KWSprite(imgEquipTopSecretBG);
@@ -1306,23 +1306,23 @@ public class WarRoom : MonoBehaviour
                 topSecretUnlock.action = EquipCallBack;
                 topSecretPanel.AddWidget(topSecretUnlock, 4);
 
-                equipDragPanelMaxY_TopSecret = numUpgradebleItem + imgEquipTopSecretBG.height; //make space for the bottom panel.
-                numUpgradebleItem = equipDragPanelMaxY_TopSecret;
+                equipDragPanelMaxY_TopSecret = contentHeight + imgEquipTopSecretBG.height; //make space for the bottom panel.
+                contentHeight = equipDragPanelMaxY_TopSecret;
             }
             else
             {
-                numUpgradebleItem = equipDragPanelMaxY_SpaceGun;
+                contentHeight = equipDragPanelMaxY_SpaceGun;
             }
             equipBottomBG = new KWSprite(imgEquipBottomBG);
             equipBottomBG.SetAnchorInRatio(new Vector2(0.5f, 0.0f));
             equipBottomBG.localScaleX = 1.59f;
             equipBottomBG.localScaleY = 1.59f;
-            equipBottomBG.localPosition = new Vector2(-3.0f, numUpgradebleItem);
+            equipBottomBG.localPosition = new Vector2(-3.0f, contentHeight);
             equipDragPanel.AddWidget(equipBottomBG, 1);
 
-            numUpgradebleItem += (1.0f) * imgEquipBottomBG.height;
+            contentHeight += (1.0f) * imgEquipBottomBG.height;
 
-            equipDragPanelMaxY = numUpgradebleItem * scaleX - Screen.height;
+            equipDragPanelMaxY = contentHeight * scaleX - Screen.height;
 
             GenerateEquipFrame();
         }
@@ -3103,11 +3103,9 @@ public class WarRoom : MonoBehaviour
         {
             int side = (6 + curSide) % 6;
             int select = (maxSelect + curSelect) % maxSelect;
-            int scene;
             if (IsTopSecret(select))
             {
-                scene = 9;
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[scene];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[9];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", selectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
@@ -3138,8 +3136,7 @@ public class WarRoom : MonoBehaviour
 
             if (IsTopSecret(select))
             {
-                scene = 9;
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[scene];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[9];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
@@ -3167,8 +3164,7 @@ public class WarRoom : MonoBehaviour
             select = (curSelect + 1) % maxSelect;
             if (IsTopSecret(select))
             {
-                scene = 9;
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[scene];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[9];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
@@ -3194,7 +3190,7 @@ public class WarRoom : MonoBehaviour
         }
         else
         {
-            int strLen = 0;
+            int lineCount = 0;
             int side = (6 + curSide) % 6;
             int select = (maxSelect + curSelect) % maxSelect;
             if (IsTopSecret(select))
@@ -3219,8 +3215,8 @@ public class WarRoom : MonoBehaviour
                 sideCover[side].SetActive(false);
                 sideTitleShadow[side].SetActive(true);
                 sideDescriptionShadow[side].SetActive(true);
-                strLen = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
-                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * strLen);
+                lineCount = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
+                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * lineCount);
                 if (IsLocked(select))
                 {
                     sideCover[side].SetActive(true);
@@ -3260,8 +3256,8 @@ public class WarRoom : MonoBehaviour
                 sideCover[side].SetActive(false);
                 sideTitleShadow[side].SetActive(true);
                 sideDescriptionShadow[side].SetActive(true);
-                strLen = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
-                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * strLen);
+                lineCount = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
+                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * lineCount);
                 if (IsLocked(select))
                 {
                     sideCover[side].SetActive(true);
@@ -3303,8 +3299,8 @@ public class WarRoom : MonoBehaviour
                 sideCover[side].SetActive(false);
                 sideTitleShadow[side].SetActive(true);
                 sideDescriptionShadow[side].SetActive(true);
-                strLen = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
-                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * strLen);
+                lineCount = CharsInString(config.missionInfo[actualMission].description, '\n') + 1;
+                sideDescriptionShadow[side].transform.localScale = new Vector3(0.13f, 0.1f, 0.004f * lineCount);
                 if (IsLocked(select))
                 {
                     sideCover[side].SetActive(true);
@@ -4182,13 +4178,12 @@ public class WarRoom : MonoBehaviour
         mogaEquipUI.framePoss[20] = new Vector2(256.0f, 3214.0f);
         mogaEquipUI.framePoss[21] = new Vector2(256.0f, 3354.0f);
         mogaEquipUI.framePoss[22] = new Vector2(288.0f, 2963.0f);
-        Vector2 tPos1 = new Vector2(148.0f, 72.0f);
-        Vector2 tPos2 = new Vector2(188.0f, 92.0f);
+        Vector2 frameSize = new Vector2(148.0f, 72.0f);
         for (int i = 0; i < 22; i++)
         {
-            mogaEquipUI.frameSizes[i] = tPos1;
+            mogaEquipUI.frameSizes[i] = frameSize;
         }
-        mogaEquipUI.frameSizes[22] = tPos2;
+        mogaEquipUI.frameSizes[22] = new Vector2(188.0f, 92.0f);
 
         mogaEquipUI.GenerateFrame();
     }
