@@ -24,8 +24,8 @@ public class KWFont
 	//font texture
 	private Texture2D m_fontTexture; 
 	private Color32[] cache;
-	private int textHeight;
-	private int textWidth;
+	private int textureHeight;
+	private int textureWidth;
 	
 	//font height
 	protected ushort m_height = 34;
@@ -35,8 +35,8 @@ public class KWFont
 		m_height = height;
 		m_fontTexture = fontTexture;
 		cache = fontTexture.GetPixels32();
-		textWidth = fontTexture.width;
-		textHeight = fontTexture.height;
+		textureWidth = fontTexture.width;
+		textureHeight = fontTexture.height;
 	}
 	
 	public int height
@@ -58,7 +58,7 @@ public class KWFont
 				for(int j = 0; j < actuallyheight; ++j)
 	     		{
 					dest[(maxHeight - j - y - 1) * maxWidth + i + x] 
-						=  cache[(textHeight - j - asciiMap[c].m_y -1) * textWidth 
+						=  cache[(textureHeight - j - asciiMap[c].m_y -1) * textureWidth 
 					             	+ i + asciiMap[c].m_x];
 				}
 			} 
@@ -81,9 +81,9 @@ public class KWFont
 			int actuallywidth = Mathf.Min(asciiMap[c].m_width, maxWidth - x) - skipX;
 			
 			Rect pos = new Rect(dest.x + x * scaleX, dest.y + y * scaleY, actuallywidth * scaleX, actuallyheight * scaleY);
-			Rect tex = new Rect((asciiMap[c].m_x + skipX) / (float)textWidth, 
-				1 - (float)(asciiMap[c].m_y + actuallyheight) / textHeight,
-				(float)actuallywidth / textWidth, (float)actuallyheight / textHeight);
+			Rect tex = new Rect((asciiMap[c].m_x + skipX) / (float)textureWidth, 
+				1 - (float)(asciiMap[c].m_y + actuallyheight) / textureHeight,
+				(float)actuallywidth / textureWidth, (float)actuallyheight / textureHeight);
 			GUI.DrawTextureWithTexCoords(pos, m_fontTexture, tex);
 		}
 		return asciiMap[c].m_width;
@@ -94,18 +94,18 @@ public class KWFont
 	/// calculate the number of chars in the width
 	public int CharsInWidth(string str, int width)
 	{
-		int num = 0;
+		int count = 0;
 		int len = 0;
 		for(int i = 0; i < str.Length; ++i)
 		{
-			if(len + asciiMap[str[i]].m_width > width) return num;
+			if(len + asciiMap[str[i]].m_width > width) return count;
 			else
 			{
-				num++;
+				count++;
 				len += asciiMap[str[i]].m_width;
 			}
 		}
-		return num;
+		return count;
 	}
 	
 	

@@ -84,12 +84,12 @@ public class BloomEffect : MonoBehaviour {
 		RenderTexture cur = null;
 		RenderTexture bloomResult = null;
 		RenderTexture glassResult = null;
-		RenderTexture t3 = null;
-		RenderTexture t4 = null;
+		RenderTexture blurBuffer = null;
+		RenderTexture blurTarget = null;
 		//Bloom
 		if (bloomEffectEnabled) {
 			bloomResult = RenderTexture.GetTemporary (source.width/4, source.height/4, 0, rtFormat);
-			t3 = RenderTexture.GetTemporary (source.width/4, source.height/4, 0, rtFormat);
+			blurBuffer = RenderTexture.GetTemporary (source.width/4, source.height/4, 0, rtFormat);
 			
 			
 			//render first pass
@@ -99,18 +99,18 @@ public class BloomEffect : MonoBehaviour {
 			
 			//render a couple of times blurred versions 
 			cur = bloomResult;
-			t4 = t3;
+			blurTarget = blurBuffer;
 			for (int i = 0; i < blurIterY; i++) {
-				Graphics.Blit (cur, t4, apply, 2);
+				Graphics.Blit (cur, blurTarget, apply, 2);
 				RenderTexture rtTemp = cur;
-				cur = t4;
-				t4 = rtTemp;
+				cur = blurTarget;
+				blurTarget = rtTemp;
 			}
 			for (int i = 0; i < blurIterX; i++) {
-				Graphics.Blit (cur, t4, apply, 3);
+				Graphics.Blit (cur, blurTarget, apply, 3);
 				RenderTexture rtTemp = cur;
-				cur = t4;
-				t4 = rtTemp;
+				cur = blurTarget;
+				blurTarget = rtTemp;
 			}
 			
 			apply.SetTexture("_Bloom", cur);
@@ -157,7 +157,7 @@ public class BloomEffect : MonoBehaviour {
 				Graphics.Blit (glassResult, destination, apply, colorCorrectionEnabled ? 4 : 0); 
 			}
 			RenderTexture.ReleaseTemporary (bloomResult);
-			RenderTexture.ReleaseTemporary (t3);
+			RenderTexture.ReleaseTemporary (blurBuffer);
 		} else if (colorCorrectionEnabled) {
 			Graphics.Blit (glassResult, destination, apply, 5);
 		} else if (!glassCam) {

@@ -101,7 +101,7 @@ public class GuiMainMenu : MonoBehaviour
     int screenHeight;  
     float fgScale;
     float _lastTryADTimer;
-    float _lastShowADTImer;
+    float _lastShowADTimer;
 
     //--------------------------------------------
     // MOGA相关变量
@@ -138,7 +138,7 @@ public class GuiMainMenu : MonoBehaviour
         // MOGA GamePad
         GamePadAwake();
         _lastTryADTimer = -1;
-        _lastShowADTImer = -1;
+        _lastShowADTimer = -1;
     }
 
 	//------------------------------------------
@@ -204,11 +204,11 @@ public class GuiMainMenu : MonoBehaviour
     private void ShowAd()
     {
         //ad
-        if (_lastShowADTImer < 0 && _lastTryADTimer < 0)
+        if (_lastShowADTimer < 0 && _lastTryADTimer < 0)
         {
-            AdsManager instance = Singleton<AdsManager>.instance;
+            AdsManager adsManager = Singleton<AdsManager>.instance;
             _lastTryADTimer = 15;
-            if (instance.CanShowAds())
+            if (adsManager.CanShowAds())
             {
                 Config cfg = Config.GetInstance();
                 if (cfg == null) return;
@@ -217,8 +217,8 @@ public class GuiMainMenu : MonoBehaviour
                     Debug.Log(" MainPage not to show ad -----------------------!!!!!"); return;
                 }
                 Debug.Log(" MainPage show ad -----------------------!!!!!");
-                instance.ShowRandAds();
-                _lastShowADTImer = 600;
+                adsManager.ShowRandAds();
+                _lastShowADTimer = 600;
             }
             else
             {
@@ -256,7 +256,7 @@ public class GuiMainMenu : MonoBehaviour
 
         // ad
         _lastTryADTimer -= Time.deltaTime;
-        _lastShowADTImer -= Time.deltaTime;
+        _lastShowADTimer -= Time.deltaTime;
         ShowAd();
 
         // screen adaptation
@@ -340,16 +340,16 @@ public class GuiMainMenu : MonoBehaviour
         msgBox.localScaleY = 1.6f;
         iPadGiftPanel.AddWidget(msgBox, 1);
 
-        KWLabel lbBuy = new KWLabel(720, 250, fontYellow);
-        lbBuy.localScaleX = 0.8f;
-        lbBuy.localScaleY = 0.8f;
-        lbBuy.localPosition = new Vector2(-250, -140);
-        lbBuy.text = "We are sorry for the inconvenience \n" +
+        KWLabel lbGift = new KWLabel(720, 250, fontYellow);
+        lbGift.localScaleX = 0.8f;
+        lbGift.localScaleY = 0.8f;
+        lbGift.localPosition = new Vector2(-250, -140);
+        lbGift.text = "We are sorry for the inconvenience \n" +
             "caused by the bug of touch control \n" +
             "on iPad in previous release. \n" +
             "It has been fixed and you are gifted \n" +
             "with 2000 coins.";
-        iPadGiftPanel.AddWidget(lbBuy, 2);
+        iPadGiftPanel.AddWidget(lbGift, 2);
 
         KWButton btnOK = new KWButton(config.imgMsgBoxOK1, config.imgMsgBoxOK2);
         btnOK.MakeCenterAsAnchor();
@@ -366,9 +366,9 @@ public class GuiMainMenu : MonoBehaviour
 
     void ShowLoadingPanel()
     {
-        KWPopupPanel btnLoadingPanel = Config.GetInstance().GetLoadingPanel();
-        btnLoadingPanel.localPosition = new Vector2(Screen.width / 2, 0.75f * Screen.height);
-        mainUI2D.AddWidget(btnLoadingPanel, 100);    // 100 - top most
+        KWPopupPanel loadingPanel = Config.GetInstance().GetLoadingPanel();
+        loadingPanel.localPosition = new Vector2(Screen.width / 2, 0.75f * Screen.height);
+        mainUI2D.AddWidget(loadingPanel, 100);    // 100 - top most
     }
 
     //------------------------------------------
@@ -486,43 +486,43 @@ public class GuiMainMenu : MonoBehaviour
 
             float iconScale = 1.2f;
 
-            KWButton btnLostChick = new KWButton(imgLostChick1, imgLostChick2);
-            btnLostChick.MakeCenterAsAnchor();
-            btnLostChick.localScaleX = fgScale * iconScale;
-            btnLostChick.localScaleY = fgScale * iconScale;
-            btnLostChick.localPosition = new Vector2(240.0f * bgScaleX, 320.0f * bgScaleY);
-            btnLostChick.action = OpenLostChickURL;
-            moreGamePanel.AddWidget(btnLostChick, 2);
+            KWButton button = new KWButton(imgLostChick1, imgLostChick2);
+            button.MakeCenterAsAnchor();
+            button.localScaleX = fgScale * iconScale;
+            button.localScaleY = fgScale * iconScale;
+            button.localPosition = new Vector2(240.0f * bgScaleX, 320.0f * bgScaleY);
+            button.action = OpenLostChickURL;
+            moreGamePanel.AddWidget(button, 2);
 
-            KWSprite spriteLostChick = new KWSprite(imgLostChickTitle);
-            spriteLostChick.MakeCenterAsAnchor();
-            spriteLostChick.localScaleX = fgScale * iconScale;
-            spriteLostChick.localScaleY = fgScale * iconScale;
-            spriteLostChick.localPosition = new Vector2(240.0f * bgScaleX, 510.0f * bgScaleY);
-            moreGamePanel.AddWidget(spriteLostChick, 2);
+            KWSprite title = new KWSprite(imgLostChickTitle);
+            title.MakeCenterAsAnchor();
+            title.localScaleX = fgScale * iconScale;
+            title.localScaleY = fgScale * iconScale;
+            title.localPosition = new Vector2(240.0f * bgScaleX, 510.0f * bgScaleY);
+            moreGamePanel.AddWidget(title, 2);
 
-            btnLostChick = new KWButton(imgRoblade1, imgRoblade2);
-            btnLostChick.MakeCenterAsAnchor();
-            btnLostChick.localScaleX = fgScale * iconScale;
-            btnLostChick.localScaleY = fgScale * iconScale;
-            btnLostChick.localPosition = new Vector2(720.0f * bgScaleX, 320.0f * bgScaleY);
-            btnLostChick.action = OpenRobladeURL;
-            moreGamePanel.AddWidget(btnLostChick, 2);
+            button = new KWButton(imgRoblade1, imgRoblade2);
+            button.MakeCenterAsAnchor();
+            button.localScaleX = fgScale * iconScale;
+            button.localScaleY = fgScale * iconScale;
+            button.localPosition = new Vector2(720.0f * bgScaleX, 320.0f * bgScaleY);
+            button.action = OpenRobladeURL;
+            moreGamePanel.AddWidget(button, 2);
 
-            spriteLostChick = new KWSprite(imgRobladeTitle);
-            spriteLostChick.MakeCenterAsAnchor();
-            spriteLostChick.localScaleX = fgScale * iconScale;
-            spriteLostChick.localScaleY = fgScale * iconScale;
-            spriteLostChick.localPosition = new Vector2(720.0f * bgScaleX, 510.0f * bgScaleY);
-            moreGamePanel.AddWidget(spriteLostChick, 2);
+            title = new KWSprite(imgRobladeTitle);
+            title.MakeCenterAsAnchor();
+            title.localScaleX = fgScale * iconScale;
+            title.localScaleY = fgScale * iconScale;
+            title.localPosition = new Vector2(720.0f * bgScaleX, 510.0f * bgScaleY);
+            moreGamePanel.AddWidget(title, 2);
 
-            btnLostChick = new KWButton(imgBack1, imgBack2);
-            btnLostChick.MakeCenterAsAnchor();
-            btnLostChick.localScaleX = fgScale;
-            btnLostChick.localScaleY = fgScale;
-            btnLostChick.localPosition = new Vector2(900.0f * bgScaleX, 34.0f * bgScaleY);
-            btnLostChick.action = MoreGameBack;
-            moreGamePanel.AddWidget(btnLostChick, 2);
+            button = new KWButton(imgBack1, imgBack2);
+            button.MakeCenterAsAnchor();
+            button.localScaleX = fgScale;
+            button.localScaleY = fgScale;
+            button.localPosition = new Vector2(900.0f * bgScaleX, 34.0f * bgScaleY);
+            button.action = MoreGameBack;
+            moreGamePanel.AddWidget(button, 2);
         }
         moreGamePanel.visible = true;
     }

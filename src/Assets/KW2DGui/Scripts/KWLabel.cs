@@ -114,11 +114,9 @@ public class KWLabel : KWWidget
 			
 			if (chars > 0) {
 				if (m_alignment == TextAlignment.Right) {
-					int v = m_font.StringWidth(current.Substring(0, chars));
-					x = m_width - v;
+					x = m_width - m_font.StringWidth(current.Substring(0, chars));
 				} else if (m_alignment == TextAlignment.Center) {
-					int v = m_font.StringWidth(current.Substring(0, chars));
-					x = (m_width - v) / 2;
+					x = (m_width - m_font.StringWidth(current.Substring(0, chars))) / 2;
 				} else {
 					x = 0;
 				}

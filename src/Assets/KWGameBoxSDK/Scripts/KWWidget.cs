@@ -9,16 +9,16 @@ public class KWWidget
     
     protected KWWidget(Texture normalImage, Texture touchImage, Texture disableImage)
     {
-        Vector2 touchEnlarge = Vector2.zero;
+        Vector2 touchSize = Vector2.zero;
         if (normalImage != null)
         {
-            touchEnlarge = new Vector2(normalImage.width, normalImage.height);
+            touchSize = new Vector2(normalImage.width, normalImage.height);
         }
         else if (touchImage != null)
         {
-            touchEnlarge = new Vector2(touchImage.width, touchImage.height);
+            touchSize = new Vector2(touchImage.width, touchImage.height);
         }
-        Init(touchEnlarge, normalImage, touchImage, disableImage);
+        Init(touchSize, normalImage, touchImage, disableImage);
     }
     protected KWWidget(Vector2 touchSize, Texture normalImage, Texture touchImage, Texture disableImage)
 	{

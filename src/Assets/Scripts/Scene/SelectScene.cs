@@ -26,7 +26,7 @@ public class SelectScene : MonoBehaviour {
 	int curGun;
 	int bulletDamageLevel;
 	int bulletSpeedLevel;
-	int gunStablityLevel;
+	int gunStabilityLevel;
 	int gunCoolerLevel;
 
 	Config config;

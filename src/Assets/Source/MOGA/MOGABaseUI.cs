@@ -65,7 +65,7 @@ public class MOGABaseUI {
 		_framePanel = new KWPanel();
 		_sprCorners = new KWSprite[4];
 		
-		for(int i = 0;i < 4;i++)
+		for(int i = 0;i < _sprCorners.Length;i++)
 		{
 			_sprCorners[i] = new KWSprite(_imgCorner);
 			_sprCorners[i].MakeCenterAsAnchor();
@@ -79,7 +79,7 @@ public class MOGABaseUI {
 	
 	public virtual void RefreshFrame()
 	{
-		for(int i = 0;i < 4;i++)
+		for(int i = 0;i < _sprCorners.Length;i++)
 		{
 			_sprCorners[i].localPosition = new Vector2(_frameDirs[i].x * frameSizes[m_frameCount].x / 2, _frameDirs[i].y * frameSizes[m_frameCount].y / 2);
 		}

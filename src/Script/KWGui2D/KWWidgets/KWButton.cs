@@ -81,8 +81,7 @@ public class KWButton:KWWidget
 							
 							if (!m_pressTrigger)
 							{
-								Vector2 currentPos = touch.position;
-								if (this.TouchPointInRect(currentPos))
+								if (this.TouchPointInRect(touch.position))
 								{
 									if (this.action != null)
 									{
@@ -101,8 +100,7 @@ public class KWButton:KWWidget
 			{
 				foreach (KWTouch touch in KWGui2D.touches)
 				{
-					Vector2 currentPos = touch.position;
-					if (touch.phase == TouchPhase.Began && this.TouchPointInRect(currentPos))
+					if (touch.phase == TouchPhase.Began && this.TouchPointInRect(touch.position))
 					{
 						if (this.m_pressTrigger)
 						{
