@@ -77,8 +77,8 @@ public class InputScript
 		if (!m_events.TryGetValue(frame, out var l)) m_events[frame] = l = new List<string[]>();
 		l.Add(p);
 	}
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-	static bool Touchy { get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; } }
+	static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static bool TouchPlatform { get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; } }
 
 	/// Feed frame f's input, run the frame and print what was asked; false when the script quits.
 	public bool Frame(int f)
@@ -93,16 +93,16 @@ public class InputScript
 				switch (p[1])
 				{
 					case "tap":
-						Press(touches, 0, TouchPhase.Began, F(p[2]), F(p[3]));
+						Press(touches, 0, TouchPhase.Began, ParseFloat(p[2]), ParseFloat(p[3]));
 						Add(f + 1, new[] { (f + 1).ToString(), "release", "0", p[2], p[3] });
 						break;
-					case "release": Press(touches, int.Parse(p[2]), TouchPhase.Ended, F(p[3]), F(p[4])); break;
+					case "release": Press(touches, int.Parse(p[2]), TouchPhase.Ended, ParseFloat(p[3]), ParseFloat(p[4])); break;
 					case "touch":
-						Press(touches, int.Parse(p[2]), (TouchPhase)Enum.Parse(typeof(TouchPhase), p[3], true), F(p[4]), F(p[5]));
+						Press(touches, int.Parse(p[2]), (TouchPhase)Enum.Parse(typeof(TouchPhase), p[3], true), ParseFloat(p[4]), ParseFloat(p[5]));
 						break;
 					case "drag":
 					{
-						float x1 = F(p[2]), y1 = F(p[3]), x2 = F(p[4]), y2 = F(p[5]);
+						float x1 = ParseFloat(p[2]), y1 = ParseFloat(p[3]), x2 = ParseFloat(p[4]), y2 = ParseFloat(p[5]);
 						int n = Math.Max(1, int.Parse(p[6]));
 						Press(touches, 0, TouchPhase.Began, x1, y1);
 						for (int k = 1; k <= n; ++k)
@@ -113,15 +113,15 @@ public class InputScript
 						Add(f + n + 1, new[] { "", "release", "0", p[4], p[5] });
 						break;
 					}
-					case "move": Press(touches, int.Parse(p[2]), TouchPhase.Moved, F(p[3]), F(p[4])); break;
+					case "move": Press(touches, int.Parse(p[2]), TouchPhase.Moved, ParseFloat(p[3]), ParseFloat(p[4])); break;
 					case "mouse":
-						Input.mousePosition = new Vector3(F(p[3]), Screen.height - F(p[4]), 0f);
+						Input.mousePosition = new Vector3(ParseFloat(p[3]), Screen.height - ParseFloat(p[4]), 0f);
 						if (p[2] == "down") Input.SetMouse(0, true);
 						else if (p[2] == "up") Input.SetMouse(0, false);
 						break;
 					case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), p[2], true)); break;
-					case "axis": Input.SetAxis(p[2] + (p.Length > 4 ? " " + p[3] : ""), F(p[p.Length - 1])); break;
-					case "accel": Input.acceleration = new Vector3(F(p[2]), F(p[3]), F(p[4])); break;
+					case "axis": Input.SetAxis(p[2] + (p.Length > 4 ? " " + p[3] : ""), ParseFloat(p[p.Length - 1])); break;
+					case "accel": Input.acceleration = new Vector3(ParseFloat(p[2]), ParseFloat(p[3]), ParseFloat(p[4])); break;
 					case "pad": Scenes.Pad(p); break;
 					case "click": clicks.Add(p[2]); break;
 					case "app": StandIn.BeforeUpdate.Add(() => StandIn.ApplicationPause(p[2] == "pause")); break;
@@ -139,7 +139,7 @@ public class InputScript
 			}
 		m_held.Clear();
 		foreach (var t in touches) if (t.Value.phase != TouchPhase.Ended && t.Value.phase != TouchPhase.Canceled) m_held[t.Key] = t.Value;
-		if (Touchy) Input.SetTouches(touches.Values);
+		if (TouchPlatform) Input.SetTouches(touches.Values);
 		else
 		{
 			Input.SetTouches(new Touch[0]);

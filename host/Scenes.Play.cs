@@ -124,20 +124,20 @@ public static partial class Scenes
 		shot.AddComponent<Rigidbody>().useGravity = false;
 		GameObject feiLei = Enemy(EnemyType.FeiLei, typeof(UFOFeiLei), 15f, bar.gameObject, shot);
 		int n = dark ? (int)EnemyType.UFO_01 : (int)EnemyType.FeiLei + 1;
-		var list = new GameObject[n];
+		var prefabs = new GameObject[n];
 		for (int i = 0; i < n; ++i)
 		{
 			var t = (EnemyType)i;
-			if (t == EnemyType.FeiLei) list[i] = feiLei;
-			else if (t <= EnemyType.GO229) list[i] = Enemy(t, typeof(Enemy1), t == EnemyType.HE111 || t == EnemyType.GO229 ? 60f : 30f, bar.gameObject, shot);
+			if (t == EnemyType.FeiLei) prefabs[i] = feiLei;
+			else if (t <= EnemyType.GO229) prefabs[i] = Enemy(t, typeof(Enemy1), t == EnemyType.HE111 || t == EnemyType.GO229 ? 60f : 30f, bar.gameObject, shot);
 			else if (t == EnemyType.UFO_03 || t == EnemyType.UFO_05)
 			{
-				list[i] = Enemy(t, typeof(Enemy3), 80f, bar.gameObject, shot);
-				list[i].GetComponent<Enemy3>().weaponPrefab = feiLei;
+				prefabs[i] = Enemy(t, typeof(Enemy3), 80f, bar.gameObject, shot);
+				prefabs[i].GetComponent<Enemy3>().weaponPrefab = feiLei;
 			}
-			else list[i] = Enemy(t, typeof(Enemy2), 40f, bar.gameObject, shot);
+			else prefabs[i] = Enemy(t, typeof(Enemy2), 40f, bar.gameObject, shot);
 		}
-		return list;
+		return prefabs;
 	}
 
 	static GameObject Enemy(EnemyType type, Type cls, float radius, GameObject healthBar, GameObject shot)
@@ -167,13 +167,13 @@ public static partial class Scenes
 		e.explosion = Child(go, "explosion").AddComponent<ParticleSystem>();
 		e.enginesWithSmoke = new[] { Child(go, "engine") };
 		e.engineSmokes = new[] { Child(go, "engineSmoke") };
-		if (e is Enemy2 u)
+		if (e is Enemy2 ufo)
 		{
-			u.rollingObject = model.transform;
-			u.roamingSpeedMin = 200f;
-			u.roamingSpeedMax = 400f;
-			u.spaceTransferable = type == EnemyType.UFO_02;
-			u.spaceTransferAnimation = Child(go, "spaceTransfer").AddComponent<ParticleSystem>();
+			ufo.rollingObject = model.transform;
+			ufo.roamingSpeedMin = 200f;
+			ufo.roamingSpeedMax = 400f;
+			ufo.spaceTransferable = type == EnemyType.UFO_02;
+			ufo.spaceTransferAnimation = Child(go, "spaceTransfer").AddComponent<ParticleSystem>();
 		}
 		else if (e is Enemy3)
 		{

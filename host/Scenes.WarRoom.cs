@@ -16,7 +16,7 @@ public static partial class Scenes
 		room.side = new GameObject[6]; room.sideCover = new GameObject[6]; room.sideCompleted = new GameObject[6];
 		room.sideTitleShadow = new GameObject[6]; room.sideDescriptionShadow = new GameObject[6];
 		room.title = new TextMesh[6]; room.description = new TextMesh[6];
-		for (int i = 0; i < 6; i++)
+		for (int i = 0; i < room.side.Length; i++)
 		{
 			GameObject side = room.side[i] = Child(wall, "Side" + i);
 			side.transform.localRotation = Quaternion.AngleAxis((i - 1) * 60f, Vector3.up);

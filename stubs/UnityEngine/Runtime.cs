@@ -102,13 +102,13 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			s_touches.Clear(); s_keysDown.Clear(); s_axes.Clear();
-			for (int i = 0; i < 3; ++i) s_mouse[i] = s_mouseDown[i] = s_mouseUp[i] = false;
+			for (int i = 0; i < s_mouse.Length; ++i) s_mouse[i] = s_mouseDown[i] = s_mouseUp[i] = false;
 			mousePosition = Vector3.zero; acceleration = new Vector3(0f, 0f, -1f);
 		}
 		internal static void EndFrame()
 		{
 			s_keysDown.Clear();
-			for (int i = 0; i < 3; ++i) s_mouseDown[i] = s_mouseUp[i] = false;
+			for (int i = 0; i < s_mouseDown.Length; ++i) s_mouseDown[i] = s_mouseUp[i] = false;
 			s_axes.Remove("Mouse X"); s_axes.Remove("Mouse Y");
 		}
 
