@@ -155,7 +155,7 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    public void ShootByMissile()
+    public void ShotByMissile()
     {
         hp -= Config.GetInstance().missileDamage * m_enemyBase.missileDamageFactor;
     }
@@ -341,8 +341,8 @@ public class Enemy : MonoBehaviour
 
         // shock
         float distance = Mathf.Min((transform.position - m_player.transform.position).magnitude, 0.9f * explodeShockDistance);
-        float deta = Mathf.Max(explodeShockRate * (explodeShockDistance - distance) / explodeShockDistance, 0f) / 10;
-        Camera.main.GetComponent<Rigidbody>().AddTorque(Random.insideUnitSphere * deta, ForceMode.Impulse);
+        float shockTorque = Mathf.Max(explodeShockRate * (explodeShockDistance - distance) / explodeShockDistance, 0f) / 10;
+        Camera.main.GetComponent<Rigidbody>().AddTorque(Random.insideUnitSphere * shockTorque, ForceMode.Impulse);
 
         //update state
         m_dead = true;

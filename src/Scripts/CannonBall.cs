@@ -25,7 +25,7 @@ public class CannonBall : MonoBehaviour {
 			float distanceToFocus = (focus.transform.position - transform.position).magnitude;
 			if (distanceToFocus < (explosionDistance + focus.radius)) {
 				explosion.Emit(1);
-				focus.ShootByMissile();
+				focus.ShotByMissile();
 				enabled = false;
 				GetComponent<Renderer>().enabled = false;
 				GetComponent<Collider>().enabled = false;

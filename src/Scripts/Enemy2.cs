@@ -57,7 +57,7 @@ public class Enemy2 : Enemy {
 			int sign = Random.Range(0, 2);
 			if (sign == 1) additionalAngle *= -1f;
 			transform.Rotate(new Vector3(0f, 180f+additionalAngle, 0f));
-			transform.Rotate(new Vector3(0f, 0f, (float)(-1f*Random.Range(5, 40))), Space.Self);
+			transform.Rotate(new Vector3(0f, 0f, -1f*Random.Range(5, 40)), Space.Self);
 		}
 		else {
 			if (m_waitingTime > 0f) {
@@ -91,18 +91,18 @@ public class Enemy2 : Enemy {
 
 		if (enemymode == EnemyMode.Normal) {
 			curDir = (nextDestination - transform.position);
-			float distanceToPlayer = curDir.magnitude;
+			float distanceToDestination = curDir.magnitude;
 			curDir.Normalize();
 			if (status == Enemy2_Status.Roaming) {
 				transform.Translate(speed * Time.deltaTime * curDir, Space.World);
-				if (distanceToPlayer < speed*speedUpTime/2f) {
+				if (distanceToDestination < speed*speedUpTime/2f) {
 					status = Enemy2_Status.SpeedDown;
 				}
 			}
 			else if (status == Enemy2_Status.SpeedDown) {
 				speed -= acceleration*Time.deltaTime;
 				if (speed < 0.1f*nextSpeed) speed = 0.1f*nextSpeed;
-				if (distanceToPlayer > speed*Time.deltaTime) {
+				if (distanceToDestination > speed*Time.deltaTime) {
 					transform.Translate(speed * Time.deltaTime * curDir, Space.World);
 				}
 				else {
@@ -157,7 +157,7 @@ public class Enemy2 : Enemy {
 			}
 			else if (status == Enemy2_Status.Waiting) {
 				transform.Translate(speed * Time.deltaTime * curDir, Space.World);
-				if (distanceToPlayer < speed*speedUpTime/2f) {
+				if (distanceToDestination < speed*speedUpTime/2f) {
 					GetWaitingDestination();
 				}
 			}

@@ -52,18 +52,18 @@ public class Enemy3 : Enemy {
 		}
 
 		curDir = (nextDestination - transform.position);
-		float distanceToPlayer = curDir.magnitude;
+		float distanceToDestination = curDir.magnitude;
 		curDir.Normalize();
 		if (status == Enemy3_Status.Roaming) {
 			transform.Translate(speed * Time.deltaTime * curDir, Space.World);
-			if (distanceToPlayer < speed*speedUpTime/2f) {
+			if (distanceToDestination < speed*speedUpTime/2f) {
 				status = Enemy3_Status.SpeedDown;
 			}
 		}
 		else if (status == Enemy3_Status.SpeedDown) {
 			speed -= acceleration*Time.deltaTime;
 			if (speed < 0.1f*nextSpeed) speed = 0.1f*nextSpeed;
-			if (distanceToPlayer > speed*Time.deltaTime) {
+			if (distanceToDestination > speed*Time.deltaTime) {
 				transform.Translate(speed * Time.deltaTime * curDir, Space.World);
 			}
 			else {

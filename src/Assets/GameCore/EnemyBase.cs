@@ -491,9 +491,9 @@ public class EnemyBase : MonoBehaviour {
 			}
 			for(int i=0; i<numEnemiesAttacking; i++)
 			{
-				int minAttackingEnemies = Mathf.Min(5, enemyList.Count/2);
-				int maxAttackingEnemies = Mathf.Min(20, enemyList.Count*3/4);
-				int newAttackingEnemiesIndex = UnityEngine.Random.Range(minAttackingEnemies, maxAttackingEnemies);
+				int minAttackingEnemyIndex = Mathf.Min(5, enemyList.Count/2);
+				int maxAttackingEnemyIndex = Mathf.Min(20, enemyList.Count*3/4);
+				int newAttackingEnemiesIndex = UnityEngine.Random.Range(minAttackingEnemyIndex, maxAttackingEnemyIndex);
 				Enemy enemy = (Enemy)enemyList[newAttackingEnemiesIndex];
 				enemy.StartAttacking();
 			}
@@ -790,12 +790,12 @@ public class EnemyBase : MonoBehaviour {
 		float feilei_y = 1600;
 		float feilei_z = 200;
 
-		int Num = curRoundDef.m_maxEnemies;
-		float tRadius = (Num-1)*feilei_z/2;
+		int feiLeiCount = curRoundDef.m_maxEnemies;
+		float tRadius = (feiLeiCount-1)*feilei_z/2;
 		
 		if(curRoundDef.m_minEnemies == 1)
 		{
-			for(int enemyIdx = 0; enemyIdx<Num; enemyIdx++)
+			for(int enemyIdx = 0; enemyIdx<feiLeiCount; enemyIdx++)
 			{
 				Vector3 emergePosition = new Vector3(hoveringHeight, feilei_y, -tRadius + feilei_z*enemyIdx);
 				GameObject enemyObj = (GameObject)Instantiate(enemys[(int)EnemyType.FeiLei], emergePosition, transform.rotation);
@@ -814,7 +814,7 @@ public class EnemyBase : MonoBehaviour {
 		else//horizontal
 		{
 			float hoveringShiftSpeed = 60;
-			for(int enemyIdx = 0; enemyIdx<Num; enemyIdx++)
+			for(int enemyIdx = 0; enemyIdx<feiLeiCount; enemyIdx++)
 			{
 				Vector3 emergePosition = new Vector3(hoveringHeight, feilei_y, -tRadius + feilei_z*enemyIdx);
 				GameObject enemyObj = (GameObject)Instantiate(enemys[(int)EnemyType.FeiLei], emergePosition, transform.rotation);

@@ -445,8 +445,8 @@ public class Player : MonoBehaviour {
 		int targetNum = 0;
 		// 遍历敌机
 		foreach(Enemy e in enemyList) {
-			Vector3 dir1 = e.transform.position - Camera.main.transform.position;
-			float angle = Vector3.Angle(dir, dir1);
+			Vector3 enemyDir = e.transform.position - Camera.main.transform.position;
+			float angle = Vector3.Angle(dir, enemyDir);
 			int i = 0;
 			for (i = 0; i < targetNum; ++i) {	// 比每一个target更偏离中心线的角度, 如果小于其中的一个, 则插入
 				if (angle < targetAngle[i]) {
