@@ -501,7 +501,7 @@ public class Enemy : MonoBehaviour
 
         m_hp = maxHealth;
 
-        damageRate = Config.GetInstance().enemyDemageRate[(int)type];              //damageRate init
+        damageRate = Config.GetInstance().enemyDamageRate[(int)type];              //damageRate init
 
         if (m_enemyBase.IsBoss(type) && health != null)
         {
@@ -514,7 +514,7 @@ public class Enemy : MonoBehaviour
         }
         damageRate = speed * damageRate / 100f;
         damageApplyInterval = 50 / speed;       //cal interval
-        damageRiseRatio = Config.GetInstance().enemyDemageRiseRatio;
+        damageRiseRatio = Config.GetInstance().enemyDamageRiseRatio;
     }
 
     public virtual Vector3 GetCurrentSpeed()

@@ -5,7 +5,7 @@ public class Bullet : MonoBehaviour {
 
 	void Start () {
 		if (Config.GetInstance().isTrainingMission) {
-			damage = Config.GetInstance().GetTraingMissionBulletDamage();
+			damage = Config.GetInstance().GetTrainingMissionBulletDamage();
 		}
 		else {
 			damage = Config.GetInstance().GetCurrentBulletDamage();

@@ -531,9 +531,9 @@ public class Config
     public SkyboxType GetCurrentSkybox()
     {
 		if(endlessMode)
-			return endlessSceneInfo[m_scene].syboxType;
+			return endlessSceneInfo[m_scene].skyboxType;
 		else
-        	return missionInfo[m_level].syboxType;
+        	return missionInfo[m_level].skyboxType;
     }
     
     public bool IsDarkSkybox(SkyboxType skyboxType)
@@ -553,7 +553,7 @@ public class Config
 		
 		for(int i = 0; i < spaceSkyboxes.Length; i++)
 		{
-			if(endlessSceneInfo[scene].syboxType == spaceSkyboxes[i])
+			if(endlessSceneInfo[scene].skyboxType == spaceSkyboxes[i])
 				return true;
 		}
 		return false;
@@ -563,7 +563,7 @@ public class Config
     {
 		for(int i = 0; i < spaceSkyboxes.Length; i++)
 		{
-			if(missionInfo[level].syboxType == spaceSkyboxes[i])
+			if(missionInfo[level].skyboxType == spaceSkyboxes[i])
 				return true;
 		}
 		return false;
@@ -635,8 +635,8 @@ public class Config
 	public readonly int missileDamage = 10000;
 	
 	public readonly int[] enemyHealth = {200, 800, 1500, 35000, 1500, 2000, 2800, 65000, 3000, 15000, 170000, 5000, 350000, 1};
-	public readonly int[] enemyDemageRate = {20, 30, 45, 60, 35, 35, 35, 90, 30, 30, 0, 40, 0, 1000};
-	public readonly float enemyDemageRiseRatio = 0.30f;
+	public readonly int[] enemyDamageRate = {20, 30, 45, 60, 35, 35, 35, 90, 30, 30, 0, 40, 0, 1000};
+	public readonly float enemyDamageRiseRatio = 0.30f;
 	public readonly int[] enemyEmergeDistance = {2100, 2100, 2100, 2100, 2200, 2200, 2200, 2200, 2200, 2500, 3000, 2500, 3000, 0};
 
 	public readonly int[] rankUpExp = {100, 500, 2200, 5500, 12000, 20000, 34000, 55000, 80000, 99000, 128000};
@@ -961,9 +961,9 @@ public class Config
 		
 		// sound and music on one row, the enemy health bar under them
 		Vector2 size = new Vector2(imgSetCheckboxOn.width + 20, imgSetCheckboxOn.height + 20);
-		mogaSettingUI.framePoss[0] = soundSwitch.localPosition + size / 2;
-		mogaSettingUI.framePoss[1] = musicSwitch.localPosition + size / 2;
-		mogaSettingUI.framePoss[2] = enemyHealthSwitch.localPosition + size / 2;
+		mogaSettingUI.framePositions[0] = soundSwitch.localPosition + size / 2;
+		mogaSettingUI.framePositions[1] = musicSwitch.localPosition + size / 2;
+		mogaSettingUI.framePositions[2] = enemyHealthSwitch.localPosition + size / 2;
 		for(int i = 0; i < mogaSettingUI.frameSizes.Length; i++)
 			mogaSettingUI.frameSizes[i] = size;
 		
@@ -984,7 +984,7 @@ public class Config
         
         if(mogaGamePad.GetKey(MOGAKeyCode.A))
         {
-            KWCheckbox checkbox = mogaSettingUI.frameCount == 0 ? soundSwitch : (mogaSettingUI.frameCount == 1 ? musicSwitch : enemyHealthSwitch);
+            KWCheckbox checkbox = mogaSettingUI.frameIndex == 0 ? soundSwitch : (mogaSettingUI.frameIndex == 1 ? musicSwitch : enemyHealthSwitch);
             checkbox.isChecked = !checkbox.isChecked;
             checkbox.action(checkbox);
         }
@@ -1219,7 +1219,7 @@ public class Config
 			return 0;
 	}
 	
-	public int GetTraingMissionBulletDamage()
+	public int GetTrainingMissionBulletDamage()
 	{
 		return bulletDamage[0, 3];
 	}

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public struct MissionInfo
 {
-    public SkyboxType syboxType;
+    public SkyboxType skyboxType;
     public string title;
     public string description;
     public MissionInfo(SkyboxType skyType, string sztitle, string szdescription)
     {
-        syboxType = skyType;   
+        skyboxType = skyType;   
         title = sztitle;
         description = szdescription;
     }

@@ -53,10 +53,10 @@ public class GamePadTests
 		var frame = (MOGABaseUI)Run.Get(config, "mogaSettingUI");
 		Assert.True(config.soundOn);	// the A that opened the panel is not read by it
 		run.Frames(6, "1 pad Right", "3 pad Down", "5 pad A");
-		Assert.Equal(2, frame.frameCount);
+		Assert.Equal(2, frame.frameIndex);
 		Assert.False(config.enemyHealthBarOn);
 		run.Frames(4, "1 pad B", "3 pad Left");
-		Assert.Equal(3, ((MOGABaseUI)Field<GuiMainMenu>("mogaMainMenuUI")).frameCount);
+		Assert.Equal(3, ((MOGABaseUI)Field<GuiMainMenu>("mogaMainMenuUI")).frameIndex);
 		new Run(null, RuntimePlatform.Android, run.Data);
 		Assert.False(Config.GetInstance().enemyHealthBarOn);
 
@@ -101,7 +101,7 @@ public class GamePadTests
 	}
 	static T Find<T>() where T : Component { return Run.Find<T>(); }
 	static object Field<T>(string name) where T : Component { return Run.Get(Find<T>(), name); }
-	static int Frame<T>(string ui) where T : Component { return ((MOGABaseUI)Field<T>(ui)).frameCount; }
+	static int Frame<T>(string ui) where T : Component { return ((MOGABaseUI)Field<T>(ui)).frameIndex; }
 	static void Until(Run run, Func<bool> done, int frames)
 	{
 		for (int i = 0; i < frames && !done(); ++i) run.Frames(1);
@@ -206,7 +206,7 @@ public class GamePadTests
 		Assert.True(Paused(run));
 		// back on, the pad works the pause panel that the disconnect opened
 		run.Frames(6, "1 pad connect pocket", "3 pad Down", "4 draws");
-		Assert.Equal(1, Find<PlayUI>().mogaPauseUI.frameCount);
+		Assert.Equal(1, Find<PlayUI>().mogaPauseUI.frameIndex);
 		Assert.True(run.Drawn("Image960/GamePad/cornerSmall"));
 		run.Frames(4, "1 pad Up", "3 pad A");
 		Assert.Equal(1f, Time.timeScale);
@@ -234,7 +234,7 @@ public class GamePadTests
 		Assert.False(run.Drawn("Image960/pause/rank up"));
 		Assert.True(run.Drawn("Image960/pause/MissionCompleted"));
 		run.Frames(4, "1 pad Right", "3 pad Left");
-		Assert.Equal(0, Find<PlayUI>().mogaGameOverUI.frameCount);
+		Assert.Equal(0, Find<PlayUI>().mogaGameOverUI.frameIndex);
 		run.Frames(4, "1 pad A");	// War Room
 		Assert.True(run.Logged("LoadLevel WarRoom"));
 		Assert.Empty(StandIn.Exceptions);

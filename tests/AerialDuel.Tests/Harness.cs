@@ -31,7 +31,7 @@ public class Run
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
 				if (f.FieldType == t) f.SetValue(null, null);
 		// and the menus' static pad flags are as a new program has them
-		GuiMainMenu.isGamedPadMainMenuUpdate = true;
+		GuiMainMenu.isGamePadMainMenuUpdate = true;
 		GuiMainMenu.isGamePadSettingUpdate = PlayUI.isGamePadSettingUpdate = false;
 	}
 	/// Run frames; lines are input-script events with frame numbers relative to now (1 = next frame).

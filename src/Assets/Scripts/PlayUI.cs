@@ -3619,10 +3619,10 @@ public class PlayUI : MonoBehaviour
 		}
 		mogaPauseUI = new MOGAPauseUI();
 		mogaPauseUI.pausePanel = pausePanel;
-		mogaPauseUI.framePoss[0] = pauseResume.localPosition;
-		mogaPauseUI.framePoss[1] = pauseRestart.localPosition;
-		mogaPauseUI.framePoss[2] = pauseSettings.localPosition;
-		mogaPauseUI.framePoss[3] = pauseMenu.localPosition;
+		mogaPauseUI.framePositions[0] = pauseResume.localPosition;
+		mogaPauseUI.framePositions[1] = pauseRestart.localPosition;
+		mogaPauseUI.framePositions[2] = pauseSettings.localPosition;
+		mogaPauseUI.framePositions[3] = pauseMenu.localPosition;
 		for(int i=0;i<mogaPauseUI.frameSizes.Length;i++){
 			mogaPauseUI.frameSizes[i] = new Vector2(180,90);
 		}
@@ -3648,8 +3648,8 @@ public class PlayUI : MonoBehaviour
 		}
 		mogaGameOverUI = new MOGAGameOverUI();
 		mogaGameOverUI.goPanel =goPanel;
-		mogaGameOverUI.framePoss[0] = goMenu.localPosition;
-		mogaGameOverUI.framePoss[1] = goRetry.localPosition;
+		mogaGameOverUI.framePositions[0] = goMenu.localPosition;
+		mogaGameOverUI.framePositions[1] = goRetry.localPosition;
 		for(int i=0;i<mogaGameOverUI.frameSizes.Length;i++){
 			mogaGameOverUI.frameSizes[i] = new Vector2(180,90);
 		}

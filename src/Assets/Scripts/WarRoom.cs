@@ -1931,7 +1931,7 @@ public class WarRoom : MonoBehaviour
             nextSceneIsPlay = false;
 
             isGamePadMissionUpdate = false;
-            GuiMainMenu.isGamedPadMainMenuUpdate = true;
+            GuiMainMenu.isGamePadMainMenuUpdate = true;
         }
         else if (btnEquip == widget)
         {
@@ -3115,7 +3115,7 @@ public class WarRoom : MonoBehaviour
             else
             {
                 int actualScene = GetSceneFromSelect(select);
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].skyboxType];
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
 
@@ -3146,7 +3146,7 @@ public class WarRoom : MonoBehaviour
             else
             {
                 int actualScene = GetSceneFromSelect(select);
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].skyboxType];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
@@ -3174,7 +3174,7 @@ public class WarRoom : MonoBehaviour
             else
             {
                 int actualScene = GetSceneFromSelect(select);
-                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = sceneTextures[(int)config.endlessSceneInfo[actualScene].skyboxType];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = string.Empty;
                 description[side].text = string.Empty;
@@ -3207,7 +3207,7 @@ public class WarRoom : MonoBehaviour
             else
             {
                 int actualMission = GetMissionFromSelect(select);
-                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].skyboxType];
                 title[side].text = config.missionInfo[actualMission].title;
                 description[side].text = config.missionInfo[actualMission].description;
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", selectedIllum);
@@ -3248,7 +3248,7 @@ public class WarRoom : MonoBehaviour
             else
             {
                 int actualMission = GetMissionFromSelect(select);
-                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].skyboxType];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = config.missionInfo[actualMission].title;
                 description[side].text = config.missionInfo[actualMission].description;
@@ -3291,7 +3291,7 @@ public class WarRoom : MonoBehaviour
             {
                 int actualMission = GetMissionFromSelect(select);
 
-                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].syboxType];
+                this.side[side].GetComponent<Renderer>().material.mainTexture = missionTextures[(int)config.missionInfo[actualMission].skyboxType];
                 this.side[side].GetComponent<Renderer>().material.SetFloat("_SelfIllumination", unselectedIllum);
                 title[side].text = config.missionInfo[actualMission].title;
                 description[side].text = config.missionInfo[actualMission].description;
@@ -3891,11 +3891,11 @@ public class WarRoom : MonoBehaviour
         mogaMissionUI.bottomPanel = bottomPanel;
         mogaMissionUI.topRightPanel = topRightPanel;
         mogaMissionUI.objGamePadFrame = objGamePadFrame;
-        mogaMissionUI.framePoss[0] = new Vector2(-146.0f, 55.0f);
-        mogaMissionUI.framePoss[1] = new Vector2(0.0f, 0.0f);
-        mogaMissionUI.framePoss[2] = btnMenu.localPosition;
-        mogaMissionUI.framePoss[3] = btnStart.localPosition;
-        mogaMissionUI.framePoss[4] = btnEquip.localPosition;
+        mogaMissionUI.framePositions[0] = new Vector2(-146.0f, 55.0f);
+        mogaMissionUI.framePositions[1] = new Vector2(0.0f, 0.0f);
+        mogaMissionUI.framePositions[2] = btnMenu.localPosition;
+        mogaMissionUI.framePositions[3] = btnStart.localPosition;
+        mogaMissionUI.framePositions[4] = btnEquip.localPosition;
         mogaMissionUI.frameSizes[0] = new Vector2(178.0f, 59.0f);
         mogaMissionUI.frameSizes[1] = new Vector2(0.0f, 0.0f);
         mogaMissionUI.frameSizes[2] = new Vector2(imgBtnMenu1.width, imgBtnMenu1.height);
@@ -4106,7 +4106,7 @@ public class WarRoom : MonoBehaviour
 
             if (mogaGamePad.GetKey(MOGAKeyCode.A))
             {
-                if (mogaMissionUI.frameCount == 0)
+                if (mogaMissionUI.frameIndex == 0)
                 {
                     gamePadGunNum = 0;
                     if (!spaceGunSelPanel.visible)
@@ -4126,19 +4126,19 @@ public class WarRoom : MonoBehaviour
                         }
                     }
                 }
-                else if (mogaMissionUI.frameCount == 1)
+                else if (mogaMissionUI.frameIndex == 1)
                 {
                     CallBack(btnStart);
                 }
-                else if (mogaMissionUI.frameCount == 2)
+                else if (mogaMissionUI.frameIndex == 2)
                 {
                     CallBack(btnMenu);
                 }
-                else if (mogaMissionUI.frameCount == 3)
+                else if (mogaMissionUI.frameIndex == 3)
                 {
                     CallBack(btnStart);
                 }
-                else if (mogaMissionUI.frameCount == 4)
+                else if (mogaMissionUI.frameIndex == 4)
                 {
                     CallBack(btnEquip);
                 }
@@ -4155,29 +4155,29 @@ public class WarRoom : MonoBehaviour
         GenerateGamePadHint();
         mogaEquipUI = new MOGAEquipUI();
         mogaEquipUI.equipDragPanel = equipDragPanel;
-        mogaEquipUI.framePoss[0] = new Vector2(251.0f, 214.0f);
-        mogaEquipUI.framePoss[1] = new Vector2(251.0f, 378.0f);
-        mogaEquipUI.framePoss[2] = new Vector2(251.0f, 514.0f);
-        mogaEquipUI.framePoss[3] = new Vector2(251.0f, 678.0f);
-        mogaEquipUI.framePoss[4] = new Vector2(251.0f, 818.0f);
-        mogaEquipUI.framePoss[5] = new Vector2(251.0f, 990.0f);
-        mogaEquipUI.framePoss[6] = new Vector2(287.0f, 1172.0f);
-        mogaEquipUI.framePoss[7] = new Vector2(256.0f, 1312.0f);
-        mogaEquipUI.framePoss[8] = new Vector2(256.0f, 1452.0f);
-        mogaEquipUI.framePoss[9] = new Vector2(256.0f, 1592.0f);
-        mogaEquipUI.framePoss[10] = new Vector2(287.0f, 1758.0f);
-        mogaEquipUI.framePoss[11] = new Vector2(256.0f, 1898.0f);
-        mogaEquipUI.framePoss[12] = new Vector2(256.0f, 2038.0f);
-        mogaEquipUI.framePoss[13] = new Vector2(256.0f, 2178.0f);
-        mogaEquipUI.framePoss[14] = new Vector2(287.0f, 2346.0f);
-        mogaEquipUI.framePoss[15] = new Vector2(256.0f, 2486.0f);
-        mogaEquipUI.framePoss[16] = new Vector2(256.0f, 2626.0f);
-        mogaEquipUI.framePoss[17] = new Vector2(256.0f, 2766.0f);
-        mogaEquipUI.framePoss[18] = new Vector2(287.0f, 2934.0f);
-        mogaEquipUI.framePoss[19] = new Vector2(256.0f, 3074.0f);
-        mogaEquipUI.framePoss[20] = new Vector2(256.0f, 3214.0f);
-        mogaEquipUI.framePoss[21] = new Vector2(256.0f, 3354.0f);
-        mogaEquipUI.framePoss[22] = new Vector2(288.0f, 2963.0f);
+        mogaEquipUI.framePositions[0] = new Vector2(251.0f, 214.0f);
+        mogaEquipUI.framePositions[1] = new Vector2(251.0f, 378.0f);
+        mogaEquipUI.framePositions[2] = new Vector2(251.0f, 514.0f);
+        mogaEquipUI.framePositions[3] = new Vector2(251.0f, 678.0f);
+        mogaEquipUI.framePositions[4] = new Vector2(251.0f, 818.0f);
+        mogaEquipUI.framePositions[5] = new Vector2(251.0f, 990.0f);
+        mogaEquipUI.framePositions[6] = new Vector2(287.0f, 1172.0f);
+        mogaEquipUI.framePositions[7] = new Vector2(256.0f, 1312.0f);
+        mogaEquipUI.framePositions[8] = new Vector2(256.0f, 1452.0f);
+        mogaEquipUI.framePositions[9] = new Vector2(256.0f, 1592.0f);
+        mogaEquipUI.framePositions[10] = new Vector2(287.0f, 1758.0f);
+        mogaEquipUI.framePositions[11] = new Vector2(256.0f, 1898.0f);
+        mogaEquipUI.framePositions[12] = new Vector2(256.0f, 2038.0f);
+        mogaEquipUI.framePositions[13] = new Vector2(256.0f, 2178.0f);
+        mogaEquipUI.framePositions[14] = new Vector2(287.0f, 2346.0f);
+        mogaEquipUI.framePositions[15] = new Vector2(256.0f, 2486.0f);
+        mogaEquipUI.framePositions[16] = new Vector2(256.0f, 2626.0f);
+        mogaEquipUI.framePositions[17] = new Vector2(256.0f, 2766.0f);
+        mogaEquipUI.framePositions[18] = new Vector2(287.0f, 2934.0f);
+        mogaEquipUI.framePositions[19] = new Vector2(256.0f, 3074.0f);
+        mogaEquipUI.framePositions[20] = new Vector2(256.0f, 3214.0f);
+        mogaEquipUI.framePositions[21] = new Vector2(256.0f, 3354.0f);
+        mogaEquipUI.framePositions[22] = new Vector2(288.0f, 2963.0f);
         Vector2 frameSize = new Vector2(148.0f, 72.0f);
         for (int i = 0; i < 22; i++)
         {
@@ -4280,161 +4280,161 @@ public class WarRoom : MonoBehaviour
 
         if (mogaGamePad.GetKey(MOGAKeyCode.A))
         {
-            if (mogaEquipUI.frameCount == 0)
+            if (mogaEquipUI.frameIndex == 0)
             {
                 if (armorLevelUpgrade.enable)
                 {
                     EquipCallBack(armorLevelUpgrade);
                 }
             }
-            else if (mogaEquipUI.frameCount == 1)
+            else if (mogaEquipUI.frameIndex == 1)
             {
                 if (missileLoadingTimeLevelUpgrade.enable)
                 {
                     EquipCallBack(missileLoadingTimeLevelUpgrade);
                 }
             }
-            else if (mogaEquipUI.frameCount == 2)
+            else if (mogaEquipUI.frameIndex == 2)
             {
                 if (missileStationLevelUpgrade.enable)
                 {
                     EquipCallBack(missileStationLevelUpgrade);
                 }
             }
-            else if (mogaEquipUI.frameCount == 3)
+            else if (mogaEquipUI.frameIndex == 3)
             {
                 if (toolboxBuy.enable)
                 {
                     EquipCallBack(toolboxBuy);
                 }
             }
-            else if (mogaEquipUI.frameCount == 4)
+            else if (mogaEquipUI.frameIndex == 4)
             {
                 if (toolboxStationUpgrade.enable)
                 {
                     EquipCallBack(toolboxStationUpgrade);
                 }
             }
-            else if (mogaEquipUI.frameCount == 5)
+            else if (mogaEquipUI.frameIndex == 5)
             {
                 if (doubleBountyBuy.enable)
                 {
                     EquipCallBack(doubleBountyBuy);
                 }
             }
-            else if (mogaEquipUI.frameCount == 6)
+            else if (mogaEquipUI.frameIndex == 6)
             {
                 if (gunBuy[0].enable)
                 {
                     EquipCallBack(gunBuy[0]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 7)
+            else if (mogaEquipUI.frameIndex == 7)
             {
                 if (gunBulletDamageLevelUpgrade[0].enable)
                 {
                     EquipCallBack(gunBulletDamageLevelUpgrade[0]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 8)
+            else if (mogaEquipUI.frameIndex == 8)
             {
                 if (gunBulletSpeedLevelUpgrade[0].enable)
                 {
                     EquipCallBack(gunBulletSpeedLevelUpgrade[0]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 9)
+            else if (mogaEquipUI.frameIndex == 9)
             {
                 if (gunCoolerLevelUpgrade[0].enable)
                 {
                     EquipCallBack(gunCoolerLevelUpgrade[0]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 10)
+            else if (mogaEquipUI.frameIndex == 10)
             {
                 if (gunBuy[1].enable)
                 {
                     EquipCallBack(gunBuy[1]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 11)
+            else if (mogaEquipUI.frameIndex == 11)
             {
                 if (gunBulletDamageLevelUpgrade[1].enable)
                 {
                     EquipCallBack(gunBulletDamageLevelUpgrade[1]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 12)
+            else if (mogaEquipUI.frameIndex == 12)
             {
                 if (gunBulletSpeedLevelUpgrade[1].enable)
                 {
                     EquipCallBack(gunBulletSpeedLevelUpgrade[1]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 13)
+            else if (mogaEquipUI.frameIndex == 13)
             {
                 if (gunCoolerLevelUpgrade[1].enable)
                 {
                     EquipCallBack(gunCoolerLevelUpgrade[1]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 14)
+            else if (mogaEquipUI.frameIndex == 14)
             {
                 if (gunBuy[2].enable)
                 {
                     EquipCallBack(gunBuy[2]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 15)
+            else if (mogaEquipUI.frameIndex == 15)
             {
                 if (gunBulletDamageLevelUpgrade[2].enable)
                 {
                     EquipCallBack(gunBulletDamageLevelUpgrade[2]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 16)
+            else if (mogaEquipUI.frameIndex == 16)
             {
                 if (gunBulletSpeedLevelUpgrade[2].enable)
                 {
                     EquipCallBack(gunBulletSpeedLevelUpgrade[2]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 17)
+            else if (mogaEquipUI.frameIndex == 17)
             {
                 if (gunCoolerLevelUpgrade[2].enable)
                 {
                     EquipCallBack(gunCoolerLevelUpgrade[2]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 18)
+            else if (mogaEquipUI.frameIndex == 18)
             {
                 if (gunBuy[3].enable)
                 {
                     EquipCallBack(gunBuy[3]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 19)
+            else if (mogaEquipUI.frameIndex == 19)
             {
                 if (gunBulletDamageLevelUpgrade[3].enable)
                 {
                     EquipCallBack(gunBulletDamageLevelUpgrade[3]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 20)
+            else if (mogaEquipUI.frameIndex == 20)
             {
                 if (gunBulletSpeedLevelUpgrade[3].enable)
                 {
                     EquipCallBack(gunBulletSpeedLevelUpgrade[3]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 21)
+            else if (mogaEquipUI.frameIndex == 21)
             {
                 if (gunCoolerLevelUpgrade[3].enable)
                 {
                     EquipCallBack(gunCoolerLevelUpgrade[3]);
                 }
             }
-            else if (mogaEquipUI.frameCount == 22)
+            else if (mogaEquipUI.frameIndex == 22)
             {
                 if (topSecretUnlock.enable)
                 {
@@ -4454,11 +4454,11 @@ public class WarRoom : MonoBehaviour
         mogaStoreUI = new MOGAStoreUI();
         mogaStoreUI.storeDragPanel = storeDragPanel;
 
-        mogaStoreUI.framePoss[0] = new Vector2(246.0f, 172.0f);
-        mogaStoreUI.framePoss[1] = new Vector2(246.0f, 259.0f);
-        mogaStoreUI.framePoss[2] = new Vector2(246.0f, 346.0f);
-        mogaStoreUI.framePoss[3] = new Vector2(246.0f, 433.0f);
-        mogaStoreUI.framePoss[4] = new Vector2(246.0f, 520.0f);
+        mogaStoreUI.framePositions[0] = new Vector2(246.0f, 172.0f);
+        mogaStoreUI.framePositions[1] = new Vector2(246.0f, 259.0f);
+        mogaStoreUI.framePositions[2] = new Vector2(246.0f, 346.0f);
+        mogaStoreUI.framePositions[3] = new Vector2(246.0f, 433.0f);
+        mogaStoreUI.framePositions[4] = new Vector2(246.0f, 520.0f);
         for (int i = 0; i < 5; i++)
         {
             mogaStoreUI.frameSizes[i] = new Vector2(112.0f, 42.0f);
@@ -4496,7 +4496,7 @@ public class WarRoom : MonoBehaviour
 
         if (mogaGamePad.GetKey(MOGAKeyCode.A))
         {
-            StoreCallBack(storeBtnBuy[mogaStoreUI.frameCount + 2]);
+            StoreCallBack(storeBtnBuy[mogaStoreUI.frameIndex + 2]);
         }
     }
 }

@@ -123,7 +123,7 @@ public class GuiMainMenu : MonoBehaviour
 
 
     // static 变量
-    public static bool isGamedPadMainMenuUpdate = true;
+    public static bool isGamePadMainMenuUpdate = true;
 
 	//-------------------------------------------
     // Unity生命周期事件
@@ -300,7 +300,7 @@ public class GuiMainMenu : MonoBehaviour
         // MOGA
         GenerateFrame();
 
-        if (isGamedPadMainMenuUpdate)
+        if (isGamePadMainMenuUpdate)
         {
             GamePadMainMenuUpdate();
         }
@@ -412,7 +412,7 @@ public class GuiMainMenu : MonoBehaviour
 	
         config.ShowSettingPanel(mainUI2D, buttonSound);
         isGamePadSettingUpdate = true;
-        isGamedPadMainMenuUpdate = false;
+        isGamePadMainMenuUpdate = false;
         btnSetting2.SetActive(false);
         btnMission2.SetActive(false);
         btnEndless2.SetActive(false);
@@ -434,7 +434,7 @@ public class GuiMainMenu : MonoBehaviour
     // 设置界面被关闭时调用
     public void OnSettingPanelClosed()
     {
-        isGamedPadMainMenuUpdate = true;
+        isGamePadMainMenuUpdate = true;
         isGamePadSettingUpdate = false;
         ShowAd();
         btnSetting2.SetActive(true);
@@ -612,10 +612,10 @@ public class GuiMainMenu : MonoBehaviour
         mogaMainMenuUI.bottomPanel = bottomPanel;
 
         // 向框架图信息中添加各个按钮的位置和大小
-        mogaMainMenuUI.framePoss[0] = btnSetting.localPosition;
-        mogaMainMenuUI.framePoss[1] = btnMission.localPosition;
-        mogaMainMenuUI.framePoss[2] = btnEndless.localPosition;
-        mogaMainMenuUI.framePoss[3] = btnMore.localPosition;
+        mogaMainMenuUI.framePositions[0] = btnSetting.localPosition;
+        mogaMainMenuUI.framePositions[1] = btnMission.localPosition;
+        mogaMainMenuUI.framePositions[2] = btnEndless.localPosition;
+        mogaMainMenuUI.framePositions[3] = btnMore.localPosition;
 
         mogaMainMenuUI.frameSizes[0] = new Vector2(imgBtnSetting1.width, imgBtnSetting1.height);
         mogaMainMenuUI.frameSizes[1] = new Vector2(imgBtnMission1.width, imgBtnMission1.height);
@@ -704,25 +704,25 @@ public class GuiMainMenu : MonoBehaviour
                 // 关闭KeyPanel
                 HideGamePadKeyPanel();
             }
-            else if (mogaMainMenuUI.frameCount == 0)
+            else if (mogaMainMenuUI.frameIndex == 0)
             {
                 // 设置按钮
                 CallBack(btnSetting);
-                isGamedPadMainMenuUpdate = false;
+                isGamePadMainMenuUpdate = false;
             }
-            else if (mogaMainMenuUI.frameCount == 1)
+            else if (mogaMainMenuUI.frameIndex == 1)
             {
                 // 关卡选择界面
                 CallBack(btnMission);
-                isGamedPadMainMenuUpdate = false;
+                isGamePadMainMenuUpdate = false;
             }
-            else if (mogaMainMenuUI.frameCount == 2)
+            else if (mogaMainMenuUI.frameIndex == 2)
             {
                 // 生存模式按钮
                 CallBack(btnEndless);
-                isGamedPadMainMenuUpdate = false;
+                isGamePadMainMenuUpdate = false;
             }
-            else if (mogaMainMenuUI.frameCount == 3)
+            else if (mogaMainMenuUI.frameIndex == 3)
             {
                 // 更多按钮
                 CallBack(btnMore);

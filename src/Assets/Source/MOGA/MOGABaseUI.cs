@@ -17,13 +17,13 @@ public class MOGABaseUI {
 	protected Vector2[] _frameDirs;
 	
 	public Vector2[] frameSizes;
-	public Vector2[] framePoss;
+	public Vector2[] framePositions;
 	
-	protected int _lastFrameCount;
-	protected int m_frameCount;
-	public int frameCount{
+	protected int _lastFrameIndex;
+	protected int m_frameIndex;
+	public int frameIndex{
 		get{
-			return m_frameCount;
+			return m_frameIndex;
 		}
 	}
 	
@@ -81,10 +81,10 @@ public class MOGABaseUI {
 	{
 		for(int i = 0;i < _sprCorners.Length;i++)
 		{
-			_sprCorners[i].localPosition = new Vector2(_frameDirs[i].x * frameSizes[m_frameCount].x / 2, _frameDirs[i].y * frameSizes[m_frameCount].y / 2);
+			_sprCorners[i].localPosition = new Vector2(_frameDirs[i].x * frameSizes[m_frameIndex].x / 2, _frameDirs[i].y * frameSizes[m_frameIndex].y / 2);
 		}
 		
-		_framePanel.localPosition = framePoss[m_frameCount];
+		_framePanel.localPosition = framePositions[m_frameIndex];
 		
 	}
 	

@@ -12,9 +12,9 @@ public class MOGAEquipUI : MOGABaseUI {
 	{
 		base.InitData();
 		
-		m_frameCount = 0;
+		m_frameIndex = 0;
 		maxButtonNum = 23;
-		framePoss = new Vector2[maxButtonNum];
+		framePositions = new Vector2[maxButtonNum];
 		frameSizes = new Vector2[maxButtonNum];
 		
 		isOpenTopSecret = Config.GetInstance().m_topSecretUnlocked;
@@ -38,7 +38,7 @@ public class MOGAEquipUI : MOGABaseUI {
 	{
 		base.RefreshFrame();
 		
-		equipDragPanel.localPosition = new Vector2(Screen.width / 2, (float)-framePoss[frameCount].y - (frameCount - 4) * 40);
+		equipDragPanel.localPosition = new Vector2(Screen.width / 2, (float)-framePositions[frameIndex].y - (frameIndex - 4) * 40);
 		
 	}
 	
@@ -53,20 +53,20 @@ public class MOGAEquipUI : MOGABaseUI {
 			
 			if(isOpenTopSecret)
 			{
-				if((--m_frameCount) < 0)
+				if((--m_frameIndex) < 0)
 				{
-					m_frameCount = 21;
+					m_frameIndex = 21;
 				}
 			}else{
 				
-				if (m_frameCount == 22)
+				if (m_frameIndex == 22)
 				{
-					m_frameCount = 17;
+					m_frameIndex = 17;
 				}else{
 					
-					if ((--m_frameCount) < 0) {
+					if ((--m_frameIndex) < 0) {
 
-						m_frameCount = 22;
+						m_frameIndex = 22;
 					}
 				}
 			}
@@ -80,21 +80,21 @@ public class MOGAEquipUI : MOGABaseUI {
 			if(isOpenTopSecret)
 			{
 				
-				if((++m_frameCount) > 21)
+				if((++m_frameIndex) > 21)
 				{
-					m_frameCount = 0;
+					m_frameIndex = 0;
 				}
 				
 			}else{
 				
-				if (m_frameCount == 17)
+				if (m_frameIndex == 17)
 				{
-					m_frameCount = 22;
+					m_frameIndex = 22;
 				}else{
 					
-					if ((++m_frameCount) > 22) {
+					if ((++m_frameIndex) > 22) {
 						
-						m_frameCount = 0;
+						m_frameIndex = 0;
 					}
 				}
 				

@@ -29,11 +29,11 @@ public class MOGAGameOver : MOGABase {
 		
 		if (mogaGamePad.GetKey(MOGAKeyCode.A)) {
 			
-			if (playUI.mogaGameOverUI.frameCount == 0) {
+			if (playUI.mogaGameOverUI.frameIndex == 0) {
 				
 				playUI.GameOverCallBackMenu();
 				
-			}else if (playUI.mogaGameOverUI.frameCount == 1) {
+			}else if (playUI.mogaGameOverUI.frameIndex == 1) {
 				
 				playUI.GameOverCallBackRetry();
 			}

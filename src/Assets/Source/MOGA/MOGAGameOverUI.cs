@@ -9,9 +9,9 @@ public class MOGAGameOverUI : MOGABaseUI {
 		
 		base.InitData();
 		
-		m_frameCount = 0;
+		m_frameIndex = 0;
 		maxButtonNum = 2;
-		framePoss = new Vector2[maxButtonNum];
+		framePositions = new Vector2[maxButtonNum];
 		frameSizes = new Vector2[maxButtonNum];
 	}
 	
@@ -35,20 +35,20 @@ public class MOGAGameOverUI : MOGABaseUI {
 		
 		if (mogaMove == MOGAMove.Left)
 		{
-			m_frameCount--;
+			m_frameIndex--;
 			
-			if(m_frameCount < 0)
+			if(m_frameIndex < 0)
 			{
-				m_frameCount +=  maxButtonNum;
+				m_frameIndex +=  maxButtonNum;
 			}
 		}
 		else if (mogaMove == MOGAMove.Right)
 		{
-			m_frameCount++;
+			m_frameIndex++;
 			
-			if(m_frameCount > maxButtonNum - 1)
+			if(m_frameIndex > maxButtonNum - 1)
 			{
-				m_frameCount -= maxButtonNum;
+				m_frameIndex -= maxButtonNum;
 			}
 		}
 	

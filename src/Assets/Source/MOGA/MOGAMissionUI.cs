@@ -21,9 +21,9 @@ public class MOGAMissionUI : MOGABaseUI {
 	{
 		base.InitData();
 		
-		m_frameCount = 3;
+		m_frameIndex = 3;
 		maxButtonNum = 5;
-		framePoss = new Vector2[maxButtonNum];
+		framePositions = new Vector2[maxButtonNum];
 		frameSizes = new Vector2[maxButtonNum];
 	}
 	
@@ -42,24 +42,24 @@ public class MOGAMissionUI : MOGABaseUI {
 	{
 		base.RefreshFrame();
 		
-		if(_lastFrameCount == 0)
+		if(_lastFrameIndex == 0)
 		{
 			topRightPanel.RemoveWidget(_framePanel);
-		}else if(_lastFrameCount == 1)
+		}else if(_lastFrameIndex == 1)
 		{
 			objGamePadFrame.SetActive(false);
-		}else if(_lastFrameCount > 1)
+		}else if(_lastFrameIndex > 1)
 		{
 			bottomPanel.RemoveWidget(_framePanel);
 		}
 		
-		if(m_frameCount == 0)
+		if(m_frameIndex == 0)
 		{
 			topRightPanel.AddWidget(_framePanel,9);
-		}else if(m_frameCount == 1)
+		}else if(m_frameIndex == 1)
 		{
 			objGamePadFrame.SetActive(true);
-		}else if(m_frameCount > 1)
+		}else if(m_frameIndex > 1)
 		{
 			bottomPanel.AddWidget(_framePanel,3);
 		}
@@ -69,62 +69,62 @@ public class MOGAMissionUI : MOGABaseUI {
 	{
 		base.MoveFrame(mogaMove);
 		
-		_lastFrameCount = m_frameCount;
+		_lastFrameIndex = m_frameIndex;
 		
 		if( mogaMove == MOGAMove.Up)
 		{
-			if(m_frameCount == 0)
+			if(m_frameIndex == 0)
 			{
-				m_frameCount = 4;
-			}else if(m_frameCount == 1)
+				m_frameIndex = 4;
+			}else if(m_frameIndex == 1)
 			{
-				m_frameCount = 0;
+				m_frameIndex = 0;
 			}else{
-				m_frameCount = 1;
+				m_frameIndex = 1;
 			}
 			
 		}else if(mogaMove == MOGAMove.Down)
 		{
-			if(m_frameCount == 0)
+			if(m_frameIndex == 0)
 			{
-				m_frameCount = 1;
-			}else if(m_frameCount == 1)
+				m_frameIndex = 1;
+			}else if(m_frameIndex == 1)
 			{
-				m_frameCount = 3;
+				m_frameIndex = 3;
 			}else{
-				m_frameCount = 0;
+				m_frameIndex = 0;
 			}
 			
 		}else if(mogaMove == MOGAMove.Left)
 		{
-			if(m_frameCount == 1)
+			if(m_frameIndex == 1)
 			{
 				warRoom.GamePadSelectMission(true);
-			}else if(m_frameCount == 2)
+			}else if(m_frameIndex == 2)
 			{
-				m_frameCount = 4;
-			}else if(m_frameCount == 3)
+				m_frameIndex = 4;
+			}else if(m_frameIndex == 3)
 			{
-				m_frameCount = 2;
-			}else if(m_frameCount == 4)
+				m_frameIndex = 2;
+			}else if(m_frameIndex == 4)
 			{
-				m_frameCount = 3;
+				m_frameIndex = 3;
 			}
 			
 		}else if(mogaMove == MOGAMove.Right)
 		{
-			if(m_frameCount == 1)
+			if(m_frameIndex == 1)
 			{
 				warRoom.GamePadSelectMission(false);
-			}else if(m_frameCount == 2)
+			}else if(m_frameIndex == 2)
 			{
-				m_frameCount = 3;
-			}else if(m_frameCount == 3)
+				m_frameIndex = 3;
+			}else if(m_frameIndex == 3)
 			{
-				m_frameCount = 4;
-			}else if(m_frameCount == 4)
+				m_frameIndex = 4;
+			}else if(m_frameIndex == 4)
 			{
-				m_frameCount = 2;
+				m_frameIndex = 2;
 			}
 		}
 		

@@ -42,19 +42,19 @@ public class MOGAPause : MOGABase {
 		
 		if (mogaGamePad.GetKey(MOGAKeyCode.A)) {
 			
-			if (playUI.mogaPauseUI.frameCount == 0) {
+			if (playUI.mogaPauseUI.frameIndex == 0) {
 			
 				playUI.PauseCallBackResume();
 				
-			}else if (playUI.mogaPauseUI.frameCount == 1) {
+			}else if (playUI.mogaPauseUI.frameIndex == 1) {
 				
 				playUI.PauseCallBackRestart();
 				
-			}else if (playUI.mogaPauseUI.frameCount == 2) {
+			}else if (playUI.mogaPauseUI.frameIndex == 2) {
 				
 				playUI.PauseCallBackSettings();
 				
-			}else if (playUI.mogaPauseUI.frameCount == 3) {
+			}else if (playUI.mogaPauseUI.frameIndex == 3) {
 				
 				playUI.PauseCallBackMenu();
 			}

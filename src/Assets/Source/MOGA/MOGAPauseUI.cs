@@ -9,9 +9,9 @@ public class MOGAPauseUI : MOGABaseUI {
 		
 		base.InitData();
 		
-		m_frameCount = 0;
+		m_frameIndex = 0;
 		maxButtonNum = 4;
-		framePoss = new Vector2[maxButtonNum];
+		framePositions = new Vector2[maxButtonNum];
 		frameSizes = new Vector2[maxButtonNum];	
 	}
 	
@@ -34,22 +34,22 @@ public class MOGAPauseUI : MOGABaseUI {
 		
 		if (mogaMove == MOGAMove.Up)
 		{
-			m_frameCount--;
+			m_frameIndex--;
 			
 			//向上移动，在0的基础上减1，所以要为正数加变量
-			if(m_frameCount < 0)
+			if(m_frameIndex < 0)
 			{
-				m_frameCount +=  maxButtonNum;
+				m_frameIndex +=  maxButtonNum;
 			}
 		}
 		else if (mogaMove == MOGAMove.Down)
 		{
-			m_frameCount++;
+			m_frameIndex++;
 			
 			////向下移动，markButton数量减1，所以要不大于总数减变量
-			if(m_frameCount > maxButtonNum - 1)
+			if(m_frameIndex > maxButtonNum - 1)
 			{
-				m_frameCount -= maxButtonNum;
+				m_frameIndex -= maxButtonNum;
 			}
 		}
 		

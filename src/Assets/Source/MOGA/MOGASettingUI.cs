@@ -9,9 +9,9 @@ public class MOGASettingUI : MOGABaseUI {
 		
 		base.InitData();
 		
-		m_frameCount = 0;
+		m_frameIndex = 0;
 		maxButtonNum = 3;
-		framePoss = new Vector2[maxButtonNum];
+		framePositions = new Vector2[maxButtonNum];
 		frameSizes = new Vector2[maxButtonNum];
 	}
 	
@@ -34,21 +34,21 @@ public class MOGASettingUI : MOGABaseUI {
 		
 		if (mogaMove == MOGAMove.Up || mogaMove == MOGAMove.Down)
 		{
-			if(m_frameCount < 2)
+			if(m_frameIndex < 2)
 			{
-				m_frameCount = 2;
+				m_frameIndex = 2;
 			}else
 			{
-				m_frameCount = 0;
+				m_frameIndex = 0;
 			}
 		}
-		else if (m_frameCount == 0)
+		else if (m_frameIndex == 0)
 		{
-			m_frameCount = 1;
+			m_frameIndex = 1;
 		}
-		else if (m_frameCount == 1)
+		else if (m_frameIndex == 1)
 		{
-			m_frameCount = 0;
+			m_frameIndex = 0;
 		}
 		
 		RefreshFrame();
