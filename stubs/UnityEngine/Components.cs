@@ -134,7 +134,8 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		internal static readonly HashSet<string> s_logged = new HashSet<string>();
+		static readonly HashSet<string> s_logged = new HashSet<string>();
+		internal static void Reset() { s_logged.Clear(); }
 		public static void Blit(Texture source, RenderTexture dest) { Blit(source, dest, null, -1); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { Blit(source, dest, mat, -1); }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)

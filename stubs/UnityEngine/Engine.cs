@@ -37,7 +37,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			GUI.Reset();
-			Graphics.s_logged.Clear();
+			Graphics.Reset();
 			LogLines.Clear(); Exceptions.Clear(); BeforeUpdate.Clear();
 			QuitRequested = false;
 			Application.Reset(dataPath);
